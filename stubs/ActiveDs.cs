@@ -1,0 +1,10 @@
+// Stand-in for the ActiveDs COM interop (Interop.ActiveDs from activeds.tlb), which no registry
+// here serves: the large-integer value that Active Directory gives for times such as lastLogon.
+namespace ActiveDs
+{
+    public interface IADsLargeInteger
+    {
+        int HighPart { get; set; }
+        int LowPart { get; set; }
+    }
+}
