@@ -1,5 +1,6 @@
-// Stand-in for the MongoDB C# driver 1.x (MongoDB.Driver), which no registry here serves:
-// the query, sort and update documents and the interfaces that the collection methods take.
+// Stand-in for the MongoDB C# driver 1.x (MongoDB.Driver) and the MongoDB server, which no
+// registry here serves: the query, sort and update documents and the interfaces that the
+// collection methods take (matched and applied by Store.cs).
 using MongoDB.Bson;
 
 namespace MongoDB.Driver
