@@ -85,8 +85,7 @@ namespace MongoDB.Driver
                 foreach (BsonDocument d in _docs)
                     Write(f, new BsonDocument("d", d));
             _fs.Dispose();
-            File.Delete(_path);
-            File.Move(tmp, _path);
+            File.Replace(tmp, _path, null);
             _fs = new FileStream(_path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
         }
 
