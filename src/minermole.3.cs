@@ -183,6 +183,10 @@ namespace minermoleGUIcs
 		{
 			ToolTip tooltip;
 
+			// The splash has stayed up while the program started; the same form is the About box.
+			if (Program._splash != null)
+				Program._splash.Hide();
+
 			if (Program._bl.DBEmpty()) {
 				tooltip = new ToolTip();
 				tooltip.IsBalloon = true;

@@ -4,12 +4,58 @@ using System.Windows.Forms;
 namespace minermoleGUIcs.Forms
 {
     /// <summary>
-    /// The splash shown while the program starts, turned into the About box later.
-    /// Placeholder: the [BL] issue gives it its behaviour.
+    /// The splash shown while the program starts; Set4About turns the same form into the About
+    /// box, which hides rather than closes.
     /// </summary>
-    public class About : Form
+    public partial class About : Form
     {
-        public string StartText { set { throw new NotImplementedException(); } }
-        public void Set4About() { throw new NotImplementedException(); }
+        private bool _about;
+
+        public About()
+        {
+            InitializeComponent();
+            lblVersion.Text = "Version " + Application.ProductVersion;
+        }
+
+        /// <summary>
+        /// Nothing runs the message loop while the program starts, so the label is painted at
+        /// once.
+        /// </summary>
+        public string StartText
+        {
+            set
+            {
+                lblStart.Text = value;
+                Refresh();
+            }
+        }
+
+        public void Set4About()
+        {
+            _about = true;
+            lblStart.Visible = false;
+            btOK.Visible = true;
+            FormBorderStyle = FormBorderStyle.FixedDialog;
+            ControlBox = true;
+            MinimizeBox = false;
+            MaximizeBox = false;
+            ShowInTaskbar = false;
+            Text = "About Miner Mole";
+        }
+
+        private void btOK_Click(object sender, EventArgs e)
+        {
+            Hide();
+        }
+
+        private void About_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // The About box is kept for the next time; the splash closes for real.
+            if (_about && e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                Hide();
+            }
+        }
     }
 }
