@@ -14,7 +14,7 @@ namespace minermoleGUIcs.Forms
         public About()
         {
             InitializeComponent();
-            lblVersion.Text = "Version " + Application.ProductVersion;
+            lblVersion.Text = "Version " + Application.ProductVersion.Split('+')[0];
         }
 
         /// <summary>
