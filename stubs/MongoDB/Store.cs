@@ -62,8 +62,9 @@ namespace MongoDB.Driver
                 if (len < 5 || pos + len > buf.Length)
                     break;
                 BsonDocument rec;
+                // A whole record that can't be read is damage, not a torn write: keep the file.
                 try { rec = BsonSerializer.Deserialize<BsonDocument>(new MemoryStream(buf, pos, len)); }
-                catch (Exception) { break; }
+                catch (Exception e) { _fs.Dispose(); throw new IOException("Damaged journal " + path, e); }
                 if (rec.Contains("d"))
                     Put(rec["d"].AsBsonDocument);
                 else
