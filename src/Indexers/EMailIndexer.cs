@@ -521,7 +521,7 @@ namespace minermoleGUIcs.Indexers
         /// Counts words of two or more letters, case folded. For example "Re: Meeting, meeting at
         /// 3pm" gives re=1 and meeting=2; "at" counts too, and "3pm" is dropped.
         /// </summary>
-        private Hashtable GetKeywords(string text)
+        internal Hashtable GetKeywords(string text)
         {
             Hashtable kws = new Hashtable();
 
