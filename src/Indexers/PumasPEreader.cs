@@ -78,6 +78,7 @@ namespace minermoleGUIcs.Indexers
                 FileHeader.NumberOfSections = r.ReadUInt16();
                 r.ReadBytes(12); // TimeDateStamp, PointerToSymbolTable, NumberOfSymbols
                 FileHeader.SizeOfOptionalHeader = r.ReadUInt16();
+                r.ReadUInt16(); // Characteristics
 
                 long optStart = fs.Position;
                 ushort magic = r.ReadUInt16();
