@@ -137,11 +137,8 @@ namespace minermoleGUIcs.Tests
             using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(dir, "tone.wav"))))
             {
                 int rate = 8000, bytes = rate * 2 * 2; // two seconds of 16-bit mono
-                w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + 40 + bytes); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
+                w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + bytes); w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
                 w.Write(16); w.Write((short)1); w.Write((short)1); w.Write(rate); w.Write(rate * 2); w.Write((short)2); w.Write((short)16);
-                // Title and album tags (INFO's INAM and DIRC): MediaIndexer can't store a missing one.
-                w.Write(Encoding.ASCII.GetBytes("LIST")); w.Write(32); w.Write(Encoding.ASCII.GetBytes("INFOINAM")); w.Write(6); w.Write(Encoding.ASCII.GetBytes("Tone1\0DIRC")); w.Write(6);
-                w.Write(Encoding.ASCII.GetBytes("Tests\0"));
                 w.Write(Encoding.ASCII.GetBytes("data")); w.Write(bytes);
                 for (int i = 0; i < bytes / 2; i++)
                     w.Write((short)(Math.Sin(i * 2 * Math.PI * 440 / rate) * 8000));
@@ -150,7 +147,8 @@ namespace minermoleGUIcs.Tests
 
             Assert.Equal("From 1 indexed 1", Run(new MediaIndexer(), null, dir));
             BsonDocument m = Entry(Path.Combine(dir, "tone.wav"))["Media"].AsBsonDocument;
-            Assert.Equal("Tone1", (string)m["Title"]);
+            // A file without title and album tags is indexed too.
+            Assert.Equal("", (string)m["Title"]);
             Assert.Equal(8000, m["AudioSampleRate"].AsInt32);
             Assert.Equal(1, m["AudioChannels"].AsInt32);
             Assert.Equal(2, m["DurationSeconds"].AsInt32);

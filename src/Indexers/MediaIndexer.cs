@@ -199,8 +199,8 @@ namespace minermoleGUIcs.Indexers
                 // The file is opened from the record's "fullname". Any failure, such as a missing
                 // or unreadable file, returns false and leaves the record unchanged.
                 TagLib.File t = TagLib.File.Create(doc["fullname"].ToString());
-                metar["Title"] = t.Tag.Title;
-                metar["Album"] = t.Tag.Album;
+                metar["Title"] = t.Tag.Title ?? String.Empty;
+                metar["Album"] = t.Tag.Album ?? String.Empty;
                 // Year is unsigned in the tag and is cast to int so it is stored as a BSON int32.
                 metar["Year"] = (int)t.Tag.Year;
                 // The names are joined with no separator between them.
