@@ -4,11 +4,18 @@ using System.Windows.Forms;
 namespace minermoleGUIcs.Forms
 {
     /// <summary>
-    /// Asks for a name. Placeholder: the [dialogs] issue gives it its behaviour.
+    /// Asks for a name (of a label, a new folder or a renamed item); OK closes it with
+    /// DialogResult.OK.
     /// </summary>
-    public class SaveQuery : Form
+    public partial class SaveQuery : Form
     {
-        public string BTName { set { throw new NotImplementedException(); } }
-        public string QueryName { get { throw new NotImplementedException(); } set { throw new NotImplementedException(); } }
+        public SaveQuery()
+        {
+            InitializeComponent();
+        }
+
+        public string BTName { set { btOK.Text = value; } }
+
+        public string QueryName { get { return tbName.Text; } set { tbName.Text = value; } }
     }
 }
