@@ -45,6 +45,8 @@ namespace minermoleGUIcs
                 _splash.StartText="Indexing...";
                 FileIndexer fi=new FileIndexer();
                 fi.SetColl(_bl.keys,_bl.things);
+                // The list view builds its columns from the key catalogue, as a drop does.
+                fi.IndexKeys();
                 fi.Depth=_bl.DefaultDepth;
                 // Both args[0] and args[1] are read, so a single argument throws
                 // IndexOutOfRangeException.

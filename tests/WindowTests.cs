@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using minermoleGUIcs.Indexers;
+using MongoDB.Bson;
+using MongoDB.Driver;
+using Xunit;
+
+namespace minermoleGUIcs.Tests
+{
+    /// <summary>
+    /// The main window over a folder "top" indexed from the command line as an indexed root: sub/,
+    /// a.jpg, b.txt, c.txt, d.zip and e.txt of 1, 2, 3, 4 and 100 bytes.
+    /// </summary>
+    public class WindowTests : IDisposable
+    {
+        private const BindingFlags Own = BindingFlags.NonPublic | BindingFlags.Instance;
+        private readonly minermoleBL _bl = TestDb.Connect();
+        private readonly string _top;
+        private readonly minermole _form;
+
+        public WindowTests()
+        {
+            _top = Path.Combine(TestDb.NewFolder(), "top");
+            Directory.CreateDirectory(Path.Combine(_top, "sub"));
+            int size = 1;
+            foreach (string n in new[] { "a.jpg", "b.txt", "c.txt", "d.zip" })
+                File.WriteAllText(Path.Combine(_top, n), new string('x', size++));
+            File.WriteAllText(Path.Combine(_top, "e.txt"), new string('x', 100));
+            string list = Path.Combine(TestDb.NewFolder(), "list.txt");
+            File.WriteAllText(list, _top + "\n");
+            FileIndexer fi = new FileIndexer();
+            fi.SetColl(_bl.keys, _bl.things);
+            fi.IndexKeys();
+            fi.Depth = _bl.DefaultDepth;
+            fi.IndexList(list, "/l");
+            _form = new minermole();
+        }
+
+        public void Dispose()
+        {
+            _form.Dispose();
+        }
+
+        private T Get<T>(string field)
+        {
+            return (T)typeof(minermole).GetField(field, Own).GetValue(_form);
+        }
+
+        private object Call(string method, params object[] args)
+        {
+            return typeof(minermole).GetMethods(Own).Single(m => m.Name == method && m.GetParameters().Length == args.Length).Invoke(_form, args);
+        }
+
+        private ListView List { get { return Get<ListView>("listView1"); } }
+
+        private string[] Names { get { return List.Items.Cast<ListViewItem>().Select(i => i.Text).ToArray(); } }
+
+        private void OpenRoot()
+        {
+            ToolStripItem root = Get<ToolStrip>("tsIndexed").Items.Cast<ToolStripItem>().Single(i => i.Text == "top");
+            root.PerformClick();
+        }
+
+        [Fact]
+        public void RootButtonListsTheFolderWithDetailColumnsIconsAndSortArrow()
+        {
+            _form.Show();
+            Assert.Equal("Indexed", Get<TextBox>("tbCurDir").Text);
+            Assert.Equal(new[] { "top" }, Names);
+            OpenRoot();
+            Assert.Equal(_top, Get<TextBox>("tbCurDir").Text);
+            Assert.True(Get<ToolStripButton>("tsbtBack").Enabled);
+            // Columns and widths from the detailview setting, the document key in each Tag.
+            Assert.Equal(new object[] { "name", "type", "size", "fullpath" }, List.Columns.Cast<ColumnHeader>().Select(c => c.Tag));
+            Assert.Equal(new[] { 200, 60, 120, 300 }, List.Columns.Cast<ColumnHeader>().Select(c => c.Width));
+            Assert.Equal(new[] { "sub", "a", "b", "c", "d", "e" }, Names);
+            // Base icons: folder 0, image 2, archive 6, text 9.
+            Assert.Equal(new[] { 0, 2, 9, 9, 6, 9 }, List.Items.Cast<ListViewItem>().Select(i => i.ImageIndex));
+            Assert.False(Get<ToolStripButton>("tsbtNext").Enabled || Get<ToolStripButton>("tsbtPrev").Enabled || Get<ToolStripButton>("tsbtAll").Enabled);
+
+            Call("listView1_ColumnClick", List, new ColumnClickEventArgs(2));
+            Assert.Equal(new[] { "sub", "a", "b", "c", "d", "e" }, Names);
+            Assert.EndsWith("   ˆ", List.Columns[2].Text);
+            Call("listView1_ColumnClick", List, new ColumnClickEventArgs(2));
+            Assert.Equal(new[] { "e", "d", "c", "b", "a", "sub" }, Names);
+            Get<ToolStripButton>("tsbtRefresh").PerformClick();
+            Assert.Equal(new[] { "e", "d", "c", "b", "a", "sub" }, Names);
+            Assert.EndsWith("   ˇ", List.Columns[2].Text);
+            Assert.Single(List.Columns.Cast<ColumnHeader>(), c => c.Text.EndsWith("ˆ") || c.Text.EndsWith("ˇ"));
+        }
+
+        [Fact]
+        public void PagingButtonsFollowThePage()
+        {
+            Get<QueryBuilder>("qb").Limit = 2;
+            OpenRoot();
+            ToolStripButton prev = Get<ToolStripButton>("tsbtPrev"), next = Get<ToolStripButton>("tsbtNext"), all = Get<ToolStripButton>("tsbtAll");
+            ToolStripTextBox page = Get<ToolStripTextBox>("tstbPage");
+            Assert.Equal("1/3", page.Text);
+            Assert.True(!prev.Enabled && next.Enabled && all.Enabled);
+            next.PerformClick();
+            Assert.Equal("2/3", page.Text);
+            Assert.Equal(new[] { "b", "c" }, Names);
+            Assert.True(prev.Enabled && next.Enabled);
+            next.PerformClick();
+            Assert.Equal("3/3", page.Text);
+            Assert.True(prev.Enabled && !next.Enabled);
+            page.Text = "1";
+            Call("tstbPage_KeyPress", page, new KeyPressEventArgs('\r'));
+            Assert.Equal("1/3", page.Text);
+            Assert.Equal(new[] { "sub", "a" }, Names);
+        }
+
+        [Fact]
+        public void GroupAndTotalsFillTheirOwnColumns()
+        {
+            OpenRoot();
+            Call("GroupBy", "type", null, null);
+            Assert.Equal(new[] { "Name", "Count", "Size" }, List.Columns.Cast<ColumnHeader>().Select(c => c.Text));
+            ListViewItem txt = List.Items.Cast<ListViewItem>().Single(i => i.Text == ".txt");
+            Assert.Equal("3", txt.SubItems[1].Text);
+            Assert.StartsWith("105 (", txt.SubItems[2].Text);
+            Assert.Equal("1/1", Get<ToolStripTextBox>("tstbPage").Text);
+            Assert.False(Get<ToolStripButton>("tsbtNext").Enabled || Get<ToolStripButton>("tsbtRefresh").Enabled);
+
+            Call("ExecuteMapReduce", "function(){ emit('Size', this.size); }",
+                "function(k, v){ var s = 0; v.forEach(function(x){ s += x; }); return s; }", null, "Total size", null);
+            Assert.Equal(new[] { "Name", "Value" }, List.Columns.Cast<ColumnHeader>().Select(c => c.Text));
+            Assert.Equal("Size", List.Items[0].Text);
+            Assert.StartsWith("110 (", List.Items[0].SubItems[1].Text);
+            Assert.True(Get<ToolStripSplitButton>("tsbtUndo").Enabled);
+        }
+
+        [Fact]
+        public void DesktopSearchPrefixesReachTheQueryTheyName()
+        {
+            Call("DesktopSearch", "file:b");
+            Assert.Equal("file", Program._bl.LastQuery["objtype"].AsString);
+            Assert.Equal(new[] { "b" }, Names);
+            Call("DesktopSearch", "size:100");
+            Assert.Equal(new BsonDocument("size", 100), Program._bl.LastQuery);
+            Assert.Equal("Custom query, Search for size: 100", Get<TextBox>("tbCurDir").Text);
+            Assert.Equal(new[] { "e" }, Names);
+            Call("DesktopSearch", "SUB");
+            Assert.False(Program._bl.LastQuery.Contains("objtype"));
+            Assert.Equal(new[] { "sub" }, Names);
+        }
+
+        [Fact]
+        public void QueryBuilderRunsAndSavesAndLabelsOpenTheirViews()
+        {
+            QueryBuilder qb = Get<QueryBuilder>("qb");
+            qb.QueryDone(new QueryDocument("type", ".txt"), new SortByDocument("name", -1), 2);
+            Assert.Equal(new[] { "e", "c" }, Names);
+            Assert.Equal("1/2", Get<ToolStripTextBox>("tstbPage").Text);
+            qb.SaveQuery("texts", new QueryDocument("type", ".txt"));
+            _bl.SetLabel(_bl.things.FindOne(new QueryDocument("name", "a.jpg")), "red");
+            Call("PopulateLabels");
+            ToolStripItemCollection labels = Get<ToolStripDropDownButton>("tsddLabels").DropDownItems;
+            Assert.Equal(new[] { "Label: red", "Query: texts" }, labels.Cast<ToolStripItem>().Select(i => i.Text));
+            labels[0].PerformClick();
+            Assert.Equal("Label: red", Get<TextBox>("tbCurDir").Text);
+            Assert.Equal(new[] { "a" }, Names);
+            labels[1].PerformClick();
+            Assert.Equal("Query: texts", Get<TextBox>("tbCurDir").Text);
+            Assert.Equal(new[] { "b", "c" }, Names);
+        }
+
+        [Fact]
+        public void DroppedFolderIsIndexedAndTypingSearchesTheList()
+        {
+            string dropped = Path.Combine(TestDb.NewFolder(), "dropped");
+            Directory.CreateDirectory(dropped);
+            File.WriteAllText(Path.Combine(dropped, "x.txt"), "x");
+            DragEventArgs e = new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { dropped }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None);
+            Call("listView1_DragEnter", List, e);
+            Assert.Equal(DragDropEffects.Copy, e.Effect);
+            Call("listView1_DragDrop", List, e);
+            Assert.NotNull(_bl.things.FindOne(new QueryDocument("fullname", Path.Combine(dropped, "x.txt"))));
+
+            OpenRoot();
+            _form.Show();
+            TextBox search = Get<TextBox>("tbSearch");
+            Call("listView1_KeyPress", List, new KeyPressEventArgs('c'));
+            Assert.True(search.Visible);
+            Assert.Equal("c", search.Text);
+            List.Items[4].Selected = true;
+            Call("tbSearch_KeyPress", search, new KeyPressEventArgs('\r'));
+            Assert.Equal("c", List.SelectedItems.Cast<ListViewItem>().Single().Text);
+            Call("tbSearch_KeyPress", search, new KeyPressEventArgs((char)27));
+            Assert.False(search.Visible);
+        }
+
+        /// <summary>
+        /// The handlers each component of the form calls, read from its event list and delegate fields.
+        /// </summary>
+        private static IEnumerable<Delegate> Handlers(Component c)
+        {
+            EventHandlerList events = (EventHandlerList)typeof(Component).GetProperty("Events", Own).GetValue(c);
+            for (Type t = c.GetType(); t != null; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+                {
+                    Delegate d = f.IsStatic ? (f.FieldType == typeof(object) ? events[f.GetValue(null)] : null) : f.GetValue(c) as Delegate;
+                    if (d != null)
+                        foreach (Delegate h in d.GetInvocationList())
+                            yield return h;
+                }
+        }
+
+        private static IEnumerable<Component> Parts(object o)
+        {
+            IEnumerable<ToolStripItem> items = o is ToolStrip ? ((ToolStrip)o).Items.Cast<ToolStripItem>()
+                : o is ToolStripDropDownItem ? ((ToolStripDropDownItem)o).DropDownItems.Cast<ToolStripItem>() : Enumerable.Empty<ToolStripItem>();
+            IEnumerable<Control> controls = o is Control ? ((Control)o).Controls.Cast<Control>() : Enumerable.Empty<Control>();
+            return new[] { (Component)o }.Concat(items.SelectMany(Parts)).Concat(controls.SelectMany(Parts));
+        }
+
+        [Fact]
+        public void EveryHandlerIsWiredAndEachMenuItemReachesItsOwn()
+        {
+            _bl.SetLabel4Q("q", new QueryDocument());
+            Call("PopulateLabels");
+            List<Component> parts = Parts(_form).Concat(Parts(Get<ContextMenuStrip>("ctxtMenuListView")))
+                .Concat(new Component[] { Get<NotifyIcon>("notifyIcon1"), Get<Timer>("timerRightClick") }).ToList();
+            HashSet<string> wired = new HashSet<string>(parts.SelectMany(Handlers).Where(h => h.Target == _form).Select(h => h.Method.Name));
+            IEnumerable<string> handlers = typeof(minermole).GetMethods(Own).Where(m => m.DeclaringType == typeof(minermole)
+                && m.GetParameters().Length == 2 && m.GetParameters()[0].ParameterType == typeof(object)
+                && typeof(EventArgs).IsAssignableFrom(m.GetParameters()[1].ParameterType)).Select(m => m.Name);
+            Assert.Empty(handlers.Except(wired));
+            foreach (ToolStripMenuItem item in parts.OfType<ToolStripMenuItem>().Where(i => i.Name != "" && i.DropDownItems.Count == 0))
+                Assert.Contains(Handlers(item), h => h.Method.Name.StartsWith(item.Name + "_Click"));
+            Assert.Equal("Move", Get<ToolStripMenuItem>("moveToolStripMenuItem").Text);
+            Assert.True(Get<ImageList>("imgListBase").Images.Count >= 16);
+        }
+    }
+}
