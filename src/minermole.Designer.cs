@@ -350,6 +350,7 @@ namespace minermoleGUIcs
             this.tbCurDir.ReadOnly = true;
             this.tbCurDir.Size = new System.Drawing.Size(812, 20);
             this.tbCurDir.TabIndex = 0;
+            this.tbCurDir.TabStop = false;
             // 
             // btDoQuery
             // 
