@@ -13,7 +13,8 @@ namespace minermoleGUIcs
     /// The query editor the main window keeps in qb and shows or hides; closing it only hides it.
     /// Each "Search for" row is one condition on a field; its Tag holds the condition as BSON, so a
     /// query set from outside comes back unchanged. Rows on the same field are merged into one
-    /// operator document where they can be, otherwise they go into "$and".
+    /// operator document (a plain value as $eq, a pattern as $regex), or into "$and" where two
+    /// use the same operator.
     /// </summary>
     public partial class QueryBuilder : Form
     {
@@ -83,12 +84,18 @@ namespace minermoleGUIcs
                     BsonValue v = (BsonValue)row.Tag;
                     BsonValue cur;
                     if (!q.TryGetValue(row.Text, out cur))
+                    {
                         q[row.Text] = v.DeepClone();
-                    else if (IsOperators(cur) && IsOperators(v) && !v.AsBsonDocument.Names.Any(cur.AsBsonDocument.Contains))
-                        foreach (BsonElement el in v.AsBsonDocument)
-                            cur.AsBsonDocument[el.Name] = el.Value.DeepClone();
-                    else
+                        continue;
+                    }
+                    BsonDocument a = AsOperators(cur), b = AsOperators(v);
+                    if (b.Names.Any(a.Contains))
                         and.Add(new BsonDocument(row.Text, v.DeepClone()));
+                    else
+                    {
+                        a.AddRange(b);
+                        q[row.Text] = a;
+                    }
                 }
                 if (and.Count > 0)
                 {
@@ -176,6 +183,18 @@ namespace minermoleGUIcs
         private static bool IsOperators(BsonValue v)
         {
             return v.IsBsonDocument && v.AsBsonDocument.ElementCount > 0 && v.AsBsonDocument.Names.All(n => n.StartsWith("$"));
+        }
+
+        /// <summary>
+        /// A condition as an operator document, so that it can be merged with others on its field.
+        /// </summary>
+        private static BsonDocument AsOperators(BsonValue v)
+        {
+            if (IsOperators(v))
+                return v.DeepClone().AsBsonDocument;
+            if (v.IsBsonRegularExpression)
+                return new BsonDocument { { "$regex", v.AsBsonRegularExpression.Pattern }, { "$options", v.AsBsonRegularExpression.Options } };
+            return new BsonDocument("$eq", v.DeepClone());
         }
 
         /// <summary>
@@ -305,7 +324,7 @@ namespace minermoleGUIcs
                 case "exists":
                     return new BsonDocument("$exists", text.Trim().Length == 0 || ToBool(text));
                 case "in":
-                    return new BsonDocument("$in", new BsonArray(text.Split(',').Select(s => ToValue(type, s))));
+                    return new BsonDocument("$in", new BsonArray(text.Split(',').Select(s => ToValue(type, s.Trim()))));
                 case "=":
                     return ToValue(type, text);
                 default:
