@@ -1,16 +1,130 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+using minermoleGUIcs.Unmanaged;
 
 namespace minermoleGUIcs
 {
     /// <summary>
-    /// The Windows shell's context menu for files or a folder.
-    /// Placeholder: the [drive] issue gives it its behaviour.
+    /// The Windows shell's context menu for files or a folder, shown at a screen point; the chosen
+    /// command runs in the shell. The items must lie in one folder. Any failure, also a missing
+    /// shell, throws ShellContextMenuException.
     /// </summary>
-    class ShellContextMenu
+    class ShellContextMenu : NativeWindow
     {
-        public void ShowContextMenu(FileInfo[] files, Point screenPt) { throw new NotImplementedException(); }
-        public void ShowContextMenu(DirectoryInfo[] dirs, Point screenPt) { throw new NotImplementedException(); }
+        private const uint CMD_FIRST = 1, CMD_LAST = 30000;
+        private static Guid IID_IShellFolder = new Guid("000214E6-0000-0000-C000-000000000046");
+        private static Guid IID_IContextMenu = new Guid("000214E4-0000-0000-C000-000000000046");
+
+        private IContextMenu2 _menu2;
+        private IContextMenu3 _menu3;
+
+        public void ShowContextMenu(FileInfo[] files, Point screenPt)
+        {
+            Show(files[0].DirectoryName, files.Select(f => f.Name).ToArray(), screenPt);
+        }
+
+        public void ShowContextMenu(DirectoryInfo[] dirs, Point screenPt)
+        {
+            Show(dirs[0].Parent.FullName, dirs.Select(d => d.Name).ToArray(), screenPt);
+        }
+
+        private static void Check(int hr, string what)
+        {
+            if (hr < 0)
+                throw new ShellContextMenuException(what + " failed (0x" + hr.ToString("X8") + ").");
+        }
+
+        private void Show(string folder, string[] names, Point pt)
+        {
+            IShellFolder desktop = null, parent = null;
+            IContextMenu menu = null;
+            IntPtr folderPidl = IntPtr.Zero, ptr, hMenu = IntPtr.Zero;
+            var pidls = new IntPtr[names.Length];
+            try
+            {
+                uint eaten, attr = 0;
+                Check(NativeMethods.SHGetDesktopFolder(out desktop), "SHGetDesktopFolder");
+                Check(desktop.ParseDisplayName(IntPtr.Zero, IntPtr.Zero, folder, out eaten, out folderPidl, ref attr), "Finding " + folder);
+                Check(desktop.BindToObject(folderPidl, IntPtr.Zero, ref IID_IShellFolder, out ptr), "Opening " + folder);
+                parent = (IShellFolder)Marshal.GetTypedObjectForIUnknown(ptr, typeof(IShellFolder));
+                Marshal.Release(ptr);
+                for (int i = 0; i < names.Length; i++)
+                    Check(parent.ParseDisplayName(IntPtr.Zero, IntPtr.Zero, names[i], out eaten, out pidls[i], ref attr), "Finding " + names[i] + " in " + folder);
+                Check(parent.GetUIObjectOf(IntPtr.Zero, (uint)pidls.Length, pidls, ref IID_IContextMenu, IntPtr.Zero, out ptr), "Getting the shell menu");
+                menu = (IContextMenu)Marshal.GetTypedObjectForIUnknown(ptr, typeof(IContextMenu));
+                Marshal.Release(ptr);
+                _menu2 = menu as IContextMenu2;
+                _menu3 = menu as IContextMenu3;
+
+                // The menu's owner window receives the messages that draw its submenus ("Send to", "Open with").
+                CreateHandle(new CreateParams());
+                hMenu = NativeMethods.CreatePopupMenu();
+                int hr = menu.QueryContextMenu(hMenu, 0, CMD_FIRST, CMD_LAST, NativeMethods.CMF_NORMAL | NativeMethods.CMF_EXPLORE);
+                Check(hr, "Building the shell menu");
+                // The code of the result is the number of command ids the shell took.
+                if (ShellHelper.LoWord((IntPtr)hr) == 0)
+                    return;
+                uint cmd = NativeMethods.TrackPopupMenuEx(hMenu, NativeMethods.TPM_RETURNCMD, pt.X, pt.Y, Handle, IntPtr.Zero);
+                if (cmd >= CMD_FIRST)
+                {
+                    var ici = new CMINVOKECOMMANDINFOEX
+                    {
+                        fMask = NativeMethods.CMIC_MASK_UNICODE | NativeMethods.CMIC_MASK_PTINVOKE,
+                        hwnd = Handle,
+                        lpVerb = (IntPtr)(int)(cmd - CMD_FIRST),
+                        lpVerbW = (IntPtr)(int)(cmd - CMD_FIRST),
+                        lpDirectory = folder,
+                        lpDirectoryW = folder,
+                        nShow = NativeMethods.SW_SHOWNORMAL,
+                        ptInvokeX = pt.X,
+                        ptInvokeY = pt.Y
+                    };
+                    ici.cbSize = Marshal.SizeOf(ici);
+                    Check(menu.InvokeCommand(ref ici), "Running the shell command");
+                }
+            }
+            catch (Exception e) when (!(e is ShellContextMenuException))
+            {
+                // Such as DllNotFoundException where there is no Windows shell.
+                throw new ShellContextMenuException("The Windows shell menu is not available: " + e.Message);
+            }
+            finally
+            {
+                if (hMenu != IntPtr.Zero)
+                    NativeMethods.DestroyMenu(hMenu);
+                if (Handle != IntPtr.Zero)
+                    DestroyHandle();
+                _menu2 = null;
+                _menu3 = null;
+                foreach (var p in pidls.Concat(new[] { folderPidl }).Where(p => p != IntPtr.Zero))
+                    Marshal.FreeCoTaskMem(p);
+                foreach (var o in new object[] { menu, parent, desktop }.Where(o => o != null))
+                    Marshal.ReleaseComObject(o);
+            }
+        }
+
+        protected override void WndProc(ref Message m)
+        {
+            if (m.Msg == NativeMethods.WM_INITMENUPOPUP || m.Msg == NativeMethods.WM_DRAWITEM
+                || m.Msg == NativeMethods.WM_MEASUREITEM || m.Msg == NativeMethods.WM_MENUCHAR)
+            {
+                IntPtr result;
+                if (_menu3 != null && _menu3.HandleMenuMsg2(m.Msg, m.WParam, m.LParam, out result) == 0)
+                {
+                    m.Result = result;
+                    return;
+                }
+                if (_menu2 != null && m.Msg != NativeMethods.WM_MENUCHAR && _menu2.HandleMenuMsg(m.Msg, m.WParam, m.LParam) == 0)
+                {
+                    m.Result = m.Msg == NativeMethods.WM_INITMENUPOPUP ? IntPtr.Zero : (IntPtr)1;
+                    return;
+                }
+            }
+            base.WndProc(ref m);
+        }
     }
 }

@@ -121,7 +121,7 @@ namespace MongoDB.Driver
         {
             if (string.IsNullOrEmpty(collectionName) || collectionName.IndexOfAny(Path.GetInvalidFileNameChars().Concat("$\\/:*?\"<>|").ToArray()) >= 0)
                 throw new ArgumentException("Invalid collection name: " + collectionName);
-            return new MongoCollection<BsonDocument>(_server, Path.Combine(_folder, collectionName + ".journal"), collectionName);
+            return new MongoCollection<BsonDocument>(_server, Path.Combine(_folder, collectionName + ".journal"), collectionName) { Database = this };
         }
 
         public MongoGridFS GridFS { get { return new MongoGridFS(Path.Combine(_folder, "fs")); } }
@@ -143,6 +143,8 @@ namespace MongoDB.Driver
         private Store Store { get { return _server.Store(_file); } }
 
         public string Name { get { return _name; } }
+
+        public MongoDatabase Database { get; internal set; }
 
         public MongoCursor<TDefaultDocument> Find(IMongoQuery query)
         {
