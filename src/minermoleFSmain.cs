@@ -14,10 +14,11 @@ using FileAccess = DokanNet.FileAccess;
 namespace minermoleGUIcs
 {
     /// <summary>
-    /// The index served as a read-only drive through Dokan: drive R holds the indexed roots and,
-    /// below them, each folder's entries as the database has them; drive Q holds the results of
-    /// the last query as one folder. A file's bytes come from the file itself, or from GridFS
-    /// when the entry is InGrid.
+    /// The index served as a read-only drive through Dokan, at the letter of the "driveletter"
+    /// setting (Preferences, Filesystem). Mount('R') serves the indexed roots and, below them,
+    /// each folder's entries as the database has them; Mount('Q') serves the results of the last
+    /// query as one folder. A file's bytes come from the file itself, or from GridFS when the
+    /// entry is InGrid.
     /// </summary>
     class minermoleFSmain : IDokanOperations
     {
@@ -25,6 +26,7 @@ namespace minermoleGUIcs
             | FileAccess.Delete | FileAccess.GenericWrite | FileAccess.GenericAll;
 
         private volatile bool _mounted;
+        private char _mode;
         private char _drive;
         private Dokan _dokan;
         private Thread _thread;
@@ -45,7 +47,9 @@ namespace minermoleGUIcs
         /// </summary>
         public void Mount(char drive)
         {
-            _drive = char.ToUpper(drive);
+            _mode = char.ToUpper(drive);
+            string letter = ConfigEditor.ReadSetting("driveletter");
+            _drive = string.IsNullOrEmpty(letter) ? _mode : char.ToUpper(letter[0]);
             _thread = new Thread(MountThread) { IsBackground = true, Name = "Dokan " + _drive };
             _thread.Start();
         }
@@ -95,7 +99,7 @@ namespace minermoleGUIcs
             IEnumerable<BsonDocument> docs;
             if (folder != null)
                 docs = Program._bl.things.Find(new QueryDocument("fullpath", folder.GetValue("fullname", "").ToString()));
-            else if (_drive == 'Q')
+            else if (_mode == 'Q')
             {
                 if (Program._bl.LastQuery == null)
                     return new List<KeyValuePair<string, BsonDocument>>();
@@ -275,7 +279,7 @@ namespace minermoleGUIcs
 
         public NtStatus GetVolumeInformation(out string volumeLabel, out FileSystemFeatures features, out string fileSystemName, out uint maximumComponentLength, IDokanFileInfo info)
         {
-            volumeLabel = _drive == 'Q' ? "Miner Mole query" : "Miner Mole";
+            volumeLabel = _mode == 'Q' ? "Miner Mole query" : "Miner Mole";
             features = FileSystemFeatures.CasePreservedNames | FileSystemFeatures.UnicodeOnDisk | FileSystemFeatures.ReadOnlyVolume;
             fileSystemName = "MMFS";
             maximumComponentLength = 255;

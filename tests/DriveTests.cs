@@ -17,6 +17,8 @@ namespace minermoleGUIcs.Tests
     public class DriveTests : IDisposable
     {
         private readonly minermoleBL _bl = TestDb.Connect();
+        // The drive letter of Preferences (the settings' "driveletter").
+        private static readonly string Drive = ConfigEditor.ReadSetting("driveletter") + ":";
         private readonly string _top;
 
         /// <summary>An indexed root "top" with a.txt and sub/b.txt, sub/a.txt.</summary>
@@ -60,26 +62,26 @@ namespace minermoleGUIcs.Tests
             Program._fs.Mount('R');
             Assert.True(WaitMounted(Program._fs, true));
 
-            FileInformation root = Assert.Single(Explorer.List(@"R:\"));
+            FileInformation root = Assert.Single(Explorer.List(Drive + @"\"));
             Assert.Equal("top", root.FileName);
             Assert.Equal(FileAttributes.Directory, root.Attributes & FileAttributes.Directory);
-            var top = Explorer.List(@"R:\top").ToDictionary(f => f.FileName);
+            var top = Explorer.List(Drive + @"\top").ToDictionary(f => f.FileName);
             Assert.Equal(new[] { "a.txt", "sub" }, top.Keys.OrderBy(k => k));
             Assert.Equal(3, top["a.txt"].Length);
             Assert.Equal(File.GetLastWriteTime(Path.Combine(_top, "a.txt")), top["a.txt"].LastWriteTime.Value, TimeSpan.FromSeconds(1));
             Assert.Equal(FileAttributes.Directory, top["sub"].Attributes & FileAttributes.Directory);
-            Assert.Equal(4, Explorer.GetInfo(@"R:\TOP\sub\b.txt").Length);
-            Assert.Equal("bbbb", Text(@"R:\top\sub\b.txt"));
-            Assert.Throws<IOException>(() => Explorer.Read(@"R:\top\none.txt"));
-            Assert.Throws<IOException>(() => Explorer.List(@"R:\top\a.txt"));
+            Assert.Equal(4, Explorer.GetInfo(Drive + @"\TOP\sub\b.txt").Length);
+            Assert.Equal("bbbb", Text(Drive + @"\top\sub\b.txt"));
+            Assert.Throws<IOException>(() => Explorer.Read(Drive + @"\top\none.txt"));
+            Assert.Throws<IOException>(() => Explorer.List(Drive + @"\top\a.txt"));
 
             Program._fs.UnMount();
             Assert.False(Program._fs.Mounted);
-            Assert.Throws<DriveNotFoundException>(() => Explorer.List(@"R:\"));
+            Assert.Throws<DriveNotFoundException>(() => Explorer.List(Drive + @"\"));
             // The menu mounts the same object again.
             Program._fs.Mount('R');
             Assert.True(WaitMounted(Program._fs, true));
-            Assert.Equal("aaa", Text(@"R:\top\a.txt"));
+            Assert.Equal("aaa", Text(Drive + @"\top\a.txt"));
         }
 
         [Fact]
@@ -91,7 +93,7 @@ namespace minermoleGUIcs.Tests
             Program._fs = new minermoleFSmain();
             Program._fs.Mount('R');
             Assert.True(WaitMounted(Program._fs, true));
-            Assert.Equal("aaa", Text(@"R:\top\a.txt"));
+            Assert.Equal("aaa", Text(Drive + @"\top\a.txt"));
         }
 
         [Fact]
@@ -104,22 +106,40 @@ namespace minermoleGUIcs.Tests
             Assert.True(WaitMounted(Program._fs, true));
 
             // Sorted by size, descending; a name met twice gets a number.
-            Assert.Equal(new[] { "a.txt", "b.txt", "a (2).txt" }, Explorer.List(@"Q:\").Select(f => f.FileName));
-            Assert.Equal("second", Text(@"Q:\a.txt"));
-            Assert.Equal("aaa", Text(@"Q:\a (2).txt"));
+            Assert.Equal(new[] { "a.txt", "b.txt", "a (2).txt" }, Explorer.List(Drive + @"\").Select(f => f.FileName));
+            Assert.Equal("second", Text(Drive + @"\a.txt"));
+            Assert.Equal("aaa", Text(Drive + @"\a (2).txt"));
         }
 
         [Fact]
-        public void MountingALetterInUseLeavesMountedFalse()
+        public void TheDriveMountsAtTheLetterOfPreferences()
+        {
+            string saved = ConfigEditor.ReadSetting("driveletter");
+            ConfigEditor.WriteSetting("driveletter", "S");
+            try
+            {
+                Program._fs = new minermoleFSmain();
+                Program._fs.Mount('R');
+                Assert.True(WaitMounted(Program._fs, true));
+                Assert.Equal("top", Assert.Single(Explorer.List(@"S:\")).FileName);
+            }
+            finally
+            {
+                ConfigEditor.WriteSetting("driveletter", saved);
+            }
+        }
+
+        [Fact]
+        public void MountingWhileTheLetterIsInUseLeavesMountedFalse()
         {
             Program._fs = new minermoleFSmain();
             Program._fs.Mount('R');
             Assert.True(WaitMounted(Program._fs, true));
             var second = new minermoleFSmain();
-            second.Mount('R');
+            second.Mount('Q');
             Thread.Sleep(500);
             Assert.False(second.Mounted);
-            Assert.Single(Explorer.List(@"R:\"));
+            Assert.Single(Explorer.List(Drive + @"\"));
         }
     }
 }

@@ -7,7 +7,7 @@ using minermoleGUIcs.Indexers;
 using MongoDB.Driver;
 
 /// <summary>
-/// Mounts the index as drive R and the files of the index as query drive Q, as the program's
+/// Mounts the index (R) and then the files of the index as the last query (Q), as the program's
 /// mount menu items do, and prints their tree with the first bytes of each file. A folder given
 /// as argument is indexed first.
 /// </summary>
@@ -40,8 +40,10 @@ static class DriveExample
                 Console.WriteLine("Mounting " + drive + " failed.");
                 continue;
             }
-            Console.WriteLine(drive + @":\");
-            Print(drive + @":\", "  ");
+            // The drive is at the letter of Preferences, for both.
+            string root = ConfigEditor.ReadSetting("driveletter") + @":\";
+            Console.WriteLine(drive + " at " + root);
+            Print(root, "  ");
             Program._fs.UnMount();
         }
         Program._bl.Dispose();
