@@ -367,7 +367,7 @@ namespace minermoleGUIcs
                         }
 
                     }
-                    else if ((doc.Names.Contains("EXIF") || doc.Names.Contains("Image")) && listView1.View == View.Details)
+                    else if ((doc.Names.Contains("EXIF") || doc.Names.Contains("Image")) && (listView1.View == View.Details || Thumbnail))
                     {
                         BsonDocument exif = null;
 

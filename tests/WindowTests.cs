@@ -95,6 +95,24 @@ namespace minermoleGUIcs.Tests
         }
 
         [Fact]
+        public void ThumbnailsViewShowsAPicturesThumbnail()
+        {
+            BsonDocument a = _bl.things.FindOne(new QueryDocument("type", ".jpg"));
+            using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(8, 6))
+            using (MemoryStream ms = new MemoryStream())
+            {
+                bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                a["Image"] = new BsonDocument("Thumbnail", Convert.ToBase64String(ms.ToArray()));
+            }
+            _bl.things.Save(a);
+            _form.Show();
+            OpenRoot();
+            Call("thumbnailsToolStripMenuItem_Click", null, EventArgs.Empty);
+            // The 16 base icons come first; a thumbnail takes a slot after them.
+            Assert.True(List.Items.Cast<ListViewItem>().Single(i => ((BsonDocument)i.SubItems[0].Tag)["_id"] == a["_id"]).ImageIndex >= 16);
+        }
+
+        [Fact]
         public void PagingButtonsFollowThePage()
         {
             Get<QueryBuilder>("qb").Limit = 2;
