@@ -21,7 +21,6 @@ namespace DokanNet
         AccessDenied = 0xC0000022,
         ObjectNameNotFound = 0xC0000034,
         ObjectNameCollision = 0xC0000035,
-        ObjectPathNotFound = 0xC000003A,
         NotADirectory = 0xC0000103,
     }
 
@@ -32,7 +31,6 @@ namespace DokanNet
         public const NtStatus AccessDenied = NtStatus.AccessDenied;
         public const NtStatus FileNotFound = NtStatus.ObjectNameNotFound;
         public const NtStatus FileExists = NtStatus.ObjectNameCollision;
-        public const NtStatus PathNotFound = NtStatus.ObjectPathNotFound;
         public const NtStatus NotADirectory = NtStatus.NotADirectory;
     }
 

@@ -87,7 +87,7 @@ namespace MongoDB.Driver
         {
             if (string.IsNullOrEmpty(databaseName) || databaseName.IndexOfAny("/\\. \"$*<>:|?".ToCharArray()) >= 0)
                 throw new ArgumentException("Invalid database name: " + databaseName);
-            return new MongoDatabase(this, databaseName, Open(Path.Combine(Folder(), databaseName)));
+            return new MongoDatabase(this, Open(Path.Combine(Folder(), databaseName)));
         }
 
         internal Store Store(string file)
@@ -105,23 +105,19 @@ namespace MongoDB.Driver
     public class MongoDatabase
     {
         private readonly MongoServer _server;
-        private readonly string _name;
         private readonly string _folder;
 
-        internal MongoDatabase(MongoServer server, string name, string folder)
+        internal MongoDatabase(MongoServer server, string folder)
         {
             _server = server;
-            _name = name;
             _folder = folder;
         }
-
-        public string Name { get { return _name; } }
 
         public MongoCollection<BsonDocument> GetCollection(string collectionName)
         {
             if (string.IsNullOrEmpty(collectionName) || collectionName.IndexOfAny(Path.GetInvalidFileNameChars().Concat("$\\/:*?\"<>|").ToArray()) >= 0)
                 throw new ArgumentException("Invalid collection name: " + collectionName);
-            return new MongoCollection<BsonDocument>(_server, Path.Combine(_folder, collectionName + ".journal"), collectionName) { Database = this };
+            return new MongoCollection<BsonDocument>(_server, Path.Combine(_folder, collectionName + ".journal")) { Database = this };
         }
 
         public MongoGridFS GridFS { get { return new MongoGridFS(Path.Combine(_folder, "fs")); } }
@@ -131,18 +127,14 @@ namespace MongoDB.Driver
     {
         private readonly MongoServer _server;
         private readonly string _file;
-        private readonly string _name;
 
-        internal MongoCollection(MongoServer server, string file, string name)
+        internal MongoCollection(MongoServer server, string file)
         {
             _server = server;
             _file = file;
-            _name = name;
         }
 
         private Store Store { get { return _server.Store(_file); } }
-
-        public string Name { get { return _name; } }
 
         public MongoDatabase Database { get; internal set; }
 
