@@ -609,6 +609,7 @@ namespace minermoleGUIcs
             this.Cursor = Cursors.WaitCursor;
             Application.DoEvents();
             // Show all always starts at page 0.
+            _page = 0;
             Program._view.DisplayQuery(this.Cursor, this.listView1, this.tslblStatus, this.tstbPage, imgListBase, imgListUsed, tsbtPrev, tsbtNext, tsbtRefresh, tsbtAll, 0, false);
             this.Cursor = Cursors.Arrow;
         }

@@ -585,7 +585,7 @@ namespace minermoleGUIcs
                     BsonDocument d = (BsonDocument)l.SubItems[0].Tag;
                     f.FileName = d["name"].ToString();
                     if(f.ShowDialog()==DialogResult.OK)
-                    if (!Program._bl.SavefromGrid(d, null))
+                    if (!Program._bl.SavefromGrid(d, f.FileName))
                     {
                         MessageBox.Show("[" + d["name"].ToString() + "] can not be save to local FS!",
                             "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -49,6 +49,7 @@ namespace minermoleGUIcs
         private Process _dbProcess;
         private StringBuilder _dbLog = new StringBuilder();
         private Dictionary<string, FileSystemWatcher> _watchers = new Dictionary<string, FileSystemWatcher>();
+        private readonly object _watchLock = new object();
 
         /// <summary>
         /// Connects with the settings; when that fails and a database server lies beside the
@@ -523,36 +524,53 @@ namespace minermoleGUIcs
                     return;
                 FileSystemWatcher w = new FileSystemWatcher(path);
                 w.IncludeSubdirectories = true;
-                w.Created += (s, e) => Watched(() => IndexPath(e.FullPath));
-                w.Changed += (s, e) => Watched(() => { if (File.Exists(e.FullPath)) IndexPath(e.FullPath); });
-                w.Deleted += (s, e) => Watched(() =>
-                {
-                    BsonDocument d = things.FindOne(new QueryDocument("fullname", e.FullPath));
-                    if (d != null)
-                        RemoveDB(d);
-                });
-                w.Renamed += (s, e) => Watched(() =>
-                {
-                    BsonDocument d = things.FindOne(new QueryDocument("fullname", e.OldFullPath));
-                    if (d != null)
-                        Relocate(d, e.FullPath);
-                    else
-                        IndexPath(e.FullPath);
-                });
+                w.Created += Watched;
+                w.Changed += Watched;
+                w.Deleted += Watched;
+                w.Renamed += Watched;
                 w.EnableRaisingEvents = true;
                 _watchers[path] = w;
             }
         }
 
-        private static void Watched(Action a)
+        /// <summary>
+        /// The watcher's events come on pool threads; they are handled one at a time, so that the
+        /// Created and Changed events of a new file do not both insert an entry for it.
+        /// </summary>
+        private void Watched(object sender, FileSystemEventArgs e)
         {
-            try
+            lock (_watchLock)
             {
-                a();
-            }
-            catch (Exception e)
-            {
-                WriteLog("WatchFolder", e.Message);
+                try
+                {
+                    BsonDocument d;
+                    switch (e.ChangeType)
+                    {
+                        case WatcherChangeTypes.Deleted:
+                            d = things.FindOne(new QueryDocument("fullname", e.FullPath));
+                            if (d != null)
+                                RemoveDB(d);
+                            break;
+                        case WatcherChangeTypes.Renamed:
+                            d = things.FindOne(new QueryDocument("fullname", ((RenamedEventArgs)e).OldFullPath));
+                            if (d != null)
+                                Relocate(d, e.FullPath);
+                            else
+                                IndexPath(e.FullPath);
+                            break;
+                        case WatcherChangeTypes.Changed:
+                            if (File.Exists(e.FullPath))
+                                IndexPath(e.FullPath);
+                            break;
+                        default:
+                            IndexPath(e.FullPath);
+                            break;
+                    }
+                }
+                catch (Exception ex)
+                {
+                    WriteLog("WatchFolder", ex.Message);
+                }
             }
         }
 

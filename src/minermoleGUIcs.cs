@@ -372,7 +372,9 @@ namespace minermoleGUIcs
                         BsonDocument exif = null;
 
 
-                        if (doc.Names.Contains("EXIF"))
+                        // An EXIF block without an embedded thumbnail leaves the generated one
+                        // under Image.
+                        if (doc.Names.Contains("EXIF") && ((BsonDocument)doc["EXIF"]).Contains("Thumbnail"))
                         {
                             exif = (BsonDocument)doc["EXIF"];
                         }
@@ -381,9 +383,7 @@ namespace minermoleGUIcs
                             exif = (BsonDocument)doc["Image"];
                         }
 
-                        // A Thumbnail key missing from the sub-document would throw here and is
-                        // not covered by the try below.
-                        string b64 = (string)exif["Thumbnail"];
+                        string b64 = exif != null && exif.Contains("Thumbnail") ? (string)exif["Thumbnail"] : null;
 
                         if (b64 != null)
                         {
