@@ -296,6 +296,7 @@ namespace minermoleGUIcs
 		private void btDoQuery_Click(object sender, EventArgs e)
 		{
 			ctxtMenuListView.Show(tbCurDir, btDoQuery.Location);
+			_ctx4ListView = false;
 		}
 
 		private void renameToolStripMenuItem_Click(object sender, EventArgs e)

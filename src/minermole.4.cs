@@ -234,7 +234,21 @@ namespace minermoleGUIcs
         private void listView1_DoubleClick(object sender, EventArgs e)
         {
             BsonDocument d = listView1.SelectedItems.Count > 0 ? listView1.SelectedItems[0].SubItems[0].Tag as BsonDocument : null;
-            if (d != null && (d.GetValue("objtype", "").ToString() == "folder" || d.GetValue("type", "").ToString() == ".zip"))
+            if (d == null)
+                return;
+            if (d.GetValue("objtype", "").ToString() == "email")
+            {
+                // The mail opens in Outlook when Preferences say so.
+                if (ConfigEditor.ReadSetting("OpenEMailInOutlook").ToUpper() == "YES")
+                {
+                    Microsoft.Office.Interop.Outlook.NameSpace ns = new Microsoft.Office.Interop.Outlook.ApplicationClass().GetNamespace("MAPI");
+                    ((Microsoft.Office.Interop.Outlook.MailItem)ns.GetItemFromID((string)d["emailid"])).Display();
+                }
+            }
+            // Folders and archives, and computers and e-mail folders, hold the entries that name
+            // them as their fullpath.
+            else if (d.GetValue("objtype", "").ToString() == "folder" || d.GetValue("type", "").ToString() == ".zip"
+                || (d.Contains("fullname") && Program._bl.things.FindOne(new QueryDocument("fullpath", d["fullname"])) != null))
                 OpenArchive();
         }
 
@@ -251,14 +265,13 @@ namespace minermoleGUIcs
 
         /// <summary>
         /// _ctx4ListView tells the menu items whether they act on the selected items or, when the
-        /// menu is opened from the query button, on the whole query.
+        /// menu is opened from the query button, on the whole query: btDoQuery_Click clears it
+        /// once the menu is shown.
         /// </summary>
         private void ctxtMenuListView_Opening(object sender, CancelEventArgs e)
         {
             timerRightClick.Stop();
-            // Mono leaves SourceControl as it was when the query button shows the menu; that
-            // button then has the focus.
-            _ctx4ListView = ctxtMenuListView.SourceControl == listView1 && !btDoQuery.Focused;
+            _ctx4ListView = true;
         }
 
         private void listView1_MouseDown(object sender, MouseEventArgs e)

@@ -139,10 +139,11 @@ namespace minermoleGUIcs
 
         public FileInfo[] DBFind4ShellCtx(QueryDocument q)
         {
-            FileInfo[] fis = things.Find(q ?? new QueryDocument())
-                .Where(d => d.Contains("fullname") && d.Contains("objtype") && (string)d["objtype"] == "file")
-                .Select(d => new FileInfo((string)d["fullname"])).ToArray();
-            return fis.Length > 0 ? fis : null;
+            List<FileInfo> fis = new List<FileInfo>();
+            foreach (BsonDocument d in things.Find(q ?? new QueryDocument()))
+                if (d.Contains("fullname") && d.Contains("objtype") && (string)d["objtype"] == "file")
+                    fis.Add(new FileInfo((string)d["fullname"]));
+            return fis.Count > 0 ? fis.ToArray() : null;
         }
 
         public ArrayList MapReduce(string map, string reduce, QueryDocument q)
@@ -504,11 +505,21 @@ namespace minermoleGUIcs
         {
             if (q == null)
                 return;
-            List<string> names = things.Find(q)
-                .Where(d => d.Contains("objtype") && ((string)d["objtype"] == "file" || (string)d["objtype"] == "folder")
-                    && !(d.Contains("zipped") && d["zipped"].ToBoolean()))
-                .Select(d => (string)d["fullname"]).Distinct().ToList();
-            FileOp(names.Where(n => !names.Any(p => Below(p).IsMatch(n))).ToList(), folder, move);
+            List<string> names = new List<string>();
+            foreach (BsonDocument d in things.Find(q))
+                if (d.Contains("objtype") && ((string)d["objtype"] == "file" || (string)d["objtype"] == "folder")
+                    && !(d.Contains("zipped") && d["zipped"].ToBoolean()) && !names.Contains((string)d["fullname"]))
+                    names.Add((string)d["fullname"]);
+            List<string> top = new List<string>();
+            foreach (string n in names)
+            {
+                bool below = false;
+                foreach (string p in names)
+                    below = below || Below(p).IsMatch(n);
+                if (!below)
+                    top.Add(n);
+            }
+            FileOp(top, folder, move);
         }
 
         /// <summary>
@@ -708,10 +719,13 @@ namespace minermoleGUIcs
 
         private int ForFiles(BsonDocument doc, Action<BsonDocument> a)
         {
-            IEnumerable<BsonDocument> files = (string)doc["objtype"] == "file"
-                ? new[] { doc }
-                : things.Find(new QueryDocument { { "objtype", "file" }, { "fullname", Below((string)doc["fullname"]) } }).ToList()
-                    .Where(d => !(d.Contains("zipped") && d["zipped"].ToBoolean()));
+            List<BsonDocument> files = new List<BsonDocument>();
+            if ((string)doc["objtype"] == "file")
+                files.Add(doc);
+            else
+                foreach (BsonDocument d in things.Find(new QueryDocument { { "objtype", "file" }, { "fullname", Below((string)doc["fullname"]) } }).ToList())
+                    if (!(d.Contains("zipped") && d["zipped"].ToBoolean()))
+                        files.Add(d);
             int failed = 0;
             foreach (BsonDocument f in files)
                 try
@@ -785,7 +799,7 @@ namespace minermoleGUIcs
 
         /// <summary>
         /// Starts the database server (mongod) that lies beside the program, on a data folder
-        /// beside it.
+        /// beside it, listening on the address of the BindTo setting when it is set.
         /// </summary>
         private bool StartDB()
         {
@@ -797,16 +811,16 @@ namespace minermoleGUIcs
             {
                 string data = Path.Combine(dir, "data");
                 Directory.CreateDirectory(data);
-                ProcessStartInfo psi = new ProcessStartInfo(exe, "--dbpath \"" + data + "\"");
+                string bind = ConfigEditor.ReadSetting("BindTo");
+                ProcessStartInfo psi = new ProcessStartInfo(exe, "--dbpath \"" + data + "\"" + (string.IsNullOrEmpty(bind) ? "" : " --bind_ip " + bind));
                 psi.UseShellExecute = false;
                 psi.CreateNoWindow = true;
                 psi.RedirectStandardOutput = true;
                 psi.RedirectStandardError = true;
                 _dbProcess = new Process();
                 _dbProcess.StartInfo = psi;
-                DataReceivedEventHandler log = (s, e) => { if (e.Data != null) lock (_dbLog) _dbLog.AppendLine(e.Data); };
-                _dbProcess.OutputDataReceived += log;
-                _dbProcess.ErrorDataReceived += log;
+                _dbProcess.OutputDataReceived += DBOutput;
+                _dbProcess.ErrorDataReceived += DBOutput;
                 _dbProcess.Start();
                 _dbProcess.BeginOutputReadLine();
                 _dbProcess.BeginErrorReadLine();
@@ -820,9 +834,19 @@ namespace minermoleGUIcs
             return SelfDB;
         }
 
+        private void DBOutput(object sender, DataReceivedEventArgs e)
+        {
+            if (e.Data != null)
+                lock (_dbLog)
+                    _dbLog.AppendLine(e.Data);
+        }
+
         private static string Find(string dir, string[] names)
         {
-            return names.Select(n => Path.Combine(dir, n)).FirstOrDefault(File.Exists);
+            foreach (string n in names)
+                if (File.Exists(Path.Combine(dir, n)))
+                    return Path.Combine(dir, n);
+            return null;
         }
         #endregion
 

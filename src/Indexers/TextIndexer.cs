@@ -1,8 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -10,6 +10,8 @@ using System.Windows.Forms;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using MongoDB.Driver.Builders;
+using UglyToad.PdfPig;
+using UglyToad.PdfPig.Content;
 
 namespace minermoleGUIcs.Indexers
 {
@@ -17,7 +19,8 @@ namespace minermoleGUIcs.Indexers
     /// Indexes the words of text documents already in the catalogue as "Keywords", an array of
     /// {word, count}, counted as the e-mail indexer counts them. Plain text (.txt) is read
     /// directly; any other document goes through the program that the TextMinerApplication
-    /// setting names, which prints the document's text on its standard output.
+    /// setting names, which prints the document's text on its standard output. With the
+    /// PdfOnlyMeta setting on, a PDF gives its document information as "PDF" in place of its words.
     /// </summary>
     class TextIndexer : Indexer_I
     {
@@ -31,6 +34,8 @@ namespace minermoleGUIcs.Indexers
         private string _path;
         private string[] _types;
         private string _miner;
+        private bool _pdfMeta;
+        private static readonly string[] PdfKeys = { "Title", "Author", "Subject", "Keywords", "Creator", "Created", "Modified" };
         private EMailIndexer _counter;
         private NotifyIcon _noticon;
 
@@ -55,15 +60,21 @@ namespace minermoleGUIcs.Indexers
             keys = key;
             things = what;
             _done = false;
+            _pdfMeta = ConfigEditor.ReadSetting("PdfOnlyMeta").ToUpper() == "YES";
             if (!IndexKeysText())
             {
                 _done = true;
                 _message = "Indexing key save error!";
                 return;
             }
-            _types = (String.IsNullOrEmpty(options) ? ".txt,.pdf,.doc" : options).Split(',')
-                .Select(t => t.Trim().ToLower()).Where(t => t.Length > 0)
-                .Select(t => t.StartsWith(".") ? t : "." + t).ToArray();
+            List<string> types = new List<string>();
+            foreach (string t in (String.IsNullOrEmpty(options) ? ".txt,.pdf,.doc" : options).Split(','))
+            {
+                string ext = t.Trim().ToLower();
+                if (ext.Length > 0)
+                    types.Add(ext.StartsWith(".") ? ext : "." + ext);
+            }
+            _types = types.ToArray();
             _miner = ConfigEditor.ReadSetting("TextMinerApplication");
             _counter = new EMailIndexer();
             _path = path;
@@ -94,6 +105,15 @@ namespace minermoleGUIcs.Indexers
                 doc["type"] = "string";
                 doc["description"] = "Keyword";
                 SaveKey(doc);
+                for (int i = 0; _pdfMeta && i < PdfKeys.Length; i++)
+                {
+                    doc = new BsonDocument();
+                    doc["order"] = 401 + i;
+                    doc["name"] = "PDF." + PdfKeys[i];
+                    doc["type"] = i < 5 ? "string" : "datetime";
+                    doc["description"] = "PDF: " + PdfKeys[i];
+                    SaveKey(doc);
+                }
             }
             catch
             {
@@ -107,18 +127,23 @@ namespace minermoleGUIcs.Indexers
             if ((string)doc["objtype"] != "file") return false;
             if (doc.Contains("zipped") && (bool)doc["zipped"]) return false;
             string type = doc.Contains("type") ? (string)doc["type"] : "";
-            if (!_types.Contains(type)) return false;
+            if (Array.IndexOf(_types, type) < 0) return false;
             // A document that can't be read, or a type with no text miner set, counts as not
             // indexed and leaves the entry unchanged.
             try
             {
-                string text = type == ".txt" ? File.ReadAllText((string)doc["fullname"]) : MineText((string)doc["fullname"]);
-                if (text == null) return false;
-                Hashtable words = _counter.GetKeywords(text);
-                BsonArray k = new BsonArray();
-                foreach (string s in words.Keys)
-                    k.Add(new BsonDocument().Add("word", s).Add("count", BsonValue.Create(words[s])));
-                doc["Keywords"] = k;
+                if (type == ".pdf" && _pdfMeta)
+                    doc["PDF"] = PdfMeta((string)doc["fullname"]);
+                else
+                {
+                    string text = type == ".txt" ? File.ReadAllText((string)doc["fullname"]) : MineText((string)doc["fullname"]);
+                    if (text == null) return false;
+                    Hashtable words = _counter.GetKeywords(text);
+                    BsonArray k = new BsonArray();
+                    foreach (string s in words.Keys)
+                        k.Add(new BsonDocument().Add("word", s).Add("count", BsonValue.Create(words[s])));
+                    doc["Keywords"] = k;
+                }
                 doc["indexedtime"] = DateTime.Now.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now));
                 things.Save(doc);
                 return true;
@@ -127,6 +152,28 @@ namespace minermoleGUIcs.Indexers
             {
             }
             return false;
+        }
+
+        /// <summary>
+        /// A PDF's document information, read with PdfPig: the fields it has of PdfKeys.
+        /// </summary>
+        private static BsonDocument PdfMeta(string fileName)
+        {
+            BsonDocument meta = new BsonDocument();
+            using (PdfDocument pdf = PdfDocument.Open(fileName))
+            {
+                DocumentInformation info = pdf.Information;
+                string[] values = { info.Title, info.Author, info.Subject, info.Keywords, info.Creator };
+                for (int i = 0; i < values.Length; i++)
+                    if (!String.IsNullOrEmpty(values[i]))
+                        meta[PdfKeys[i]] = values[i];
+                DateTimeOffset? created = info.GetCreatedDateTimeOffset(), modified = info.GetModifiedDateTimeOffset();
+                if (created.HasValue)
+                    meta["Created"] = created.Value.UtcDateTime;
+                if (modified.HasValue)
+                    meta["Modified"] = modified.Value.UtcDateTime;
+            }
+            return meta;
         }
 
         /// <summary>
