@@ -5,7 +5,7 @@ namespace ActiveDs
 {
     public interface IADsLargeInteger
     {
-        int HighPart { get; set; }
-        int LowPart { get; set; }
+        int HighPart { get; }
+        int LowPart { get; }
     }
 }

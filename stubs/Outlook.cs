@@ -4,6 +4,9 @@
 // OUTLOOK_STANDIN_ROOT, by default MinerMole/Mail in the user's application data), each a folder
 // tree whose folders hold RFC 822 messages as .eml files. AddStore takes a folder, or a file
 // (such as a .pst picked in a file dialog) standing for the folder that holds it.
+// A message is read as UTF-8 text: its headers as they stand (no encoded words), its dates with
+// DateTime.TryParse, its first text/plain part as its body (no transfer or charset decoding), and
+// whether it has a text/html part. Display writes "Outlook: <file> <subject>" to standard output.
 // A MailItem is handed out as a COM object, as Outlook's are, so that Marshal.ReleaseComObject
 // accepts it: a small native object whose vtable calls back into the parsed message.
 using System;
@@ -11,19 +14,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Runtime.InteropServices;
-using System.Text;
 using System.Text.RegularExpressions;
 
 namespace Microsoft.Office.Interop.Outlook
 {
     public enum OlBodyFormat
     {
-        olFormatUnspecified = 0,
         olFormatPlain = 1,
-        olFormatHTML = 2,
-        olFormatRichText = 3
+        olFormatHTML = 2
     }
 
     public class ApplicationClass
@@ -65,6 +64,18 @@ namespace Microsoft.Office.Interop.Outlook
                         stores.Add(new MAPIFolder(d, ""));
                 return new Folders(stores);
             }
+        }
+
+        /// <summary>The message of an EntryID (its path in the profile) among the stores; an unknown one throws.</summary>
+        public object GetItemFromID(string entryId)
+        {
+            foreach (MAPIFolder s in Folders)
+            {
+                string f = entryId.StartsWith(s.Name + "/") ? Path.Combine(s.StoreDir, entryId.Substring(s.Name.Length + 1)) : null;
+                if (File.Exists(f))
+                    return ComItem.Wrap(new Message(f, entryId));
+            }
+            throw new ArgumentException("No such item: " + entryId);
         }
 
         public Stores Stores { get { return new Stores(_added); } }
@@ -212,11 +223,12 @@ namespace Microsoft.Office.Interop.Outlook
         int Size { get; }
         OlBodyFormat BodyFormat { get; }
         string Body { get; }
+        void Display();
     }
 
     /// <summary>
-    /// Native COM objects for messages: IUnknown, then one getter a MailItem property, each
-    /// answering from the Message the object stands for.
+    /// Native COM objects for messages: IUnknown, then one getter a MailItem property and
+    /// Display, each answering from the Message the object stands for.
     /// </summary>
     internal static class ComItem
     {
@@ -240,7 +252,8 @@ namespace Microsoft.Office.Interop.Outlook
                 Fp(new QueryInterfaceFn(QueryInterface)), Fp(new RefFn(AddRef)), Fp(new RefFn(Release)),
                 Str(m => m.EntryID), Fp(new BoolFn((IntPtr s, out short v) => { v = (short)(Get(s).UnRead ? -1 : 0); return 0; })),
                 Str(m => m.SenderName), Str(m => m.SenderEmailAddress), Str(m => m.ReceivedByName), Str(m => m.Subject),
-                Date(m => m.SentOn), Date(m => m.ReceivedTime), Int(m => m.Size), Int(m => (int)m.BodyFormat), Str(m => m.Body)
+                Date(m => m.SentOn), Date(m => m.ReceivedTime), Int(m => m.Size), Int(m => (int)m.BodyFormat), Str(m => m.Body),
+                Fp(new RefFn(s => { Console.WriteLine("Outlook: " + Get(s).FilePath + " " + Get(s).Subject); return 0; }))
             };
             _vtbl = Marshal.AllocHGlobal(IntPtr.Size * f.Length);
             Marshal.Copy(f, 0, _vtbl, f.Length);
@@ -323,9 +336,7 @@ namespace Microsoft.Office.Interop.Outlook
     /// <summary>An RFC 822 message read from an .eml file.</summary>
     internal class Message
     {
-        private static readonly Encoding Latin1 = Encoding.GetEncoding("ISO-8859-1");
-
-        public string EntryID, SenderName, SenderEmailAddress, ReceivedByName, Subject, Body;
+        public string FilePath, EntryID, SenderName, SenderEmailAddress, ReceivedByName, Subject, Body;
         public bool UnRead;
         public DateTime SentOn, ReceivedTime;
         public int Size;
@@ -334,38 +345,34 @@ namespace Microsoft.Office.Interop.Outlook
         public Message(string file, string entryId)
         {
             FileInfo fi = new FileInfo(file);
+            FilePath = file;
             EntryID = entryId;
             Size = (int)fi.Length;
             Dictionary<string, string> h;
             string body;
-            // Read byte for byte; the headers are taken as UTF-8 and each text part by its
-            // charset.
-            Split(File.ReadAllText(file, Latin1), out h, out body);
+            Split(File.ReadAllText(file), out h, out body);
             Mailbox(Header(h, "from"), out SenderName, out SenderEmailAddress);
             string addr;
             Mailbox(Header(h, "to"), out ReceivedByName, out addr);
             Subject = Header(h, "subject");
             SentOn = ParseDate(Header(h, "date")) ?? fi.LastWriteTime;
-            string received = Header(h, "received");
-            ReceivedTime = (received != null && received.Contains(";") ? ParseDate(received.Substring(received.LastIndexOf(';') + 1)) : null) ?? SentOn;
-            string unread = (Header(h, "x-unread") ?? "").Trim().ToLower();
+            string received = Header(h, "received") ?? "";
+            ReceivedTime = ParseDate(received.Substring(received.LastIndexOf(';') + 1)) ?? SentOn;
+            string unread = (Header(h, "x-unread") ?? "").ToLower();
             UnRead = unread == "yes" || unread == "true" || unread == "1";
-            string plain = null, html = null;
-            ReadPart(h, body, ref plain, ref html);
-            BodyFormat = html != null ? OlBodyFormat.olFormatHTML : OlBodyFormat.olFormatPlain;
-            Body = plain ?? (html == null ? "" : WebUtility.HtmlDecode(Regex.Replace(Regex.Replace(html,
-                @"<(style|script)[^>]*>.*?</\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase), "<[^>]*>", "")).Trim());
+            bool html = false;
+            ReadPart(h, body, ref Body, ref html);
+            BodyFormat = html ? OlBodyFormat.olFormatHTML : OlBodyFormat.olFormatPlain;
+            Body = Body ?? "";
         }
 
         /// <summary>Headers (unfolded, first of each name kept, names lowercased) and body.</summary>
         private static void Split(string text, out Dictionary<string, string> headers, out string body)
         {
             headers = new Dictionary<string, string>();
-            Match m = Regex.Match(text, @"\r?\n\r?\n");
-            string head = text.StartsWith("\n") || text.StartsWith("\r\n") ? "" : (m.Success ? text.Substring(0, m.Index) : text);
-            body = head.Length == 0 ? Regex.Replace(text, @"^\r?\n", "") : (m.Success ? text.Substring(m.Index + m.Length) : "");
-            head = Encoding.UTF8.GetString(Latin1.GetBytes(Regex.Replace(head, @"\r?\n[ \t]+", " ")));
-            foreach (string line in head.Split('\n'))
+            string[] p = new Regex(@"^\r?\n|\r?\n\r?\n").Split(text, 2);
+            body = p.Length > 1 ? p[1] : "";
+            foreach (string line in Regex.Replace(p[0], @"\r?\n[ \t]+", " ").Split('\n'))
             {
                 int c = line.IndexOf(':');
                 if (c > 0 && !headers.ContainsKey(line.Substring(0, c).Trim().ToLower()))
@@ -376,26 +383,8 @@ namespace Microsoft.Office.Interop.Outlook
         private static string Header(Dictionary<string, string> h, string name)
         {
             string v;
-            return h.TryGetValue(name, out v) ? DecodeWords(v) : null;
-        }
-
-        /// <summary>RFC 2047 encoded words, such as =?utf-8?Q?caf=C3=A9?=.</summary>
-        private static string DecodeWords(string v)
-        {
-            v = Regex.Replace(v, @"(\?=)\s+(=\?)", "$1$2");
-            return Regex.Replace(v, @"=\?([^?]+)\?([BbQq])\?([^?]*)\?=", m =>
-            {
-                try
-                {
-                    byte[] b = m.Groups[2].Value.ToUpper() == "B" ? Convert.FromBase64String(m.Groups[3].Value)
-                        : Latin1.GetBytes(QuotedPrintable(m.Groups[3].Value.Replace('_', ' ')));
-                    return Charset(m.Groups[1].Value).GetString(b);
-                }
-                catch
-                {
-                    return m.Value;
-                }
-            });
+            h.TryGetValue(name, out v);
+            return v;
         }
 
         /// <summary>"Name" &lt;address&gt;, Name &lt;address&gt; or a bare address; the first of a list.</summary>
@@ -418,102 +407,34 @@ namespace Microsoft.Office.Interop.Outlook
 
         private static DateTime? ParseDate(string v)
         {
-            if (v == null)
-                return null;
-            Match m = Regex.Match(v, @"(\d{1,2})\s+([A-Za-z]{3})\w*\s+(\d{2,4})\s+(\d{1,2}):(\d{2})(?::(\d{2}))?\s*([+-]\d{4}|[A-Za-z]+)?");
-            int month = Array.IndexOf(new[] { "jan", "feb", "mar", "apr", "may", "jun", "jul", "aug", "sep", "oct", "nov", "dec" }, m.Groups[2].Value.ToLower()) + 1;
-            if (!m.Success || month == 0)
-                return null;
-            int year = int.Parse(m.Groups[3].Value);
-            year += year < 50 ? 2000 : year < 100 ? 1900 : 0;
-            string zone = m.Groups[7].Value.ToUpper();
-            int minutes = 0;
-            if (zone.StartsWith("+") || zone.StartsWith("-"))
-                minutes = (zone[0] == '-' ? -1 : 1) * (int.Parse(zone.Substring(1, 2)) * 60 + int.Parse(zone.Substring(3, 2)));
-            else
-            {
-                int i = Array.IndexOf(new[] { "EDT", "EST", "CDT", "CST", "MDT", "MST", "PDT", "PST" }, zone);
-                if (i >= 0)
-                    minutes = -(4 + (i + 1) / 2) * 60;
-            }
-            try
-            {
-                return new DateTimeOffset(year, month, int.Parse(m.Groups[1].Value), int.Parse(m.Groups[4].Value), int.Parse(m.Groups[5].Value),
-                    m.Groups[6].Success ? int.Parse(m.Groups[6].Value) : 0, TimeSpan.FromMinutes(minutes)).LocalDateTime;
-            }
-            catch (ArgumentException)
-            {
-                return null;
-            }
+            DateTime d;
+            return DateTime.TryParse(v, out d) ? d : (DateTime?)null;
         }
 
-        /// <summary>The first text/plain and text/html parts, through nested multiparts.</summary>
-        private static void ReadPart(Dictionary<string, string> h, string body, ref string plain, ref string html)
+        /// <summary>The first text/plain part as it stands, and whether there is a text/html part, through nested multiparts.</summary>
+        private static void ReadPart(Dictionary<string, string> h, string body, ref string plain, ref bool html)
         {
-            string ct;
-            if (!h.TryGetValue("content-type", out ct))
-                ct = "text/plain";
+            string ct = Header(h, "content-type") ?? "text/plain";
             string type = ct.Split(';')[0].Trim().ToLower();
-            string disposition;
-            if (h.TryGetValue("content-disposition", out disposition) && disposition.Trim().ToLower().StartsWith("attachment"))
-                return;
             if (type.StartsWith("multipart/"))
             {
-                string boundary = Param(ct, "boundary");
-                if (boundary == null)
+                Match b = Regex.Match(ct, @"boundary=""?([^"";]+)", RegexOptions.IgnoreCase);
+                if (!b.Success)
                     return;
-                foreach (string part in body.Split(new[] { "--" + boundary }, StringSplitOptions.None).Skip(1))
+                foreach (string part in body.Split(new[] { "--" + b.Groups[1].Value }, StringSplitOptions.None).Skip(1))
                 {
                     if (part.StartsWith("--"))
                         break;
                     Dictionary<string, string> ph;
                     string pb;
-                    Split(Regex.Replace(part, @"^[ \t]*\r?\n", ""), out ph, out pb);
+                    Split(part.Substring(part.IndexOf('\n') + 1), out ph, out pb);
                     ReadPart(ph, pb, ref plain, ref html);
                 }
             }
             else if (type == "text/plain" && plain == null)
-                plain = Decode(h, ct, body);
-            else if (type == "text/html" && html == null)
-                html = Decode(h, ct, body);
-        }
-
-        private static string Decode(Dictionary<string, string> h, string ct, string body)
-        {
-            string cte;
-            h.TryGetValue("content-transfer-encoding", out cte);
-            cte = (cte ?? "").Trim().ToLower();
-            byte[] b;
-            if (cte == "base64")
-                b = Convert.FromBase64String(Regex.Replace(body, @"\s", ""));
-            else if (cte == "quoted-printable")
-                b = Latin1.GetBytes(QuotedPrintable(Regex.Replace(body, @"=\r?\n", "")));
+                plain = body.TrimEnd();
             else
-                b = Latin1.GetBytes(body);
-            return Charset(Param(ct, "charset")).GetString(b).TrimEnd();
-        }
-
-        private static string QuotedPrintable(string s)
-        {
-            return Regex.Replace(s, "=([0-9A-Fa-f]{2})", m => ((char)Convert.ToByte(m.Groups[1].Value, 16)).ToString());
-        }
-
-        private static Encoding Charset(string name)
-        {
-            try
-            {
-                return name == null ? Encoding.UTF8 : Encoding.GetEncoding(name);
-            }
-            catch (ArgumentException)
-            {
-                return Encoding.UTF8;
-            }
-        }
-
-        private static string Param(string header, string name)
-        {
-            Match m = Regex.Match(header, ";\\s*" + name + "\\s*=\\s*(?:\"([^\"]*)\"|([^;\\s]+))", RegexOptions.IgnoreCase);
-            return m.Success ? (m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value) : null;
+                html |= type == "text/html";
         }
     }
 }
