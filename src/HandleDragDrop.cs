@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Windows.Forms;
 
 namespace minermoleGUIcs
@@ -23,7 +22,10 @@ namespace minermoleGUIcs
             string[] files = e.Data.GetData(DataFormats.FileDrop) as string[];
             if (files == null || files.Length == 0 || DroppedEvent == null)
                 return;
-            DroppedEvent(files, files.All(f => File.Exists(f) || Directory.Exists(f)), target);
+            bool local = true;
+            foreach (string f in files)
+                local = local && (File.Exists(f) || Directory.Exists(f));
+            DroppedEvent(files, local, target);
         }
 
         public static void HandleEnter(ref DragEventArgs e, char target)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Windows.Forms;
 using minermoleGUIcs.Data;
 using MongoDB.Bson;
@@ -89,7 +88,10 @@ namespace minermoleGUIcs
                         continue;
                     }
                     BsonDocument a = AsOperators(cur), b = AsOperators(v);
-                    if (b.Names.Any(a.Contains))
+                    bool clash = false;
+                    foreach (string n in b.Names)
+                        clash = clash || a.Contains(n);
+                    if (clash)
                         and.Add(new BsonDocument(row.Text, v.DeepClone()));
                     else
                     {
@@ -182,7 +184,12 @@ namespace minermoleGUIcs
 
         private static bool IsOperators(BsonValue v)
         {
-            return v.IsBsonDocument && v.AsBsonDocument.ElementCount > 0 && v.AsBsonDocument.Names.All(n => n.StartsWith("$"));
+            if (!v.IsBsonDocument || v.AsBsonDocument.ElementCount == 0)
+                return false;
+            foreach (string n in v.AsBsonDocument.Names)
+                if (!n.StartsWith("$"))
+                    return false;
+            return true;
         }
 
         /// <summary>
@@ -207,7 +214,11 @@ namespace minermoleGUIcs
 
         private List<ListViewItem> Rows(string field)
         {
-            return lvQuery.Items.Cast<ListViewItem>().Where(r => r.Text == field).ToList();
+            List<ListViewItem> rows = new List<ListViewItem>();
+            foreach (ListViewItem r in lvQuery.Items)
+                if (r.Text == field)
+                    rows.Add(r);
+            return rows;
         }
 
         private void RemoveRows(string field)
@@ -222,7 +233,11 @@ namespace minermoleGUIcs
         /// </summary>
         private void AddRows(string field, BsonValue value)
         {
-            if (IsOperators(value) && value.AsBsonDocument.Elements.All(el => Describe(new BsonDocument(el.Name, el.Value), out _, out _)))
+            bool split = IsOperators(value);
+            if (split)
+                foreach (BsonElement el in value.AsBsonDocument)
+                    split = split && Describe(new BsonDocument(el.Name, el.Value), out _, out _);
+            if (split)
                 foreach (BsonElement el in value.AsBsonDocument)
                     AddRow(field, new BsonDocument(el.Name, el.Value));
             else
@@ -274,7 +289,9 @@ namespace minermoleGUIcs
                 {
                     if (!el.Value.IsBsonArray)
                         return false;
-                    List<string> items = el.Value.AsBsonArray.Select(Format).ToList();
+                    List<string> items = new List<string>();
+                    foreach (BsonValue item in el.Value.AsBsonArray)
+                        items.Add(Format(item));
                     if (items.Contains(null))
                         return false;
                     text = string.Join(", ", items.ToArray());
@@ -324,7 +341,10 @@ namespace minermoleGUIcs
                 case "exists":
                     return new BsonDocument("$exists", text.Trim().Length == 0 || ToBool(text));
                 case "in":
-                    return new BsonDocument("$in", new BsonArray(text.Split(',').Select(s => ToValue(type, s.Trim()))));
+                    BsonArray values = new BsonArray();
+                    foreach (string s in text.Split(','))
+                        values.Add(ToValue(type, s.Trim()));
+                    return new BsonDocument("$in", values);
                 case "=":
                     return ToValue(type, text);
                 default:
@@ -395,7 +415,7 @@ namespace minermoleGUIcs
 
         private void btRemove_Click(object sender, EventArgs e)
         {
-            foreach (ListViewItem row in lvQuery.SelectedItems.Cast<ListViewItem>().ToList())
+            foreach (ListViewItem row in new System.Collections.ArrayList(lvQuery.SelectedItems))
                 lvQuery.Items.Remove(row);
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using minermoleGUIcs.Unmanaged;
@@ -24,12 +23,17 @@ namespace minermoleGUIcs
 
         public void ShowContextMenu(FileInfo[] files, Point screenPt)
         {
-            Show(files[0].DirectoryName, files.Select(f => f.Name).ToArray(), screenPt);
+            Show(files[0].DirectoryName, Array.ConvertAll(files, ItemName), screenPt);
         }
 
         public void ShowContextMenu(DirectoryInfo[] dirs, Point screenPt)
         {
-            Show(dirs[0].Parent.FullName, dirs.Select(d => d.Name).ToArray(), screenPt);
+            Show(dirs[0].Parent.FullName, Array.ConvertAll(dirs, ItemName), screenPt);
+        }
+
+        private static string ItemName(FileSystemInfo item)
+        {
+            return item.Name;
         }
 
         private static void Check(int hr, string what)
@@ -105,10 +109,14 @@ namespace minermoleGUIcs
                     DestroyHandle();
                 _menu2 = null;
                 _menu3 = null;
-                foreach (var p in pidls.Concat(new[] { folderPidl }).Where(p => p != IntPtr.Zero))
-                    Marshal.FreeCoTaskMem(p);
-                foreach (var o in new object[] { menu, parent, desktop }.Where(o => o != null))
-                    Marshal.ReleaseComObject(o);
+                foreach (var p in pidls)
+                    if (p != IntPtr.Zero)
+                        Marshal.FreeCoTaskMem(p);
+                if (folderPidl != IntPtr.Zero)
+                    Marshal.FreeCoTaskMem(folderPidl);
+                foreach (var o in new object[] { menu, parent, desktop })
+                    if (o != null)
+                        Marshal.ReleaseComObject(o);
             }
         }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Security.AccessControl;
 using System.Text.RegularExpressions;
 using System.Threading;
@@ -62,7 +61,7 @@ namespace minermoleGUIcs
                 {
                     _dokan = dokan;
                     using (var instance = new DokanInstanceBuilder(dokan)
-                        .ConfigureOptions(o => { o.MountPoint = _drive + @":\"; o.Options = DokanOptions.FixedDrive | DokanOptions.WriteProtection; })
+                        .ConfigureOptions(SetOptions)
                         .Build(this))
                         instance.WaitForFileSystemClosed(uint.MaxValue);
                 }
@@ -72,6 +71,12 @@ namespace minermoleGUIcs
                 minermoleBL.WriteLog("minermoleFSmain", "Mount " + _drive + ": " + e.Message);
             }
             _mounted = false;
+        }
+
+        private void SetOptions(DokanNet.Native.DOKAN_OPTIONS o)
+        {
+            o.MountPoint = _drive + @":\";
+            o.Options = DokanOptions.FixedDrive | DokanOptions.WriteProtection;
         }
 
         public void UnMount()
@@ -137,7 +142,10 @@ namespace minermoleGUIcs
             {
                 if (!e.Dir)
                     return null;
-                var child = Children(e.Doc).FirstOrDefault(c => string.Equals(c.Key, part, StringComparison.OrdinalIgnoreCase));
+                var child = new KeyValuePair<string, BsonDocument>();
+                foreach (var c in Children(e.Doc))
+                    if (child.Key == null && string.Equals(c.Key, part, StringComparison.OrdinalIgnoreCase))
+                        child = c;
                 if (child.Value == null)
                     return null;
                 e = new Entry { Doc = child.Value, Dir = IsDir(child.Value) };
@@ -253,7 +261,9 @@ namespace minermoleGUIcs
             var e = (Entry)info.Context;
             if (!e.Dir)
                 return DokanResult.NotADirectory;
-            files = Children(e.Doc).Select(c => Info(c.Key, new Entry { Doc = c.Value, Dir = IsDir(c.Value) })).ToList();
+            files = new List<FileInformation>();
+            foreach (var c in Children(e.Doc))
+                files.Add(Info(c.Key, new Entry { Doc = c.Value, Dir = IsDir(c.Value) }));
             return DokanResult.Success;
         }
 
@@ -273,7 +283,9 @@ namespace minermoleGUIcs
         public NtStatus GetDiskFreeSpace(out long freeBytesAvailable, out long totalNumberOfBytes, out long totalNumberOfFreeBytes, IDokanFileInfo info)
         {
             freeBytesAvailable = totalNumberOfFreeBytes = 0;
-            totalNumberOfBytes = Children(null).Sum(c => c.Value.GetValue("size", 0).ToInt64());
+            totalNumberOfBytes = 0;
+            foreach (var c in Children(null))
+                totalNumberOfBytes = checked(totalNumberOfBytes + c.Value.GetValue("size", 0).ToInt64());
             return DokanResult.Success;
         }
 
