@@ -263,6 +263,7 @@ namespace minermoleGUIcs
             // 
             this.tstbPage.Name = "tstbPage";
             this.tstbPage.Size = new System.Drawing.Size(50, 25);
+            this.tstbPage.TextBox.MinimumSize = new System.Drawing.Size(50, 0);
             this.tstbPage.ToolTipText = "Page; type a page number and press Enter";
             this.tstbPage.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.tstbPage_KeyPress);
             // 
