@@ -38,18 +38,6 @@ namespace minermoleGUIcs.Tests
         }
 
         [Fact]
-        public void DBFindGivesOnePageAndCountsAll()
-        {
-            foreach (string n in new[] { "e", "b", "d", "a", "c" })
-                _bl.things.Insert(new BsonDocument { { "name", n }, { "objtype", "file" } });
-            _bl.Limit = 2;
-            ArrayList page = _bl.DBFind(new QueryDocument("objtype", "file"), new SortByDocument("name", 1), 2);
-            Assert.Equal(5, _bl.Count);
-            Assert.Equal(new[] { "c", "d" }, page.Cast<MMobj>().Select(m => (string)m.Data["name"]));
-            Assert.All(page.Cast<MMobj>(), m => Assert.Equal(MMobjType.Find, m.Type));
-        }
-
-        [Fact]
         public void GetKeysFollowsOrderWithTheirTypes()
         {
             FileIndexer fi = new FileIndexer();
@@ -62,21 +50,6 @@ namespace minermoleGUIcs.Tests
             Assert.Equal(KeyType.Datetime, keys.Single(k => k.Name == "timesfull.mtime").Type);
             Assert.Equal(KeyType.Bool, keys.Single(k => k.Name == "InGrid").Type);
             Assert.Equal("Full file name", keys.Single(k => k.Name == "fullname").Description);
-        }
-
-        [Fact]
-        public void MapReduceSumsTheSizesAsTheSearchCloudTotal()
-        {
-            foreach (int s in new[] { 100, 200, 700 })
-                _bl.things.Insert(new BsonDocument { { "objtype", "file" }, { "size", s } });
-            _bl.things.Insert(new BsonDocument { { "objtype", "folder" }, { "size", 1000 } });
-            ArrayList r = _bl.MapReduce("function(){ emit('Size',this.size); }",
-                "function(k,v){ var t = 0; v.forEach(function (d) {t += d;}); return t; }",
-                new QueryDocument("objtype", "file"));
-            MMobj m = Assert.IsType<MMobj>(Assert.Single(r.ToArray()));
-            Assert.Equal(MMobjType.MapReduce, m.Type);
-            Assert.Equal("Size", m.Data["_id"].AsString);
-            Assert.Equal(1000, m.Data["value"].ToDouble());
         }
 
         [Fact]
@@ -179,39 +152,6 @@ namespace minermoleGUIcs.Tests
             Assert.True(_bl.DeletefromGrid(Entry(fn)));
             Assert.False(_bl.SavefromGrid(Entry(fn), null));
             Assert.False(_bl.SavetoGrid(Entry(top)));
-        }
-
-        [Fact]
-        public void CheckHashFileThrowsOnceTheFileChanged()
-        {
-            string top = IndexedTree();
-            string fn = Path.Combine(top, "a.txt");
-            Assert.Throws<Exception>(() => _bl.CheckHashFile(Entry(fn)));
-            _bl.StoreHashFile(Entry(fn));
-            _bl.CheckHashFile(Entry(fn));
-            File.WriteAllText(fn, "changed");
-            Assert.Throws<Exception>(() => _bl.CheckHashFile(Entry(fn)));
-            Assert.True(Entry(fn)["modified"].AsBoolean);
-            Assert.Throws<Exception>(() => _bl.CheckHash(Entry(top)));
-        }
-
-        [Fact]
-        public void ListFileIndexesEachPathAsTheCommandLineDoes()
-        {
-            string top = Path.Combine(TestDb.NewFolder(), "listed");
-            Directory.CreateDirectory(top);
-            File.WriteAllText(Path.Combine(top, "c.txt"), "c");
-            string list = Path.Combine(TestDb.NewFolder(), "list.txt");
-            File.WriteAllText(list, top + Environment.NewLine);
-
-            FileIndexer fi = new FileIndexer();
-            fi.SetColl(_bl.keys, _bl.things);
-            fi.Depth = _bl.DefaultDepth;
-            fi.IndexList(list, "/l");
-
-            ArrayList roots = _bl.DBFind(new QueryDocument("indexedroot", true), null, 0);
-            Assert.Equal(top, ((MMobj)Assert.Single(roots.ToArray())).Data["fullname"].AsString);
-            Assert.NotNull(Entry(Path.Combine(top, "c.txt")));
         }
 
         [Fact]

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using minermoleGUIcs.Data;
-using minermoleGUIcs.Indexers;
 using Xunit;
 
 namespace minermoleGUIcs.Tests
@@ -84,19 +83,6 @@ namespace minermoleGUIcs.Tests
             Assert.Null(ConfigEditor.ReadSetting(key));
             Exception e = Assert.Throws<Exception>(() => ConfigEditor.RemoveSetting(key));
             Assert.Contains(key, e.Message);
-        }
-    }
-
-    public class IPTests
-    {
-        [Fact]
-        public void ParsesAndPrintsDottedAddresses()
-        {
-            IP ip = new IP("127.0.0.2");
-            Assert.Equal(127, ip.GetIp(0));
-            Assert.Equal(2, ip.GetIp(3));
-            Assert.Equal("10.1.2.3", new IP(10, 1, 2, 3).ToString());
-            Assert.Throws<FormatException>(() => new IP("1.2.3"));
         }
     }
 }

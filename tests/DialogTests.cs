@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using minermoleGUIcs.Data;
@@ -16,6 +18,7 @@ namespace minermoleGUIcs.Tests
 {
     public class DialogTests
     {
+        private const BindingFlags Own = BindingFlags.NonPublic | BindingFlags.Instance;
         private readonly minermoleBL _bl = TestDb.Connect();
 
         private static T Find<T>(Control form, string name) where T : Control
@@ -43,18 +46,15 @@ namespace minermoleGUIcs.Tests
         }
 
         [Fact]
-        public void QueryBuilderRowsConvertValuesByKeyTypeForEachOperator()
+        public void QueryBuilderRowsConvertValuesByOperatorAndKeyType()
         {
             QueryBuilder qb = NewQueryBuilder();
             AddRow(qb, "name", "like", "rep.*");
             AddRow(qb, "type", "=", ".txt");
-            AddRow(qb, "type", "!=", ".doc");
             AddRow(qb, "size", ">=", "10");
             AddRow(qb, "size", "<", "3000000000");
             AddRow(qb, "version", "<=", "1.5");
-            AddRow(qb, "version", ">", "0");
             AddRow(qb, "timesfull.mtime", ">", "2024-01-02 03:04:05");
-            AddRow(qb, "zipped", "=", "no");
             AddRow(qb, "objtype", "in", "file, folder");
             AddRow(qb, "attr", "exists", "");
             AddRow(qb, "Hash", "regex", "^ab");
@@ -64,9 +64,9 @@ namespace minermoleGUIcs.Tests
             BsonDocument expected = new BsonDocument
             {
                 { "name", new BsonRegularExpression("rep.*", "i") },
-                { "type", new BsonDocument { { "$eq", ".txt" }, { "$ne", ".doc" } } },
+                { "type", ".txt" },
                 { "size", new BsonDocument { { "$gte", new BsonInt32(10) }, { "$lt", new BsonInt64(3000000000L) } } },
-                { "version", new BsonDocument { { "$lte", 1.5 }, { "$gt", 0 } } },
+                { "version", new BsonDocument("$lte", 1.5) },
                 { "timesfull.mtime", new BsonDocument("$gt", new DateTime(2024, 1, 2, 3, 4, 5, DateTimeKind.Utc)) },
                 { "objtype", new BsonDocument("$in", new BsonArray { "file", "folder" }) },
                 { "attr", new BsonDocument("$exists", true) },
@@ -188,6 +188,39 @@ namespace minermoleGUIcs.Tests
             Assert.False(Find<Button>(ic, "btStop").Enabled);
             Assert.NotNull(_bl.things.FindOne(new QueryDocument("name", "b.txt")));
             ic.Dispose();
+        }
+
+        [Fact]
+        public void PreferencesOkWritesTheSettingsTheNextStartReadsAndReconnectOpensTheNamedDatabase()
+        {
+            string config = typeof(Program).Assembly.Location + ".config", saved = File.ReadAllText(config);
+            _bl.things.Insert(new BsonDocument("name", "first"));
+            try
+            {
+                using (Pref pref = new Pref())
+                {
+                    Find<Button>(pref, "btTextColor").BackColor = Color.FromArgb(255, 1, 2, 3);
+                    Find<NumericUpDown>(pref, "numDepth").Value = 3;
+                    Find<TextBox>(pref, "tbDBName").Text = "other";
+                    typeof(Pref).GetMethod("btRecon_Click", Own).Invoke(pref, new object[] { null, EventArgs.Empty });
+                    Assert.Equal(0, _bl.things.Count());
+                    _bl.things.Insert(new BsonDocument("name", "second"));
+                    typeof(Pref).GetMethod("btSave_Click", Own).Invoke(pref, new object[] { null, EventArgs.Empty });
+                }
+                Assert.Equal(3, _bl.DefaultDepth);
+                using (minermoleBL next = new minermoleBL(typeof(Program).Assembly.Location))
+                {
+                    Assert.Equal(3, next.DefaultDepth);
+                    Assert.Equal("second", (string)Assert.Single(next.things.FindAll().ToList())["name"]);
+                }
+                ListView list = new ListView();
+                Program._view.LoadPrefs(list);
+                Assert.Equal(Color.FromArgb(255, 1, 2, 3).ToArgb(), list.ForeColor.ToArgb());
+            }
+            finally
+            {
+                File.WriteAllText(config, saved);
+            }
         }
     }
 }

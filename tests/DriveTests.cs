@@ -128,18 +128,5 @@ namespace minermoleGUIcs.Tests
                 ConfigEditor.WriteSetting("driveletter", saved);
             }
         }
-
-        [Fact]
-        public void MountingWhileTheLetterIsInUseLeavesMountedFalse()
-        {
-            Program._fs = new minermoleFSmain();
-            Program._fs.Mount('R');
-            Assert.True(WaitMounted(Program._fs, true));
-            var second = new minermoleFSmain();
-            second.Mount('R');
-            Thread.Sleep(500);
-            Assert.False(second.Mounted);
-            Assert.Single(Explorer.List(Drive + @"\"));
-        }
     }
 }

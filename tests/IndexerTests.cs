@@ -331,15 +331,7 @@ namespace minermoleGUIcs.Tests
         [Fact]
         public void DSindexerStoresTheDirectorysUser()
         {
-            try
-            {
-                using (TcpClient c = new TcpClient("localhost", 389)) { }
-            }
-            catch (SocketException)
-            {
-                Console.WriteLine("DSindexer test skipped: no slapd on localhost:389 (stubs/ldap/start-slapd starts one)");
-                return;
-            }
+            // The private slapd of stubs/ldap/ (.ci/run starts it) must answer.
             // One user: under Mono, closing one search result's entry ends the search.
             Assert.Equal("Indexed 1", Run(new DSindexer(), "(mail=bob.smith@example.org)", null));
             BsonDocument u = _bl.things.FindOne(new QueryDocument("objtype", "user"));

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Windows.Forms;
 using Xunit;
 
 // Tests share Program._bl and the settings file, so they run one at a time.
@@ -33,6 +35,38 @@ namespace minermoleGUIcs.Tests
             string dir = Path.Combine(Path.GetTempPath(), "mmfiles-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             return dir;
+        }
+
+        /// <summary>
+        /// Answers the modal dialogs that open next, in turn, as their user would: a DialogResult
+        /// closes a message box with that button; a text is typed into the dialog's empty name box
+        /// (a SaveQuery's, a file dialog's) and its default button pressed. Any further dialog gets
+        /// Abort, so that a test fails rather than waits. Dispose to stop.
+        /// </summary>
+        public static Timer Answer(params object[] answers)
+        {
+            Queue<object> left = new Queue<object>(answers);
+            Timer t = new Timer { Interval = 50 };
+            t.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                    if (f.Modal)
+                    {
+                        object a = left.Count > 0 ? left.Dequeue() : DialogResult.Abort;
+                        if (a is DialogResult)
+                        {
+                            f.DialogResult = (DialogResult)a;
+                            return;
+                        }
+                        foreach (Control c in f.Controls)
+                            if ((c is TextBox || c.GetType() == typeof(ComboBox)) && c.Text == "")
+                                c.Text = (string)a;
+                        f.AcceptButton.PerformClick();
+                        return;
+                    }
+            };
+            t.Start();
+            return t;
         }
     }
 }

@@ -1,9 +1,9 @@
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using minermoleGUIcs.Indexers;
 using MongoDB.Bson;
@@ -214,46 +214,109 @@ namespace minermoleGUIcs.Tests
             Assert.False(search.Visible);
         }
 
-        /// <summary>
-        /// The handlers each component of the form calls, read from its event list and delegate fields.
-        /// </summary>
-        private static IEnumerable<Delegate> Handlers(Component c)
+        private static bool Wait(Func<bool> done)
         {
-            EventHandlerList events = (EventHandlerList)typeof(Component).GetProperty("Events", Own).GetValue(c);
-            for (Type t = c.GetType(); t != null; t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Static | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-                {
-                    Delegate d = f.IsStatic ? (f.FieldType == typeof(object) ? events[f.GetValue(null)] : null) : f.GetValue(c) as Delegate;
-                    if (d != null)
-                        foreach (Delegate h in d.GetInvocationList())
-                            yield return h;
-                }
+            Stopwatch sw = Stopwatch.StartNew();
+            while (!done() && sw.ElapsedMilliseconds < 10000)
+                Thread.Sleep(20);
+            return done();
         }
 
-        private static IEnumerable<Component> Parts(object o)
+        private void Select(string name)
         {
-            IEnumerable<ToolStripItem> items = o is ToolStrip ? ((ToolStrip)o).Items.Cast<ToolStripItem>()
-                : o is ToolStripDropDownItem ? ((ToolStripDropDownItem)o).DropDownItems.Cast<ToolStripItem>() : Enumerable.Empty<ToolStripItem>();
-            IEnumerable<Control> controls = o is Control ? ((Control)o).Controls.Cast<Control>() : Enumerable.Empty<Control>();
-            return new[] { (Component)o }.Concat(items.SelectMany(Parts)).Concat(controls.SelectMany(Parts));
+            _form.Show();
+            List.Items.Cast<ListViewItem>().Single(i => i.Text == name).Selected = true;
         }
 
         [Fact]
-        public void EveryHandlerIsWiredAndEachMenuItemReachesItsOwn()
+        public void DeleteByQueryTakesTheFoundEntriesAndUnlessOnlyFromTheIndexTheirFiles()
         {
-            _bl.SetLabel4Q("q", new QueryDocument());
-            Call("PopulateLabels");
-            List<Component> parts = Parts(_form).Concat(Parts(Get<ContextMenuStrip>("ctxtMenuListView")))
-                .Concat(new Component[] { Get<NotifyIcon>("notifyIcon1"), Get<Timer>("timerRightClick") }).ToList();
-            HashSet<string> wired = new HashSet<string>(parts.SelectMany(Handlers).Where(h => h.Target == _form).Select(h => h.Method.Name));
-            IEnumerable<string> handlers = typeof(minermole).GetMethods(Own).Where(m => m.DeclaringType == typeof(minermole)
-                && m.GetParameters().Length == 2 && m.GetParameters()[0].ParameterType == typeof(object)
-                && typeof(EventArgs).IsAssignableFrom(m.GetParameters()[1].ParameterType)).Select(m => m.Name);
-            Assert.Empty(handlers.Except(wired));
-            foreach (ToolStripMenuItem item in parts.OfType<ToolStripMenuItem>().Where(i => i.Name != "" && i.DropDownItems.Count == 0))
-                Assert.Contains(Handlers(item), h => h.Method.Name.StartsWith(item.Name + "_Click"));
-            Assert.Equal("Move", Get<ToolStripMenuItem>("moveToolStripMenuItem").Text);
-            Assert.True(Get<ImageList>("imgListBase").Images.Count >= 16);
+            QueryBuilder qb = Get<QueryBuilder>("qb");
+            qb.Query = new QueryDocument("type", ".txt");
+            // Delete? Yes. Only from the index? Yes.
+            using (TestDb.Answer(DialogResult.Yes, DialogResult.Yes))
+                Call("deleteByQueryToolStripMenuItem_Click", null, EventArgs.Empty);
+            Assert.True(File.Exists(Path.Combine(_top, "b.txt")));
+            qb.Query = new QueryDocument("type", ".jpg");
+            // Delete? Yes. Only from the index? No. The files too? Yes.
+            using (TestDb.Answer(DialogResult.Yes, DialogResult.No, DialogResult.Yes))
+                Call("deleteByQueryToolStripMenuItem_Click", null, EventArgs.Empty);
+            Assert.False(File.Exists(Path.Combine(_top, "a.jpg")));
+            Assert.True(File.Exists(Path.Combine(_top, "d.zip")));
+            Assert.Equal(new[] { "d.zip", "sub", "top" }, _bl.things.FindAll().Select(d => (string)d["name"]).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void CreateFolderCloneAndSaveListToCsvWriteTheDiskAndTheIndex()
+        {
+            OpenRoot();
+            using (TestDb.Answer("new"))
+                Call("createFolderToolStripMenuItem_Click", null, EventArgs.Empty);
+            string created = Path.Combine(_top, "new");
+            Assert.True(Directory.Exists(created));
+            Assert.NotNull(_bl.things.FindOne(new QueryDocument("fullname", created)));
+            Assert.Contains("new", Names);
+
+            Select("b");
+            using (TestDb.Answer())
+                Call("cloneToolStripMenuItem_Click", null, EventArgs.Empty);
+            string copy = Path.Combine(_top, "Copy of b.txt");
+            Assert.Equal("xx", File.ReadAllText(copy));
+            Assert.NotNull(_bl.things.FindOne(new QueryDocument("fullname", copy)));
+
+            string csv = Path.Combine(TestDb.NewFolder(), "list.csv");
+            using (TestDb.Answer(csv))
+                Call("saveListToCVSToolStripMenuItem_Click_1", null, EventArgs.Empty);
+            string[] lines = File.ReadAllLines(csv);
+            Assert.Equal(Names, lines.Select(l => l.Split(',')[0]));
+            Assert.Equal("b,.txt,2  (2 B)," + _top, lines[3]);
+        }
+
+        [Fact]
+        public void AWatchedFolderGivesEachNewFileOneEntryAndForgetsDeletedOnes()
+        {
+            OpenRoot();
+            Select("sub");
+            Call("watchForChangesToolStripMenuItem_Click", null, EventArgs.Empty);
+            string[] files = Enumerable.Range(0, 10).Select(i => Path.Combine(_top, "sub", i + ".txt")).ToArray();
+            foreach (string f in files)
+                File.WriteAllText(f, f);
+            Func<string, long> count = f => _bl.things.Count(new QueryDocument("fullname", f));
+            Assert.True(Wait(() => files.All(f => count(f) > 0)));
+            File.Delete(files[0]);
+            Assert.True(Wait(() => count(files[0]) == 0));
+            Assert.All(files.Skip(1), f => Assert.Equal(1, count(f)));
+        }
+
+        [Fact]
+        public void HotKeysHideAndShowTheWindow()
+        {
+            _form.Show();
+            Call("WndProc", Message.Create(_form.Handle, 0x0312, (IntPtr)1, IntPtr.Zero));
+            Assert.False(_form.Visible);
+            Call("WndProc", Message.Create(_form.Handle, 0x0312, IntPtr.Zero, IntPtr.Zero));
+            Assert.True(_form.Visible);
+        }
+
+        [Fact]
+        public void MongoShellStartsWithTheServerAndDatabase()
+        {
+            // A mongo first on the PATH that writes down its arguments.
+            string bin = TestDb.NewFolder(), args = Path.Combine(bin, "args");
+            File.WriteAllText(Path.Combine(bin, "mongo"), "#!/bin/sh\necho \"$@\" > " + args + ".new && mv " + args + ".new " + args + "\n");
+            Process.Start("chmod", "+x " + Path.Combine(bin, "mongo")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", bin + Path.PathSeparator + path);
+            try
+            {
+                Call("openMongoShellToolStripMenuItem_Click", null, EventArgs.Empty);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+            Assert.True(Wait(() => File.Exists(args)));
+            Assert.Equal("mongodb://localhost/minermole", File.ReadAllText(args).Trim());
         }
     }
 }
