@@ -104,12 +104,54 @@ namespace minermoleGUIcs.Tests
                 bmp.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
                 a["Image"] = new BsonDocument("Thumbnail", Convert.ToBase64String(ms.ToArray()));
             }
+            // EXIF without an embedded thumbnail: the generated one under Image is shown.
+            a["EXIF"] = new BsonDocument("Make", "Canon");
             _bl.things.Save(a);
             _form.Show();
-            OpenRoot();
-            Call("thumbnailsToolStripMenuItem_Click", null, EventArgs.Empty);
+            using (TestDb.Answer())
+            {
+                // Details view first, then thumbnails.
+                OpenRoot();
+                Call("thumbnailsToolStripMenuItem_Click", null, EventArgs.Empty);
+            }
             // The 16 base icons come first; a thumbnail takes a slot after them.
             Assert.True(List.Items.Cast<ListViewItem>().Single(i => ((BsonDocument)i.SubItems[0].Tag)["_id"] == a["_id"]).ImageIndex >= 16);
+        }
+
+        [Fact]
+        public void QueryMenuActsOnTheQueryAfterRightClicksInTheList()
+        {
+            _form.Show();
+            OpenRoot();
+            List.Items[1].Selected = true;
+            ContextMenuStrip menu = Get<ContextMenuStrip>("ctxtMenuListView");
+            for (int i = 0; i < 2; i++)
+            {
+                // A right-click in the list (WM_CONTEXTMENU) opens the menu for the selection.
+                Message m = Message.Create(List.Handle, 0x007B, List.Handle, (IntPtr)0x00500050);
+                typeof(Control).GetMethod("WndProc", Own).Invoke(List, new object[] { m });
+                Assert.True(menu.Visible && Get<bool>("_ctx4ListView"));
+                menu.Close();
+                Get<Button>("btDoQuery").PerformClick();
+                Assert.True(menu.Visible && !Get<bool>("_ctx4ListView"));
+                menu.Close();
+            }
+        }
+
+        [Fact]
+        public void QueryBuilderRowsOnOneFieldWithOneOperatorFindWhatBothMatch()
+        {
+            QueryBuilder qb = Get<QueryBuilder>("qb");
+            qb.Query = new QueryDocument();
+            foreach (string v in new[] { "b", "txt" })
+            {
+                ((ComboBox)qb.Controls.Find("cbField", true)[0]).Text = "name";
+                ((ComboBox)qb.Controls.Find("cbOperator", true)[0]).SelectedItem = "like";
+                qb.Controls.Find("tbValue", true)[0].Text = v;
+                ((Button)qb.Controls.Find("btAdd", true)[0]).PerformClick();
+            }
+            ((Button)qb.Controls.Find("btSearch", true)[0]).PerformClick();
+            Assert.Equal(new[] { "b" }, Names);
         }
 
         [Fact]
