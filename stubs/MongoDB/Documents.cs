@@ -28,7 +28,6 @@ namespace MongoDB.Driver
     public class UpdateDocument : BsonDocument, IMongoUpdate
     {
         public UpdateDocument() { }
-        public UpdateDocument(BsonDocument document) : base(document) { }
     }
 }
 

@@ -16,12 +16,6 @@ using MongoDB.Bson;
 
 namespace MongoDB.Driver
 {
-    public class MongoConnectionException : Exception
-    {
-        public MongoConnectionException(string message) : base(message) { }
-        public MongoConnectionException(string message, Exception inner) : base(message, inner) { }
-    }
-
     public class MongoServer
     {
         private static readonly Regex _address = new Regex(@"^mongodb://([A-Za-z0-9._-]+|\[[0-9A-Fa-f:.]+\])(?::([0-9]{1,5}))?/?$");
@@ -54,22 +48,9 @@ namespace MongoDB.Driver
             Match m = _address.Match(_connectionString ?? "");
             int port = m.Groups[2].Success ? int.Parse(m.Groups[2].Value) : 27017;
             if (!m.Success || port == 0 || port > 65535)
-                throw new MongoConnectionException("Not a MongoDB server address: " + _connectionString);
+                throw new ArgumentException("Not a MongoDB server address: " + _connectionString);
             string host = m.Groups[1].Value.Trim('[', ']').Replace(':', '-').ToLowerInvariant();
-            return Open(Path.Combine(_root, host + "_" + port));
-        }
-
-        private static string Open(string dir)
-        {
-            try
-            {
-                Directory.CreateDirectory(dir);
-                return dir;
-            }
-            catch (Exception e)
-            {
-                throw new MongoConnectionException("Can not open the data folder " + dir, e);
-            }
+            return Directory.CreateDirectory(Path.Combine(_root, host + "_" + port)).FullName;
         }
 
         /// <summary>Closes the collections this server opened; they open again when used.</summary>
@@ -85,9 +66,7 @@ namespace MongoDB.Driver
 
         public MongoDatabase GetDatabase(string databaseName)
         {
-            if (string.IsNullOrEmpty(databaseName) || databaseName.IndexOfAny("/\\. \"$*<>:|?".ToCharArray()) >= 0)
-                throw new ArgumentException("Invalid database name: " + databaseName);
-            return new MongoDatabase(this, Open(Path.Combine(Folder(), databaseName)));
+            return new MongoDatabase(this, Directory.CreateDirectory(Path.Combine(Folder(), databaseName)).FullName);
         }
 
         internal Store Store(string file)
@@ -115,8 +94,6 @@ namespace MongoDB.Driver
 
         public MongoCollection<BsonDocument> GetCollection(string collectionName)
         {
-            if (string.IsNullOrEmpty(collectionName) || collectionName.IndexOfAny(Path.GetInvalidFileNameChars().Concat("$\\/:*?\"<>|").ToArray()) >= 0)
-                throw new ArgumentException("Invalid collection name: " + collectionName);
             return new MongoCollection<BsonDocument>(_server, Path.Combine(_folder, collectionName + ".journal")) { Database = this };
         }
 
@@ -180,7 +157,7 @@ namespace MongoDB.Driver
                 Insert(document);
         }
 
-        /// <summary>Changes the first matching document: a whole new document, or $set and $unset.</summary>
+        /// <summary>Changes the first matching document by its $set.</summary>
         public void Update(IMongoQuery query, IMongoUpdate update)
         {
             Store.Update((BsonDocument)query, (BsonDocument)update);
@@ -220,8 +197,8 @@ namespace MongoDB.Driver
 
         public MongoCursor<TDocument> SetSkip(int skip) { _skip = skip; return this; }
 
-        /// <summary>0 means no limit; a negative limit counts as its absolute value.</summary>
-        public MongoCursor<TDocument> SetLimit(int limit) { _limit = Math.Abs(limit); return this; }
+        /// <summary>0 means no limit.</summary>
+        public MongoCursor<TDocument> SetLimit(int limit) { _limit = limit; return this; }
 
         public MongoCursor<TDocument> SetSortOrder(IMongoSortBy sortBy) { _sort = (BsonDocument)sortBy; return this; }
 
@@ -261,7 +238,6 @@ namespace MongoDB.Driver
     /// <summary>Files stored under a name, each in a file of the database's "fs" folder named by a hash of that name.</summary>
     public class MongoGridFS
     {
-        private static readonly object _lock = new object();
         private readonly string _folder;
 
         internal MongoGridFS(string folder)
@@ -279,25 +255,14 @@ namespace MongoDB.Driver
         public void Upload(Stream stream, string remoteFileName)
         {
             Directory.CreateDirectory(_folder);
-            string file = FileOf(remoteFileName), tmp = file + "." + Guid.NewGuid().ToString("N");
-            using (FileStream f = File.Create(tmp))
+            using (FileStream f = File.Create(FileOf(remoteFileName)))
                 stream.CopyTo(f);
-            lock (_lock)
-            {
-                File.Delete(file);
-                File.Move(tmp, file);
-            }
         }
 
         public void Download(Stream stream, string remoteFileName)
         {
-            lock (_lock)
-            {
-                if (!File.Exists(FileOf(remoteFileName)))
-                    throw new FileNotFoundException("GridFS file not found: " + remoteFileName);
-                using (FileStream f = File.OpenRead(FileOf(remoteFileName)))
-                    f.CopyTo(stream);
-            }
+            using (FileStream f = File.OpenRead(FileOf(remoteFileName)))
+                f.CopyTo(stream);
         }
 
         public bool Exists(string remoteFileName)
@@ -307,8 +272,7 @@ namespace MongoDB.Driver
 
         public void Delete(string remoteFileName)
         {
-            lock (_lock)
-                File.Delete(FileOf(remoteFileName));
+            File.Delete(FileOf(remoteFileName));
         }
     }
 }

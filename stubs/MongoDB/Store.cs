@@ -1,7 +1,7 @@
 // Stand-in for the MongoDB server (with the MongoDB C# driver 1.x in Server.cs): the documents of
 // one collection, kept in memory and in an append-only journal file of BSON records (a whole
-// document stored, or an _id removed), replayed when the collection is opened; query matching,
-// ordering and updates as the server does them.
+// document stored, or an _id removed), replayed when the collection is opened; query matching
+// and ordering as the server does them, and $set updates.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -19,7 +19,7 @@ namespace MongoDB.Driver
         private readonly LinkedList<BsonDocument> _docs = new LinkedList<BsonDocument>();
         private readonly Dictionary<BsonValue, LinkedListNode<BsonDocument>> _ids = new Dictionary<BsonValue, LinkedListNode<BsonDocument>>();
         private readonly string _path;
-        private FileStream _fs;
+        private readonly FileStream _fs;
         private int _refs;
 
         /// <summary>Opens (or shares, within this process) the collection journalled in the file path.</summary>
@@ -52,49 +52,21 @@ namespace MongoDB.Driver
         {
             _path = path;
             _fs = new FileStream(path, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
-            byte[] buf = new byte[_fs.Length];
-            int n = 0, pos = 0, records = 0;
-            while (n < buf.Length)
-                n += _fs.Read(buf, n, buf.Length - n);
-            while (pos + 5 <= buf.Length)
+            while (_fs.Position < _fs.Length)
             {
-                int len = BitConverter.ToInt32(buf, pos);
-                if (len < 5 || pos + len > buf.Length)
-                    break;
-                BsonDocument rec;
-                // A whole record that can't be read is damage, not a torn write: keep the file.
-                try { rec = BsonSerializer.Deserialize<BsonDocument>(new MemoryStream(buf, pos, len)); }
-                catch (Exception e) { _fs.Dispose(); throw new IOException("Damaged journal " + path, e); }
+                BsonDocument rec = BsonSerializer.Deserialize<BsonDocument>(_fs);
                 if (rec.Contains("d"))
                     Put(rec["d"].AsBsonDocument);
                 else
                     Delete(rec["r"]);
-                pos += len;
-                records++;
             }
-            // A record torn by a crash ends the journal.
-            _fs.SetLength(pos);
-            if (records > 1000 && records > 2 * _docs.Count)
-                Compact();
-            _fs.Seek(0, SeekOrigin.End);
         }
 
-        private void Compact()
-        {
-            string tmp = _path + ".tmp";
-            using (FileStream f = new FileStream(tmp, FileMode.Create))
-                foreach (BsonDocument d in _docs)
-                    Write(f, new BsonDocument("d", d));
-            _fs.Dispose();
-            File.Replace(tmp, _path, null);
-            _fs = new FileStream(_path, FileMode.Open, FileAccess.ReadWrite, FileShare.ReadWrite);
-        }
-
-        private static void Write(Stream f, BsonDocument rec)
+        private void Write(BsonDocument rec)
         {
             byte[] b = rec.ToBson();
-            f.Write(b, 0, b.Length);
-            f.Flush();
+            _fs.Write(b, 0, b.Length);
+            _fs.Flush();
         }
 
         private void Put(BsonDocument d)
@@ -124,7 +96,7 @@ namespace MongoDB.Driver
                 if (!replace && _ids.ContainsKey(d["_id"]))
                     return; // a duplicate key: unacknowledged, as the 1.x default write concern
                 d = (BsonDocument)d.DeepClone();
-                Write(_fs, new BsonDocument("d", d));
+                Write(new BsonDocument("d", d));
                 Put(d);
             }
         }
@@ -141,17 +113,16 @@ namespace MongoDB.Driver
         }
 
         /// <summary>Removes the matching documents.</summary>
-        public int Remove(BsonDocument query)
+        public void Remove(BsonDocument query)
         {
             lock (this)
             {
                 List<BsonDocument> gone = Match(query, 0);
                 foreach (BsonDocument d in gone)
                 {
-                    Write(_fs, new BsonDocument("r", d["_id"]));
+                    Write(new BsonDocument("r", d["_id"]));
                     Delete(d["_id"]);
                 }
-                return gone.Count;
             }
         }
 
@@ -207,7 +178,12 @@ namespace MongoDB.Driver
                 List<BsonValue> vals = new List<BsonValue>();
                 Collect(d, e.Name.Split('.'), 0, vals);
                 BsonDocument ops = e.Value as BsonDocument;
-                if (ops != null && ops.ElementCount > 0 && ops.GetElement(0).Name.StartsWith("$"))
+                if (e.Name == "$and")
+                {
+                    if (!e.Value.AsBsonArray.All(q => Matches(d, q.AsBsonDocument)))
+                        return false;
+                }
+                else if (ops != null && ops.ElementCount > 0 && ops.GetElement(0).Name.StartsWith("$"))
                 {
                     foreach (BsonElement op in ops)
                         if (!Op(vals, op.Name, op.Value, ops))
@@ -391,40 +367,12 @@ namespace MongoDB.Driver
             return vals.Count > 0 ? vals[0] : BsonNull.Value;
         }
 
-        /// <summary>The document changed by $set/$unset, or replaced by a whole document (keeping _id).</summary>
+        /// <summary>The document with the fields of update's $set set (top-level names: the only update its callers make).</summary>
         public static BsonDocument Apply(BsonDocument d, BsonDocument update)
         {
-            if (!update.Names.Any(n => n.StartsWith("$")))
-            {
-                BsonDocument r = new BsonDocument("_id", d["_id"]);
-                foreach (BsonElement e in update)
-                    if (e.Name != "_id")
-                        r.Add(e.Name, e.Value.DeepClone());
-                return r;
-            }
             d = (BsonDocument)d.DeepClone();
-            foreach (BsonElement op in update)
-            {
-                if (op.Name != "$set" && op.Name != "$unset")
-                    throw new NotSupportedException("The MongoDB stand-in has no update operator " + op.Name);
-                foreach (BsonElement e in op.Value.AsBsonDocument)
-                {
-                    string[] path = e.Name.Split('.');
-                    BsonDocument parent = d;
-                    for (int i = 0; i < path.Length - 1 && parent != null; i++)
-                    {
-                        if (!parent.Contains(path[i]) && op.Name == "$set")
-                            parent[path[i]] = new BsonDocument();
-                        parent = parent.GetValue(path[i], BsonNull.Value) as BsonDocument;
-                    }
-                    if (parent == null)
-                        continue;
-                    if (op.Name == "$set")
-                        parent[path[path.Length - 1]] = e.Value.DeepClone();
-                    else
-                        parent.Remove(path[path.Length - 1]);
-                }
-            }
+            foreach (BsonElement e in update["$set"].AsBsonDocument)
+                d[e.Name] = e.Value.DeepClone();
             return d;
         }
     }
