@@ -223,6 +223,33 @@ namespace minermoleGUIcs.Tests
         }
 
         [Fact]
+        public void TextIndexerTakesAPdfsDocumentInformationWhenPreferencesSaySo()
+        {
+            string dir = TestDb.NewFolder();
+            UglyToad.PdfPig.Writer.PdfDocumentBuilder pdf = new UglyToad.PdfPig.Writer.PdfDocumentBuilder();
+            pdf.DocumentInformation.Title = "Quarterly report";
+            pdf.DocumentInformation.Author = "Ann";
+            pdf.DocumentInformation.CreationDate = "D:20240102030405Z";
+            pdf.AddPage(UglyToad.PdfPig.Content.PageSize.A4);
+            File.WriteAllBytes(Path.Combine(dir, "r.pdf"), pdf.Build());
+            Indexed(dir);
+            string old = ConfigEditor.ReadSetting("PdfOnlyMeta");
+            ConfigEditor.WriteSetting("PdfOnlyMeta", "Yes");
+            try
+            {
+                Assert.Equal("From 1 indexed 1", Run(new TextIndexer(), ".pdf", dir));
+            }
+            finally
+            {
+                ConfigEditor.WriteSetting("PdfOnlyMeta", old);
+            }
+            BsonDocument d = Entry(Path.Combine(dir, "r.pdf"));
+            Assert.Equal(new BsonDocument { { "Title", "Quarterly report" }, { "Author", "Ann" }, { "Created", new DateTime(2024, 1, 2, 3, 4, 5, DateTimeKind.Utc) } }, d["PDF"]);
+            Assert.False(d.Contains("Keywords"));
+            Assert.True(_bl.keys.FindOne(new QueryDocument("name", "PDF.Title")) != null);
+        }
+
+        [Fact]
         public void HasherFindsTheFileChangedAfterCalculating()
         {
             string dir = TestDb.NewFolder();

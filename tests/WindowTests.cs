@@ -139,19 +139,21 @@ namespace minermoleGUIcs.Tests
         }
 
         [Fact]
-        public void QueryBuilderRowsOnOneFieldWithOneOperatorFindWhatBothMatch()
+        public void QueryBuilderRowsOnOneOperatorOfAFieldFindWhatBothMatch()
         {
             QueryBuilder qb = Get<QueryBuilder>("qb");
+            qb.Show();
             qb.Query = new QueryDocument();
-            foreach (string v in new[] { "b", "txt" })
+            // Both rows hold $gt, so the query joins them under $and.
+            foreach (string[] row in new[] { new[] { ">", "1" }, new[] { "json", "{\"$gt\": 2, \"$lt\": 50}" } })
             {
-                ((ComboBox)qb.Controls.Find("cbField", true)[0]).Text = "name";
-                ((ComboBox)qb.Controls.Find("cbOperator", true)[0]).SelectedItem = "like";
-                qb.Controls.Find("tbValue", true)[0].Text = v;
+                ((ComboBox)qb.Controls.Find("cbField", true)[0]).Text = "size";
+                ((ComboBox)qb.Controls.Find("cbOperator", true)[0]).SelectedItem = row[0];
+                qb.Controls.Find("tbValue", true)[0].Text = row[1];
                 ((Button)qb.Controls.Find("btAdd", true)[0]).PerformClick();
             }
             ((Button)qb.Controls.Find("btSearch", true)[0]).PerformClick();
-            Assert.Equal(new[] { "b" }, Names);
+            Assert.Equal(new[] { "c", "d" }, Names.OrderBy(n => n));
         }
 
         [Fact]
