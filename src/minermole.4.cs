@@ -236,18 +236,16 @@ namespace minermoleGUIcs
             BsonDocument d = listView1.SelectedItems.Count > 0 ? listView1.SelectedItems[0].SubItems[0].Tag as BsonDocument : null;
             if (d == null)
                 return;
-            if (d.GetValue("objtype", "").ToString() == "email")
+            string objtype = d.GetValue("objtype", "").ToString();
+            // An e-mail opens in Outlook when Preferences say so.
+            if (objtype == "email" && ConfigEditor.ReadSetting("OpenEMailInOutlook").ToUpper() == "YES")
             {
-                // The mail opens in Outlook when Preferences say so.
-                if (ConfigEditor.ReadSetting("OpenEMailInOutlook").ToUpper() == "YES")
-                {
-                    Microsoft.Office.Interop.Outlook.NameSpace ns = new Microsoft.Office.Interop.Outlook.ApplicationClass().GetNamespace("MAPI");
-                    ((Microsoft.Office.Interop.Outlook.MailItem)ns.GetItemFromID((string)d["emailid"])).Display();
-                }
+                Microsoft.Office.Interop.Outlook.NameSpace ns = new Microsoft.Office.Interop.Outlook.ApplicationClass().GetNamespace("MAPI");
+                ((Microsoft.Office.Interop.Outlook.MailItem)ns.GetItemFromID((string)d["emailid"])).Display();
             }
             // Folders and archives, and computers and e-mail folders, hold the entries that name
             // them as their fullpath.
-            else if (d.GetValue("objtype", "").ToString() == "folder" || d.GetValue("type", "").ToString() == ".zip"
+            else if (objtype == "folder" || d.GetValue("type", "").ToString() == ".zip"
                 || (d.Contains("fullname") && Program._bl.things.FindOne(new QueryDocument("fullpath", d["fullname"])) != null))
                 OpenArchive();
         }

@@ -510,15 +510,11 @@ namespace minermoleGUIcs
                 if (d.Contains("objtype") && ((string)d["objtype"] == "file" || (string)d["objtype"] == "folder")
                     && !(d.Contains("zipped") && d["zipped"].ToBoolean()) && !names.Contains((string)d["fullname"]))
                     names.Add((string)d["fullname"]);
-            List<string> top = new List<string>();
+            List<string> top = new List<string>(names);
             foreach (string n in names)
-            {
-                bool below = false;
                 foreach (string p in names)
-                    below = below || Below(p).IsMatch(n);
-                if (!below)
-                    top.Add(n);
-            }
+                    if (Below(p).IsMatch(n))
+                        top.Remove(n);
             FileOp(top, folder, move);
         }
 
@@ -551,38 +547,24 @@ namespace minermoleGUIcs
         private void Watched(object sender, FileSystemEventArgs e)
         {
             lock (_watchLock)
-            {
                 try
                 {
-                    BsonDocument d;
-                    switch (e.ChangeType)
+                    RenamedEventArgs r = e as RenamedEventArgs;
+                    BsonDocument d = things.FindOne(new QueryDocument("fullname", r != null ? r.OldFullPath : e.FullPath));
+                    if (e.ChangeType == WatcherChangeTypes.Deleted)
                     {
-                        case WatcherChangeTypes.Deleted:
-                            d = things.FindOne(new QueryDocument("fullname", e.FullPath));
-                            if (d != null)
-                                RemoveDB(d);
-                            break;
-                        case WatcherChangeTypes.Renamed:
-                            d = things.FindOne(new QueryDocument("fullname", ((RenamedEventArgs)e).OldFullPath));
-                            if (d != null)
-                                Relocate(d, e.FullPath);
-                            else
-                                IndexPath(e.FullPath);
-                            break;
-                        case WatcherChangeTypes.Changed:
-                            if (File.Exists(e.FullPath))
-                                IndexPath(e.FullPath);
-                            break;
-                        default:
-                            IndexPath(e.FullPath);
-                            break;
+                        if (d != null)
+                            RemoveDB(d);
                     }
+                    else if (r != null && d != null)
+                        Relocate(d, e.FullPath);
+                    else if (e.ChangeType != WatcherChangeTypes.Changed || File.Exists(e.FullPath))
+                        IndexPath(e.FullPath);
                 }
                 catch (Exception ex)
                 {
                     WriteLog("WatchFolder", ex.Message);
                 }
-            }
         }
 
         public void ShellExecute(string cmd)

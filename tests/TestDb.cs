@@ -38,10 +38,8 @@ namespace minermoleGUIcs.Tests
         }
 
         /// <summary>
-        /// Answers the modal dialogs that open next, in turn, as their user would: a DialogResult
-        /// closes a message box with that button; a text is typed into the dialog's empty name box
-        /// (a SaveQuery's, a file dialog's) and its default button pressed. Any further dialog gets
-        /// Abort, so that a test fails rather than waits. Dispose to stop.
+        /// Answers the next modal dialogs in turn: a DialogResult closes a message box; a text goes
+        /// into the empty name box and the default button is pressed. Any further dialog gets Abort.
         /// </summary>
         public static Timer Answer(params object[] answers)
         {

@@ -163,15 +163,12 @@ namespace minermoleGUIcs.Indexers
             using (PdfDocument pdf = PdfDocument.Open(fileName))
             {
                 DocumentInformation info = pdf.Information;
-                string[] values = { info.Title, info.Author, info.Subject, info.Keywords, info.Creator };
+                object[] values = { info.Title, info.Author, info.Subject, info.Keywords, info.Creator, info.GetCreatedDateTimeOffset(), info.GetModifiedDateTimeOffset() };
                 for (int i = 0; i < values.Length; i++)
-                    if (!String.IsNullOrEmpty(values[i]))
-                        meta[PdfKeys[i]] = values[i];
-                DateTimeOffset? created = info.GetCreatedDateTimeOffset(), modified = info.GetModifiedDateTimeOffset();
-                if (created.HasValue)
-                    meta["Created"] = created.Value.UtcDateTime;
-                if (modified.HasValue)
-                    meta["Modified"] = modified.Value.UtcDateTime;
+                    if (values[i] is DateTimeOffset)
+                        meta[PdfKeys[i]] = ((DateTimeOffset)values[i]).UtcDateTime;
+                    else if (!String.IsNullOrEmpty(values[i] as string))
+                        meta[PdfKeys[i]] = (string)values[i];
             }
             return meta;
         }
