@@ -243,8 +243,7 @@ namespace minermoleGUIcs
                 Microsoft.Office.Interop.Outlook.NameSpace ns = new Microsoft.Office.Interop.Outlook.ApplicationClass().GetNamespace("MAPI");
                 ((Microsoft.Office.Interop.Outlook.MailItem)ns.GetItemFromID((string)d["emailid"])).Display();
             }
-            // Folders and archives, and computers and e-mail folders, hold the entries that name
-            // them as their fullpath.
+            // What others name as their fullpath opens as a folder does.
             else if (objtype == "folder" || d.GetValue("type", "").ToString() == ".zip"
                 || (d.Contains("fullname") && Program._bl.things.FindOne(new QueryDocument("fullpath", d["fullname"])) != null))
                 OpenArchive();
@@ -262,9 +261,8 @@ namespace minermoleGUIcs
         }
 
         /// <summary>
-        /// _ctx4ListView tells the menu items whether they act on the selected items or, when the
-        /// menu is opened from the query button, on the whole query: btDoQuery_Click clears it
-        /// once the menu is shown.
+        /// _ctx4ListView: the menu items act on the selected items, or on the whole query when
+        /// btDoQuery_Click, which clears it once the menu is shown, opened the menu.
         /// </summary>
         private void ctxtMenuListView_Opening(object sender, CancelEventArgs e)
         {
@@ -291,6 +289,9 @@ namespace minermoleGUIcs
             listView1.View = view;
             Program._view.Thumbnail = thumbnail;
             Program._view.MakeImagesListView(listView1, imgListBase, imgListUsed);
+            // Mono lays the items out by the image size the list had when handed over.
+            listView1.LargeImageList = listView1.SmallImageList = null;
+            listView1.LargeImageList = listView1.SmallImageList = imgListUsed;
         }
 
         private void iconToolStripMenuItem_Click(object sender, EventArgs e)

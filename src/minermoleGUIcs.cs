@@ -372,8 +372,7 @@ namespace minermoleGUIcs
                         BsonDocument exif = null;
 
 
-                        // An EXIF block without an embedded thumbnail leaves the generated one
-                        // under Image.
+                        // Without an embedded thumbnail under EXIF, Image's is shown.
                         if (doc.Names.Contains("EXIF") && ((BsonDocument)doc["EXIF"]).Contains("Thumbnail"))
                         {
                             exif = (BsonDocument)doc["EXIF"];
