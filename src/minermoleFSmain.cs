@@ -144,8 +144,11 @@ namespace minermoleGUIcs
                     return null;
                 var child = new KeyValuePair<string, BsonDocument>();
                 foreach (var c in Children(e.Doc))
-                    if (child.Key == null && string.Equals(c.Key, part, StringComparison.OrdinalIgnoreCase))
+                    if (string.Equals(c.Key, part, StringComparison.OrdinalIgnoreCase))
+                    {
                         child = c;
+                        break;
+                    }
                 if (child.Value == null)
                     return null;
                 e = new Entry { Doc = child.Value, Dir = IsDir(child.Value) };
@@ -285,7 +288,7 @@ namespace minermoleGUIcs
             freeBytesAvailable = totalNumberOfFreeBytes = 0;
             totalNumberOfBytes = 0;
             foreach (var c in Children(null))
-                totalNumberOfBytes = checked(totalNumberOfBytes + c.Value.GetValue("size", 0).ToInt64());
+                totalNumberOfBytes += c.Value.GetValue("size", 0).ToInt64();
             return DokanResult.Success;
         }
 
