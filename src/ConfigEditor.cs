@@ -14,9 +14,9 @@ namespace minermoleGUIcs
 			// Throws NullReferenceException if appSettings is absent, since node is not checked
 			// here.
 			XmlNode node = xmlDoc.SelectSingleNode("//appSettings");
-			// The XPath starts with "//", so it searches the whole document, not only appSettings.
-			// A key containing a single quote breaks the query.
-			XmlElement elem = (XmlElement)node.SelectSingleNode(string.Format("//add[@key='{0}']", key));
+			// The XPath is relative, so only appSettings is searched. A key containing a single
+			// quote breaks the query.
+			XmlElement elem = (XmlElement)node.SelectSingleNode(string.Format("add[@key='{0}']", key));
 			if (elem != null) {
 				return elem.GetAttribute("value");
 			}
@@ -30,7 +30,7 @@ namespace minermoleGUIcs
 			int result = -1;
 			XmlDocument xmlDoc = loadConfigDocument();
 			XmlNode node = xmlDoc.SelectSingleNode("//appSettings");
-			XmlElement elem = (XmlElement)node.SelectSingleNode(string.Format("//add[@key='{0}']", key));
+			XmlElement elem = (XmlElement)node.SelectSingleNode(string.Format("add[@key='{0}']", key));
 			if (elem != null)
 			{
 				try{
@@ -51,7 +51,7 @@ namespace minermoleGUIcs
 				throw new InvalidOperationException("appSettings section not found in "+"config file.");
 			try
 			{
-			     XmlElement elem = (XmlElement)node.SelectSingleNode(string.Format("//add[@key='{0}']", key));
+			     XmlElement elem = (XmlElement)node.SelectSingleNode(string.Format("add[@key='{0}']", key));
 				 
 				 if (elem != null)
 				 {
@@ -82,7 +82,7 @@ namespace minermoleGUIcs
 				
 			    // A missing key makes SelectSingleNode return null, and RemoveChild(null) surfaces
 			    // as the NullReferenceException caught below.
-			    node.RemoveChild(node.SelectSingleNode(string.Format("//add[@key='{0}']", key)));
+			    node.RemoveChild(node.SelectSingleNode(string.Format("add[@key='{0}']", key)));
 				xmlDoc.Save(getConfigFilePath());
 			}
 			catch(NullReferenceException e)

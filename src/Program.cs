@@ -48,9 +48,8 @@ namespace minermoleGUIcs
                 // The list view builds its columns from the key catalogue, as a drop does.
                 fi.IndexKeys();
                 fi.Depth=_bl.DefaultDepth;
-                // Both args[0] and args[1] are read, so a single argument throws
-                // IndexOutOfRangeException.
-                fi.IndexList(args[0],args[1]);
+                // The second argument, /l or /r, may be left out.
+                fi.IndexList(args[0],args.Length>1?args[1]:null);
                 _splash.Close();
                 // In indexing mode the process exits without running the main window, so the BL is
                 // disposed here.

@@ -433,11 +433,12 @@ namespace minermoleGUIcs
                 else
                 {
                     // this menu only if listview is in a phisical folder
+                    if (!Directory.Exists(this.tbCurDir.Text))
+                        return;
                     ShellContextMenu ctxMnu = new ShellContextMenu();
                     DirectoryInfo[] arrFI = new DirectoryInfo[1];
                     arrFI[0] = new DirectoryInfo(this.tbCurDir.Text);
-                    // Parent is null for a drive root or when the caption is not a real path, such
-                    // as a custom query caption, so no menu is shown then.
+                    // Parent is null for a drive root, so no menu is shown then.
                     if (arrFI[0].Parent != null)
                         ctxMnu.ShowContextMenu(arrFI, new Point(Cursor.Position.X, Cursor.Position.Y - 100));
                 }
@@ -683,8 +684,16 @@ namespace minermoleGUIcs
                 if (query.Names.Contains("Keywords.word"))
                     query.Remove("Keywords.word");
                 // The text is used as a case-insensitive regular expression, so characters such as
-                // "." or "*" match as patterns.
-                query["name"] = new Regex(text, RegexOptions.IgnoreCase);
+                // "." or "*" match as patterns; one that is no valid pattern is reported.
+                try
+                {
+                    query["name"] = new Regex(text, RegexOptions.IgnoreCase);
+                }
+                catch (ArgumentException err)
+                {
+                    MessageBox.Show(err.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 tbCurDir.Text = "Custom query, Search for name: " + text;
             }
             else

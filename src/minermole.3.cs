@@ -37,8 +37,13 @@ namespace minermoleGUIcs
 				tbCurDir.Text = "Custom query, Search for " + what + ": " + text;
 			} else {
 				// The text is a regular expression, not a literal, and matches anywhere in the
-				// name regardless of case.
-				q["name"] = new Regex(text, RegexOptions.IgnoreCase);
+				// name regardless of case; one that is no valid pattern is reported.
+				try {
+					q["name"] = new Regex(text, RegexOptions.IgnoreCase);
+				} catch (ArgumentException err) {
+					MessageBox.Show(err.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return;
+				}
 				// An empty type searches all object types.
 				if (what != "")
 					q["objtype"] = what;
@@ -423,17 +428,20 @@ namespace minermoleGUIcs
 			if (sfd.ShowDialog() == DialogResult.OK) {
 				try {
 					// An existing file at this path is overwritten.
-					TextWriter tw = new StreamWriter(sfd.FileName, false);
-					for (int i = 0; i < listView1.Items.Count; i++) {
-						string st = "";
-						for (int j = 0; j < listView1.Items[i].SubItems.Count; j++) {
-							st += listView1.Items[i].SubItems[j].Text + ",";
+					using (TextWriter tw = new StreamWriter(sfd.FileName, false)) {
+						for (int i = 0; i < listView1.Items.Count; i++) {
+							string st = "";
+							for (int j = 0; j < listView1.Items[i].SubItems.Count; j++) {
+								string cell = listView1.Items[i].SubItems[j].Text;
+								// A cell with a comma, quote or line break is quoted, its quotes doubled.
+								if (cell.IndexOfAny(new char[] { ',', '"', '\r', '\n' }) >= 0)
+									cell = "\"" + cell.Replace("\"", "\"\"") + "\"";
+								st += cell + ",";
+							}
+							// Only the trailing separator is trimmed.
+							tw.WriteLine(st.TrimEnd(new char[] { ',' }));
 						}
-						// Cells are joined with commas as they are and not quoted; only the
-						// trailing separator is trimmed.
-						tw.WriteLine(st.TrimEnd(new char[] { ',' }));
 					}
-					tw.Close();
 				} catch (Exception err) {
 					MessageBox.Show(err.Message, "Error",
 						MessageBoxButtons.OK, MessageBoxIcon.Error);

@@ -125,8 +125,7 @@ namespace minermoleGUIcs
         /// <summary>
         /// Returns the folder path to index. Unlike the file version, this falls back to the
         /// original dropped path when copy-paste is off, when the current folder is missing, or
-        /// when the copy fails. This method only creates the target folder; it does not copy the
-        /// source folder's contents.
+        /// when the copy fails. The folder is copied with its contents.
         /// </summary>
         private string HandleCopyPasteDir(string fn)
         {
@@ -141,7 +140,7 @@ namespace minermoleGUIcs
             {
                 try
                 {
-                    Directory.CreateDirectory(to);
+                    minermoleBL.CopyDir(fn, to);
                     return to;
                 }
                 catch (Exception e)
@@ -409,7 +408,8 @@ namespace minermoleGUIcs
                 }
                 QueryDocument q = new QueryDocument();
                 SortByDocument s = new SortByDocument();
-                q["fullpath"] = Path.GetDirectoryName(d["fullpath"].ToString()); 
+                // A drive root has no parent, so its own folder is shown.
+                q["fullpath"] = Path.GetDirectoryName(d["fullpath"].ToString()) ?? d["fullpath"].ToString();
                 s["objtype"] = -1;
                 s["name"] = 1;
                 tbCurDir.Text = (string)q["fullpath"];

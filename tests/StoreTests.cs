@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using MongoDB.Bson;
 using MongoDB.Driver;
 using minermoleGUIcs.Indexers;
@@ -76,6 +78,14 @@ namespace minermoleGUIcs.Tests
             Assert.Equal("sub", c["parent"].AsString);
             Assert.Equal(7, c["size"].ToInt64());
             Assert.Equal(".txt", c["type"].AsString);
+
+            // The program started with the list alone indexes it too.
+            TestDb.Connect();
+            string one = Path.Combine(TestDb.NewFolder(), "one.txt");
+            File.WriteAllText(one, _sub + "\n\n");
+            using (TestDb.Answer(DialogResult.OK))
+                typeof(Program).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { one } });
+            Assert.NotNull(One(Coll(MongoServer.Create("mongodb://localhost"), "things"), Path.Combine(_sub, "c.txt")));
         }
 
         [Fact]

@@ -157,6 +157,36 @@ namespace minermoleGUIcs.Tests
         }
 
         [Fact]
+        public void SearchCloudAllFilesKeepsToTheFolderShown()
+        {
+            string odd = Path.Combine(_top, "sub", "my (docs)+[1]");
+            Directory.CreateDirectory(odd);
+            File.WriteAllText(Path.Combine(odd, "f.txt"), "f");
+            FileIndexer fi = new FileIndexer();
+            fi.SetColl(_bl.keys, _bl.things);
+            fi.Index(odd, true, _bl.DefaultDepth);
+            Call("ExecuteFastQuery", new QueryDocument("fullpath", odd), new SortByDocument("name", 1));
+            Get<ToolStripButton>("tsbtSearchCloud").PerformClick();
+            ListView cloud = (ListView)Get<Form>("cloud").Controls.Find("lvCloud", true)[0];
+            cloud.Items.Cast<ListViewItem>().Single(i => i.Text == "All Files").Selected = true;
+            typeof(Forms.SearchCloud).GetMethod("lvCloud_DoubleClick", Own).Invoke(Get<Form>("cloud"), new object[] { cloud, EventArgs.Empty });
+            Assert.Equal(new[] { "f" }, Names);
+        }
+
+        [Fact]
+        public void GoToParentsParentOfAFolderAtADriveRootShowsTheRoot()
+        {
+            BsonDocument top = _bl.things.FindOne(new QueryDocument("fullname", _top));
+            top["fullpath"] = Path.GetPathRoot(_top);
+            _bl.things.Save(top);
+            Get<ToolStrip>("tsIndexed").Items.Cast<ToolStripItem>().Single(i => i.Text == "Indexed").PerformClick();
+            Select("top");
+            Call("gotoParentToolStripMenuItem1_Click", null, EventArgs.Empty);
+            Assert.Equal(Path.GetPathRoot(_top), Get<TextBox>("tbCurDir").Text);
+            Assert.Equal(new[] { "top" }, Names);
+        }
+
+        [Fact]
         public void PagingButtonsFollowThePage()
         {
             Get<QueryBuilder>("qb").Limit = 2;
@@ -211,6 +241,14 @@ namespace minermoleGUIcs.Tests
             Call("DesktopSearch", "SUB");
             Assert.False(Program._bl.LastQuery.Contains("objtype"));
             Assert.Equal(new[] { "sub" }, Names);
+            // No valid pattern, here or in the name box: an error is shown and the list stays.
+            using (TestDb.Answer(DialogResult.OK, DialogResult.OK))
+            {
+                Call("DesktopSearch", "s[");
+                Get<TextBox>("tbName").Text = "s[";
+                Get<Button>("btFastSearch").PerformClick();
+            }
+            Assert.Equal(new[] { "sub" }, Names);
         }
 
         [Fact]
@@ -256,6 +294,12 @@ namespace minermoleGUIcs.Tests
             Assert.Equal("c", List.SelectedItems.Cast<ListViewItem>().Single().Text);
             Call("tbSearch_KeyPress", search, new KeyPressEventArgs((char)27));
             Assert.False(search.Visible);
+
+            // With copy-paste on, the folder is copied with its files into the folder shown.
+            Get<CheckBox>("cbCopyPaste").Checked = true;
+            Call("listView1_DragDrop", List, e);
+            Assert.Equal("x", File.ReadAllText(Path.Combine(_top, "dropped", "x.txt")));
+            Assert.Contains("dropped", Names);
         }
 
         private static bool Wait(Func<bool> done)
@@ -294,12 +338,12 @@ namespace minermoleGUIcs.Tests
         public void CreateFolderCloneAndSaveListToCsvWriteTheDiskAndTheIndex()
         {
             OpenRoot();
-            using (TestDb.Answer("new"))
+            using (TestDb.Answer("new, one"))
                 Call("createFolderToolStripMenuItem_Click", null, EventArgs.Empty);
-            string created = Path.Combine(_top, "new");
+            string created = Path.Combine(_top, "new, one");
             Assert.True(Directory.Exists(created));
             Assert.NotNull(_bl.things.FindOne(new QueryDocument("fullname", created)));
-            Assert.Contains("new", Names);
+            Assert.Contains("new, one", Names);
 
             Select("b");
             using (TestDb.Answer())
@@ -312,7 +356,9 @@ namespace minermoleGUIcs.Tests
             using (TestDb.Answer(csv))
                 Call("saveListToCVSToolStripMenuItem_Click_1", null, EventArgs.Empty);
             string[] lines = File.ReadAllLines(csv);
-            Assert.Equal(Names, lines.Select(l => l.Split(',')[0]));
+            Assert.Equal(Names.Skip(1), lines.Skip(1).Select(l => l.Split(',')[0]));
+            // A cell with a comma is quoted.
+            Assert.StartsWith("\"new, one\",", lines[0]);
             Assert.Equal("b,.txt,2  (2 B)," + _top, lines[3]);
         }
 

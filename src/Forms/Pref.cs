@@ -96,6 +96,7 @@ namespace minermoleGUIcs.Forms
                 // Written as soon as the sub-dialog returns OK, whatever this dialog's outcome.
                 ConfigEditor.WriteSetting("detailview", FS.GetString());
             }
+            FS.Dispose();
         }
 
         private void btDetailUsers_Click(object sender, EventArgs e)
@@ -106,6 +107,7 @@ namespace minermoleGUIcs.Forms
             {
                 ConfigEditor.WriteSetting("detailviewUsers", FS.GetString());
             }
+            FS.Dispose();
         }
 
         private void btClear_Click(object sender, EventArgs e)
@@ -159,6 +161,7 @@ namespace minermoleGUIcs.Forms
             {
                 ConfigEditor.WriteSetting("detailviewEMail", FS.GetString());
             }
+            FS.Dispose();
         }
     }
 }
