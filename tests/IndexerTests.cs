@@ -151,6 +151,17 @@ namespace minermoleGUIcs.Tests
             Assert.Equal(8000, m["AudioSampleRate"].AsInt32);
             Assert.Equal(1, m["AudioChannels"].AsInt32);
             Assert.Equal(2, m["DurationSeconds"].AsInt32);
+
+            // Without a path every media entry is indexed, FLAC too.
+            using (BinaryWriter w = new BinaryWriter(File.Create(Path.Combine(dir, "s.flac"))))
+            {
+                // STREAMINFO only: blocks 4096, 44100 Hz, stereo, 16 bits, 88200 samples.
+                w.Write(Encoding.ASCII.GetBytes("fLaC")); w.Write(new byte[] { 0x80, 0, 0, 34, 0x10, 0, 0x10, 0, 0, 0, 0, 0, 0, 0 });
+                w.Write(new byte[] { 0x0A, 0xC4, 0x42, 0xF0, 0, 1, 0x58, 0x88 }); w.Write(new byte[16]);
+            }
+            Indexed(dir);
+            Assert.Equal("From 2 indexed 2", Run(new MediaIndexer(), null, null));
+            Assert.Equal(44100, Entry(Path.Combine(dir, "s.flac"))["Media"]["AudioSampleRate"].AsInt32);
         }
 
         [Fact]
@@ -288,6 +299,10 @@ namespace minermoleGUIcs.Tests
                 EMailIndexer ix = new EMailIndexer();
                 ix.SetFolders = folders;
                 Assert.Equal("Indexed 1 folders and 1 emails.", Run(ix, null, null));
+                // The path "query" indexes the folders as well.
+                ix = new EMailIndexer();
+                ix.SetFolders = folders;
+                Assert.Equal("Indexed 1 folders and 1 emails.", Run(ix, null, "query"));
             }
             finally
             {

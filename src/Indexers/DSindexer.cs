@@ -36,6 +36,7 @@ namespace minermoleGUIcs.Indexers
             keys = key;
             things = what;
             _done = false;
+            _stop = false;
 
             _filter = options;
             // The keys are registered before the worker thread starts; if that fails, the run is
@@ -302,20 +303,23 @@ namespace minermoleGUIcs.Indexers
             ser.PageSize = 100;
 
             long num = 0;
+            SearchResultCollection results = null;
+            DirectoryEntry entry = null;
             // Caps the server-side search time at 10 seconds; a slow directory can therefore
             // return a partial result set.
             ser.ServerTimeLimit = new TimeSpan(0, 0, 10);
 
             try
             {
-                foreach (SearchResult r in ser.FindAll())
+                results = ser.FindAll();
+                foreach (SearchResult r in results)
                 {
                     // Stop only sets a flag that is checked here between entries, so the current
                     // entry finishes before the loop exits.
                     if (_stop == true)
                         break;
 
-                    DirectoryEntry entry = r.GetDirectoryEntry();
+                    entry = r.GetDirectoryEntry();
                     BsonDocument fdoc = new BsonDocument();
 
                     // Type
@@ -340,6 +344,11 @@ namespace minermoleGUIcs.Indexers
                                 {
                                     // Skip list if first element is not string... 
                                     continue;
+                                }
+                                else if (p.Value is object[] == true)
+                                {
+                                    // A multi-valued attribute, such as objectclass, keeps each value.
+                                    fdoc[p.PropertyName.ToLower()] = new BsonArray((object[])p.Value);
                                 }
                                 else if (p.Value.GetType().ToString().Contains("ComObject") == true)
                                 {
@@ -525,8 +534,17 @@ namespace minermoleGUIcs.Indexers
                 // inserted before it stay in the collection.
                 num = 0;
                 _message = e.Message;
+                if (entry != null)
+                {
+                    entry.Dispose();
+                }
+            }
+            if (results != null)
+            {
+                results.Dispose();
             }
             ser.Dispose();
+            dir.Dispose();
             _done = true;
             // The tray notice needs SetNotify to have been called before the thread reaches this
             // point, otherwise this throws on the worker thread after _done is already set.

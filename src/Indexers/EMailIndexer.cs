@@ -35,6 +35,7 @@ namespace minermoleGUIcs.Indexers
 
         private int _fldcount;
         private int _emailcount;
+        private string _errors = String.Empty;
 
         private string _path;
         private string[] _folder;
@@ -49,6 +50,7 @@ namespace minermoleGUIcs.Indexers
             keys = key;
             things = what;
             _done = false;
+            _stop = false;
 
 
                 // The field list is written before any mail is read, so a failed key save ends the
@@ -61,12 +63,8 @@ namespace minermoleGUIcs.Indexers
                 }
 
             _path = path;
-            // With path "query" no thread is created here, so the Start below only works if
-            // _thread was assigned earlier.
-            if (path != "query")
-            {
-                _thread = new Thread(new ThreadStart(IndexEmails));
-            }
+            // Every path, "query" too, indexes the folders set through SetFolders on a new thread.
+            _thread = new Thread(new ThreadStart(IndexEmails));
             _thread.Start();
         }
 
@@ -326,15 +324,24 @@ namespace minermoleGUIcs.Indexers
             string bs;
 
             int sleeptimer = 0;
-            // Subfolders are indexed first, depth first, and each one adds to the folder count.
+            // Subfolders are indexed first, depth first, and each one adds to the folder count. A
+            // stop request skips the remaining subfolders and this folder's own items.
             foreach (MAPIFolder f in emailFolder.Folders)
             {
+                if (_stop)
+                {
+                    break;
+                }
                 IndexFolder(f);
                 _fldcount++;
             }
+            if (_stop)
+            {
+                return;
+            }
 
-            // Any error while reading items ends this folder silently; mail already saved stays in
-            // the database.
+            // Any error while reading items ends this folder; mail already saved stays in the
+            // database, and the error is added to the run's message.
             try
             {
                 // OfType skips meeting requests, reports and other non-mail items in the folder.
@@ -450,8 +457,9 @@ namespace minermoleGUIcs.Indexers
                     }
                 }
             }
-            catch
+            catch (Exception e)
             {
+                _errors += " Error in " + emailFolder.Name + ": " + e.Message;
             }
         }
 
@@ -470,6 +478,10 @@ namespace minermoleGUIcs.Indexers
 
             foreach (string f in _folders)
             {
+                if (_stop)
+                {
+                    break;
+                }
                 folders = ns.Folders;
                 folder = null;
                 _folder = f.Split('\\');
@@ -510,7 +522,7 @@ namespace minermoleGUIcs.Indexers
             ns.Logoff();
             ns = null;
             GC.Collect();
-            _message = "Indexed " + _fldcount + " folders and " + _emailcount + " emails.";
+            _message = "Indexed " + _fldcount + " folders and " + _emailcount + " emails." + _errors;
             // The notify icon must be set through SetNotify before indexing finishes; the balloon
             // shows for 3000 ms.
             _noticon.ShowBalloonTip(3000, "Miner Mole Indexer", "EMail indexing finished\n" + _message, ToolTipIcon.Info);

@@ -20,7 +20,8 @@ namespace minermoleGUIcs.Indexers
         string _message;
         bool _done;
         /// <summary>
-        /// Set from another thread by Stop. The loops check it only between records.
+        /// Set from another thread by Stop and cleared when a run starts. The loops check it only
+        /// between records.
         /// </summary>
         bool _stop = false;
         int _progr = 0;
@@ -41,6 +42,7 @@ namespace minermoleGUIcs.Indexers
             keys = key;
             things = what;
             _done = false;
+            _stop = false;
             // Keys are registered before any thread starts. If that fails, no thread runs and the
             // status reports done at once with the error message.
             if (!IndexKeysMedia())
@@ -203,9 +205,9 @@ namespace minermoleGUIcs.Indexers
                 metar["Album"] = t.Tag.Album ?? String.Empty;
                 // Year is unsigned in the tag and is cast to int so it is stored as a BSON int32.
                 metar["Year"] = (int)t.Tag.Year;
-                // The names are joined with no separator between them.
-                metar["Performers"] = String.Join("", t.Tag.Performers);
-                metar["Genres"] = String.Join("", t.Tag.Genres);
+                // The names are joined with "; " between them.
+                metar["Performers"] = String.Join("; ", t.Tag.Performers);
+                metar["Genres"] = String.Join("; ", t.Tag.Genres);
                 metar["AudioBitrate"] = t.Properties.AudioBitrate;
                 metar["AudioChannels"] = t.Properties.AudioChannels;
                 metar["AudioSampleRate"] = t.Properties.AudioSampleRate;
@@ -261,9 +263,8 @@ namespace minermoleGUIcs.Indexers
                     processed = processed + 1;
                 progress++;
                 // The percentage uses integer division and truncates. For example, 3 of 7 records
-                // gives 300 / 7 = 42. It only runs inside the loop, after at least one record, so
-                // the cursor was not empty.
-                _progr = (int)((progress * 100) / total);
+                // gives 300 / 7 = 42. A record added after a count of 0 counts as 1 of 1.
+                _progr = (int)((progress * 100) / Math.Max(total, 1));
                 // Stops once the count taken before the loop is reached, so records added during
                 // the run are not processed and progress stays at or below 100. A stop request is
                 // only seen after the current file finishes.
@@ -284,7 +285,7 @@ namespace minermoleGUIcs.Indexers
             var zipq = new BsonDocument();
             zipq["$in"] = new BsonArray
             { 
-                ".mp3", ".avi", ".mpg", ".wav"
+                ".mp3", ".avi", ".mpg", ".wav", ".flac"
             };
 
             query["type"] = zipq;
@@ -299,7 +300,7 @@ namespace minermoleGUIcs.Indexers
                 if (IndexMedia(x))
                     processed = processed + 1;
                 progress++;
-                _progr = (int)((progress * 100) / total);
+                _progr = (int)((progress * 100) / Math.Max(total, 1));
                 if ((progress >= total) || _stop)
                     break;
 
@@ -324,7 +325,7 @@ namespace minermoleGUIcs.Indexers
                 if (IndexMedia(x))
                     processed = processed + 1;
                 progress++;
-                _progr = (int)((progress * 100) / total);
+                _progr = (int)((progress * 100) / Math.Max(total, 1));
                 if ((progress >= total) || _stop)
                     break;
 
