@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using minermoleGUIcs.Data;
 using MongoDB.Bson;
@@ -161,7 +162,7 @@ namespace minermoleGUIcs
                     if (((BsonValue)row.Tag).IsString)
                     {
                         lvQuery.Items.Remove(row);
-                        AddRow("fullpath", new BsonRegularExpression("^" + ((BsonValue)row.Tag).AsString.Replace("\\", "\\\\")));
+                        AddRow("fullpath", new BsonRegularExpression("^" + Regex.Escape(((BsonValue)row.Tag).AsString)));
                     }
                 RemoveRows(k.Name);
                 if (k.Description != null)

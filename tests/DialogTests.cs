@@ -87,7 +87,7 @@ namespace minermoleGUIcs.Tests
             ListView rows = Find<ListView>(qb, "lvQuery");
             QueryDocument set = new QueryDocument
             {
-                { "fullpath", @"C:\data" },
+                { "fullpath", @"C:\my (data)" },
                 { "size", new BsonDocument { { "$gt", 5 }, { "$lt", 100 } } },
                 { "name", new Regex("a", RegexOptions.IgnoreCase) },
                 { "Keywords", new BsonDocument("$elemMatch", new BsonDocument("count", 2)) },
@@ -95,7 +95,7 @@ namespace minermoleGUIcs.Tests
             qb.Query = set;
             qb.Sort = new SortByDocument { { "objtype", -1 }, { "name", 1 } };
             Assert.Equal(set, qb.Query);
-            Assert.Equal(new[] { "fullpath = C:\\data", "size > 5", "size < 100", "name like a", "Keywords json" },
+            Assert.Equal(new[] { "fullpath = C:\\my (data)", "size > 5", "size < 100", "name like a", "Keywords json" },
                 rows.Items.Cast<ListViewItem>().Select(r => r.Text + " " + r.SubItems[1].Text + (r.SubItems[1].Text == "json" ? "" : " " + r.SubItems[2].Text)));
             Assert.Equal("objtype", Find<ComboBox>(qb, "cbSort").Text);
 
@@ -107,7 +107,7 @@ namespace minermoleGUIcs.Tests
             {
                 { "name", new BsonRegularExpression("a", "i") },
                 { "Keywords", new BsonDocument("$elemMatch", new BsonDocument("count", 2)) },
-                { "fullpath", new BsonRegularExpression(@"^C:\\data") },
+                { "fullpath", new BsonRegularExpression(@"^C:\\my\ \(data\)") },
                 { "objtype", "file" },
                 { "size", new BsonDocument("$in", new BsonArray { 1, 2 }) },
             }, qb.Query);
