@@ -162,7 +162,7 @@ namespace minermoleGUIcs
                     if (((BsonValue)row.Tag).IsString)
                     {
                         lvQuery.Items.Remove(row);
-                        AddRow("fullpath", new BsonRegularExpression("^" + Regex.Escape(((BsonValue)row.Tag).AsString)));
+                        AddRow("fullpath", new BsonRegularExpression("^" + Regex.Escape(((BsonValue)row.Tag).AsString.TrimEnd('\\', '/')) + @"($|[\\/])"));
                     }
                 RemoveRows(k.Name);
                 if (k.Description != null)

@@ -159,9 +159,8 @@ namespace minermoleGUIcs
             {
                 this.Cursor = Cursors.WaitCursor;
                 Application.DoEvents();
-                // The view kind is told apart only by the saved caption text, so the captions set
-                // by GroupByNoUndo and the callers of ExecuteMapReduce must keep containing "Group
-                // by" or "Total".
+                // A group view is told apart by its saved caption text, which GroupByNoUndo sets to
+                // contain "Group by"; a total view by the map/reduce pair in its tag.
                 if (u.Text.Contains("Group by"))
                 {
                     // Undo text for a group view ends with the key after its last space; the
@@ -183,7 +182,7 @@ namespace minermoleGUIcs
                     // cast holds only for entries pushed after a group view.
                     GroupByNoUndo(key.Trim(), u.Image, (QueryDocument)u.Tag);
                 }
-                else if (u.Text.Contains("Total"))
+                else if (u.Tag is string[])
                 {
                     Program._bl.LastQuery = u.Query;
                     Program._bl.LastSort = u.Sort;
@@ -494,8 +493,9 @@ namespace minermoleGUIcs
                         Directory.CreateDirectory(wPath);
                         Indexers.FileIndexer fi = new Indexers.FileIndexer();
                         fi.SetColl(Program._bl.keys, Program._bl.things);
-                        // Only the new folder is indexed, down to the default depth.
-                        fi.Index(wPath, false, Program._bl.DefaultDepth);
+                        // Only the new folder is indexed, down to the default depth; the entries of
+                        // a folder that already existed are updated.
+                        fi.Index(wPath, true, Program._bl.DefaultDepth);
                         tslblStatus.Text = fi.GetMessage();
                         Program._view.DisplayQuery(this.Cursor, this.listView1, this.tslblStatus, this.tstbPage, imgListBase, imgListUsed, tsbtPrev, tsbtNext, tsbtRefresh, tsbtAll, _page, true);
                         PopulateToolbar();

@@ -645,6 +645,8 @@ namespace minermoleGUIcs
 
         internal static void CopyDir(string from, string to)
         {
+            if (Below(Path.GetFullPath(from)).IsMatch(Path.GetFullPath(to) + "\\"))
+                throw new IOException("Can not copy " + from + " into itself.");
             Directory.CreateDirectory(to);
             foreach (string f in Directory.GetFiles(from))
                 File.Copy(f, Path.Combine(to, Path.GetFileName(f)), true);

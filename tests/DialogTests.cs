@@ -107,7 +107,7 @@ namespace minermoleGUIcs.Tests
             {
                 { "name", new BsonRegularExpression("a", "i") },
                 { "Keywords", new BsonDocument("$elemMatch", new BsonDocument("count", 2)) },
-                { "fullpath", new BsonRegularExpression(@"^C:\\my\ \(data\)") },
+                { "fullpath", new BsonRegularExpression(@"^C:\\my\ \(data\)($|[\\/])") },
                 { "objtype", "file" },
                 { "size", new BsonDocument("$in", new BsonArray { 1, 2 }) },
             }, qb.Query);

@@ -160,11 +160,15 @@ namespace minermoleGUIcs.Tests
         public void SearchCloudAllFilesKeepsToTheFolderShown()
         {
             string odd = Path.Combine(_top, "sub", "my (docs)+[1]");
-            Directory.CreateDirectory(odd);
-            File.WriteAllText(Path.Combine(odd, "f.txt"), "f");
             FileIndexer fi = new FileIndexer();
             fi.SetColl(_bl.keys, _bl.things);
-            fi.Index(odd, true, _bl.DefaultDepth);
+            // Its sibling odd + "2" is no folder below it.
+            foreach (string dir in new[] { odd, odd + "2" })
+            {
+                Directory.CreateDirectory(dir);
+                File.WriteAllText(Path.Combine(dir, dir == odd ? "f.txt" : "g.txt"), "f");
+                fi.Index(dir, true, _bl.DefaultDepth);
+            }
             Call("ExecuteFastQuery", new QueryDocument("fullpath", odd), new SortByDocument("name", 1));
             Get<ToolStripButton>("tsbtSearchCloud").PerformClick();
             ListView cloud = (ListView)Get<Form>("cloud").Controls.Find("lvCloud", true)[0];
@@ -249,6 +253,11 @@ namespace minermoleGUIcs.Tests
                 Get<Button>("btFastSearch").PerformClick();
             }
             Assert.Equal(new[] { "sub" }, Names);
+            // Undo back to a search for "Total" shows that search again.
+            Call("DesktopSearch", "Total");
+            Call("DesktopSearch", "b");
+            Get<ToolStripSplitButton>("tsbtUndo").PerformButtonClick();
+            Assert.Equal("Custom query, Search for name: Total", Get<TextBox>("tbCurDir").Text);
         }
 
         [Fact]
@@ -300,6 +309,10 @@ namespace minermoleGUIcs.Tests
             Call("listView1_DragDrop", List, e);
             Assert.Equal("x", File.ReadAllText(Path.Combine(_top, "dropped", "x.txt")));
             Assert.Contains("dropped", Names);
+            // The folder shown is not copied into itself.
+            using (TestDb.Answer(DialogResult.Ignore))
+                Call("listView1_DragDrop", List, new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { _top }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.None));
+            Assert.False(Directory.Exists(Path.Combine(_top, "top")));
         }
 
         private static bool Wait(Func<bool> done)
@@ -344,6 +357,10 @@ namespace minermoleGUIcs.Tests
             Assert.True(Directory.Exists(created));
             Assert.NotNull(_bl.things.FindOne(new QueryDocument("fullname", created)));
             Assert.Contains("new, one", Names);
+            // Created again and re-indexed, it keeps one entry.
+            using (TestDb.Answer("new, one", DialogResult.Yes))
+                Call("createFolderToolStripMenuItem_Click", null, EventArgs.Empty);
+            Assert.Equal(1, _bl.things.Count(new QueryDocument("fullname", created)));
 
             Select("b");
             using (TestDb.Answer())

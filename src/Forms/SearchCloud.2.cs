@@ -53,13 +53,13 @@ namespace minermoleGUIcs.Forms
                         if(query.Names.Contains("indexedroot"))
                             query.Remove("indexedroot");
                         BsonValue o=query["fullpath"];
-                        // A plain path becomes an anchored prefix regex with its metacharacters
-                        // escaped. For example, C:\Data becomes ^C:\\Data, which matches C:\Data\a.txt
-                        // and everything below it.
+                        // A plain path becomes an anchored regex with its metacharacters escaped. For
+                        // example, C:\Data becomes ^C:\\Data($|[\\/]), which matches C:\Data and
+                        // everything below it, but not C:\Data2.
                         if(o.IsString)
                         {
                             string s=(string)o;
-                            query["fullpath"] = new Regex("^"+Regex.Escape(s));
+                            query["fullpath"] = new Regex("^"+Regex.Escape(s.TrimEnd('\\','/'))+@"($|[\\/])");
                         }
                         // A Description sets the field, for example "All Files" sets objtype to
                         // file. A null Description drops the condition, so "All Files and Folders"

@@ -470,7 +470,7 @@ namespace minermoleGUIcs.Indexers
                 BsonDocument doc = null;
                 if (check)
                 {
-                    doc = things.FindOne(new QueryDocument("fullname", path));
+                    doc = things.FindOne(new QueryDocument("fullname", di.FullName));
                     if (doc == null) { doc = new BsonDocument(); }
                 }
                 else
