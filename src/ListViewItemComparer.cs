@@ -96,12 +96,10 @@ namespace minermoleGUIcs
 				return 0;
 			}
 			
-			// Only the first Tag is type-checked here; if the second is not a string the cast
-			// throws.
-			if( d1 is string )
+			if( d1 is string && d2 is string )
 				return String.Compare( (string)d1, (string)d2 ) * greater;
 			
-			if( d1 is DateTime )
+			if( d1 is DateTime && d2 is DateTime )
 				return DateTime.Compare( (DateTime)d1, (DateTime)d2 ) * greater;
 			
 			// Documents have no natural order, so they compare by the text shown in the column.

@@ -180,8 +180,8 @@ namespace minermoleGUIcs
 
 
         /// <summary>
-        /// Builds the columns from the first result. Find columns carry their document key in Tag,
-        /// which the row builders and the sorter depend on; MapReduce, Distinct and other types get
+        /// Builds the columns from the first result. Find and other columns carry their document key
+        /// in Tag, which the row builders and the sorter depend on; MapReduce and Distinct get
         /// display-only columns.
         /// </summary>
         public void CreateHeader(ListView listView1, MMobj obj)
@@ -289,7 +289,8 @@ namespace minermoleGUIcs
 
                     foreach (string k in obj.Data.Names)
                     {
-                        listView1.Columns.Add(k.Substring(0, 1).ToUpper() + k.Substring(1), 150);
+                        ColumnHeader ch = listView1.Columns.Add(k.Substring(0, 1).ToUpper() + k.Substring(1), 150);
+                        ch.Tag = k;
                         counter++;
                     }
 
@@ -341,11 +342,10 @@ namespace minermoleGUIcs
                 il.Images.Add(ilbase.Images[imgcounter++]);
             }
 
-            // imgidx is not reset for each row, so a row that matches no branch keeps the icon of
-            // the row before it.
+            // A row that matches no branch gets the generic icon.
             foreach (ListViewItem li in listView1.Items)
             {
-
+                imgidx = 1;
 
                 BsonDocument doc = (BsonDocument)li.SubItems[0].Tag;
 
@@ -415,8 +415,13 @@ namespace minermoleGUIcs
                         if ((string)doc["objtype"] == "file")
                         {
                             // These are substring tests on the extension, so for example ".tif" or
-                            // ".mp" also match a group.
-                            if (".jpg.gif.bmp.jpeg.tiff.png".Contains((string)doc["type"]))
+                            // ".mp" also match a group; a file without an extension gets the generic
+                            // icon.
+                            if (((string)doc["type"]) == "")
+                            {
+                                imgidx = 1;
+                            }
+                            else if (".jpg.gif.bmp.jpeg.tiff.png".Contains((string)doc["type"]))
                             {
                                 imgidx = 2;
                             }
@@ -586,8 +591,7 @@ namespace minermoleGUIcs
 
                         string[] temp = df.key.Split('.');
 
-                        // With a dotted key whose parent is missing no item is created, and the
-                        // Tag assignment below then throws on a null item.
+                        // A dotted key whose parent is missing gives an empty item.
                         if (doc.Names.Contains(temp[0]))
                         {
                             BsonDocument bs = (BsonDocument)doc[temp[0]];
@@ -601,6 +605,10 @@ namespace minermoleGUIcs
                                 lviw = listView1.Items.Add("");
                             }
 
+                        }
+                        else
+                        {
+                            lviw = listView1.Items.Add("");
                         }
 
                     }
@@ -656,6 +664,11 @@ namespace minermoleGUIcs
                                 lviw.SubItems[(counter++)].Tag = null;
                             }
 
+                        }
+                        else
+                        {
+                            lviw.SubItems.Add("");
+                            lviw.SubItems[(counter++)].Tag = null;
                         }
 
                     }
@@ -718,6 +731,10 @@ namespace minermoleGUIcs
                             }
 
                         }
+                        else
+                        {
+                            lviw = listView1.Items.Add("");
+                        }
 
                     }
                     else if (doc.Names.Contains(df.key))
@@ -759,6 +776,11 @@ namespace minermoleGUIcs
                                 lviw.SubItems[(counter++)].Tag = null;
                             }
 
+                        }
+                        else
+                        {
+                            lviw.SubItems.Add("");
+                            lviw.SubItems[(counter++)].Tag = null;
                         }
 
                     }
@@ -907,10 +929,9 @@ namespace minermoleGUIcs
 
                                     try
                                     {
-                                        // A double value with a fraction fails long.Parse and
-                                        // falls back to 0, so the size shows as 0 in its formatted
-                                        // part.
-                                        lvsi.Tag = long.Parse(doc["value"].ToString());
+                                        // A fraction is rounded; NaN or infinity falls back
+                                        // to 0.
+                                        lvsi.Tag = Convert.ToInt64(doc["value"].AsDouble);
                                     }
                                     catch
                                     {
@@ -925,7 +946,7 @@ namespace minermoleGUIcs
 
                                     try
                                     {
-                                        lvsi.Tag = long.Parse(doc["value"].ToString());
+                                        lvsi.Tag = Convert.ToInt64(doc["value"].AsDouble);
                                     }
                                     catch
                                     {
@@ -989,9 +1010,8 @@ namespace minermoleGUIcs
 
                                 for (int i = 0; i < listView1.Columns.Count; i++)
                                 {
-                                    // Column Tag holds the document key, and CreateHeader only
-                                    // sets it on Find columns. A column without a Tag would throw
-                                    // here.
+                                    // Column Tag holds the document key, which CreateHeader sets
+                                    // on Find columns. A column without a Tag would throw here.
                                     if (doc.Contains(listView1.Columns[i].Tag.ToString()))
                                     {
                                         object val = doc[listView1.Columns[i].Tag.ToString()];
@@ -1018,9 +1038,8 @@ namespace minermoleGUIcs
                                                 lviw.SubItems.Add(oval);
                                                 if (doc.Contains(listView1.Columns[i].Tag.ToString())) {
 
-                                                    // The Tag goes at column index i, which only lines
-                                                    // up with the added subitem when no earlier column
-                                                    // was skipped.
+                                                    // Each column adds one subitem, so the Tag goes
+                                                    // at column index i.
                                                     lviw.SubItems[i].Tag = val;
                                                 }
 
@@ -1031,6 +1050,16 @@ namespace minermoleGUIcs
 
 
 
+                                    }
+                                    else if (first)
+                                    {
+                                        lviw = listView1.Items.Add("");
+                                        lviw.SubItems[0].Tag = doc;
+                                        first = false;
+                                    }
+                                    else
+                                    {
+                                        lviw.SubItems.Add("");
                                     }
                                 }
 

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -8,6 +10,7 @@ using System.Windows.Forms;
 using minermoleGUIcs.Indexers;
 using MongoDB.Bson;
 using MongoDB.Driver;
+using minermoleVW;
 using Xunit;
 
 namespace minermoleGUIcs.Tests
@@ -22,6 +25,7 @@ namespace minermoleGUIcs.Tests
         private readonly minermoleBL _bl = TestDb.Connect();
         private readonly string _top;
         private readonly minermole _form;
+        private readonly Dictionary<string, string> _saved = new Dictionary<string, string>();
 
         public WindowTests()
         {
@@ -44,6 +48,16 @@ namespace minermoleGUIcs.Tests
         public void Dispose()
         {
             _form.Dispose();
+            foreach (KeyValuePair<string, string> s in _saved)
+                ConfigEditor.WriteSetting(s.Key, s.Value);
+        }
+
+        /// <summary>Writes a setting, which Dispose restores.</summary>
+        private void Setting(string key, string value)
+        {
+            if (!_saved.ContainsKey(key))
+                _saved[key] = ConfigEditor.ReadSetting(key);
+            ConfigEditor.WriteSetting(key, value);
         }
 
         private T Get<T>(string field)
@@ -92,6 +106,21 @@ namespace minermoleGUIcs.Tests
             Assert.Equal(new[] { "e", "d", "c", "b", "a", "sub" }, Names);
             Assert.EndsWith("   ˇ", List.Columns[2].Text);
             Assert.Single(List.Columns.Cast<ColumnHeader>(), c => c.Text.EndsWith("ˆ") || c.Text.EndsWith("ˇ"));
+
+            // A row without the parent of a dotted key keeps the later columns in place, and a
+            // column of dates and empty cells sorts.
+            BsonDocument a = _bl.things.FindOne(new QueryDocument("name", "a.jpg"));
+            a["Image"] = new BsonDocument("Width", 8);
+            _bl.things.Save(a);
+            _bl.SavetoGrid(a);
+            _bl.SavetoGrid(_bl.things.FindOne(new QueryDocument("name", "e.txt")));
+            _bl.keys.Insert(new BsonDocument { { "order", 30 }, { "name", "Image.Width" }, { "type", "number" }, { "description", "Image: Width" } });
+            Setting("detailview", "name/200,InGridTime/130,Image.Width/80,size/120");
+            Get<ToolStripButton>("tsbtRefresh").PerformClick();
+            Assert.Equal("2  (2 B)", List.Items.Cast<ListViewItem>().Single(i => i.Text == "b").SubItems[3].Text);
+            Call("listView1_ColumnClick", List, new ColumnClickEventArgs(1));
+            Call("listView1_ColumnClick", List, new ColumnClickEventArgs(1));
+            Assert.Equal(6, List.Items.Count);
         }
 
         [Fact]
@@ -196,6 +225,14 @@ namespace minermoleGUIcs.Tests
             Assert.Equal("Size", List.Items[0].Text);
             Assert.StartsWith("110 (", List.Items[0].SubItems[1].Text);
             Assert.True(Get<ToolStripSplitButton>("tsbtUndo").Enabled);
+
+            // Other results take their column keys from the first document.
+            Program._view.PopulateListView(List, Get<ToolStripStatusLabel>("tslblStatus"), Get<ToolStripTextBox>("tstbPage"),
+                Get<ImageList>("imgListBase"), Get<ImageList>("imgListUsed"), Get<ToolStripButton>("tsbtPrev"), Get<ToolStripButton>("tsbtNext"),
+                Get<ToolStripButton>("tsbtRefresh"), Get<ToolStripButton>("tsbtAll"),
+                new ArrayList { new MMobj(new BsonDocument { { "a", 1 }, { "b", 2 } }, MMobjType.Any) }, 0, true);
+            Assert.Equal(new object[] { "a", "b" }, List.Columns.Cast<ColumnHeader>().Select(c => c.Tag));
+            Assert.Equal(new[] { "1" }, Names);
         }
 
         [Fact]
@@ -211,6 +248,19 @@ namespace minermoleGUIcs.Tests
             Call("DesktopSearch", "SUB");
             Assert.False(Program._bl.LastQuery.Contains("objtype"));
             Assert.Equal(new[] { "sub" }, Names);
+
+            // A user or an e-mail that lacks a column's key, or its parent, gets an empty cell there.
+            Setting("detailviewUsers", "timesfull.ctime/120,name/200");
+            Setting("detailviewEMail", "name/200,label/100,size/80");
+            _bl.things.Insert(new BsonDocument { { "objtype", "user" }, { "name", "Ann" } });
+            _bl.things.Insert(new BsonDocument { { "objtype", "email" }, { "name", "unknown" }, { "size", 5 } });
+            using (TestDb.Answer())
+            {
+                Call("DesktopSearch", "user:Ann");
+                Assert.Equal(new[] { "", "Ann" }, List.Items.Cast<ListViewItem>().Single().SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text));
+                Call("DesktopSearch", "email:unknown");
+                Assert.Equal(new[] { "unknown", "", "5" }, List.Items.Cast<ListViewItem>().Single().SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text));
+            }
         }
 
         [Fact]
