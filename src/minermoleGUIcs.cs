@@ -639,7 +639,7 @@ namespace minermoleGUIcs
                     else if (doc.Names.Contains("name") && df.key == "size")
                     {
                         lviw.SubItems.Add(size);
-                        lviw.SubItems[(counter++)].Tag = doc["size"].AsInt64;
+                        lviw.SubItems[(counter++)].Tag = doc["size"].ToInt64();
                     }
                     else if (df.key.Contains("."))
                     {

@@ -254,6 +254,10 @@ namespace minermoleGUIcs.Tests
             Setting("detailviewEMail", "name/200,label/100,size/80");
             _bl.things.Insert(new BsonDocument { { "objtype", "user" }, { "name", "Ann" } });
             _bl.things.Insert(new BsonDocument { { "objtype", "email" }, { "name", "unknown" }, { "size", 5 } });
+            // A share's folder entry holds its size as a 32-bit integer.
+            _bl.things.Insert(new BsonDocument { { "objtype", "folder" }, { "name", "share" }, { "size", 0 }, { "fullpath", "\\\\host" } });
+            Call("DesktopSearch", "folder:share");
+            Assert.Equal(new[] { "share", "", "0  (0 B)", "\\\\host" }, List.Items.Cast<ListViewItem>().Single().SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text));
             using (TestDb.Answer())
             {
                 Call("DesktopSearch", "user:Ann");
