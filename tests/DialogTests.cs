@@ -188,6 +188,15 @@ namespace minermoleGUIcs.Tests
             Assert.False(Find<Button>(ic, "btStop").Enabled);
             Assert.NotNull(_bl.things.FindOne(new QueryDocument("name", "b.txt")));
             ic.Dispose();
+            // Refreshing the last query, as its menu item does, passes over a file deleted since.
+            File.Delete(Path.Combine(top, "a.txt"));
+            _bl.LastQuery = new QueryDocument("objtype", "file");
+            fi.Indexer(_bl.keys, _bl.things, "", "query");
+            sw.Restart();
+            while (!fi.GetStatus() && sw.Elapsed.TotalSeconds < 30)
+                Application.DoEvents();
+            System.Threading.Thread.Sleep(200); // the worker shows its balloon after reporting done
+            Assert.Equal("Indexed 3 files and 2 folders.", fi.GetMessage());
         }
 
         [Fact]

@@ -120,7 +120,11 @@ namespace minermoleGUIcs.Tests
             }
             Indexed(dir);
 
-            Assert.Equal("From 1 indexed 1", Run(new JpegIndexer(), null, dir));
+            JpegIndexer ix = new JpegIndexer();
+            Assert.Equal("From 1 indexed 1", Run(ix, null, dir));
+            // A Stop of the last run does not end the next one.
+            ix.Stop();
+            Assert.Equal("From 1 indexed 1", Run(ix, null, dir));
             BsonDocument d = Entry(Path.Combine(dir, "p.jpg"));
             Assert.Equal("TestCam", d["EXIF"]["Make"].AsString);
             Assert.Equal("Rotate 90 CW", d["EXIF"]["Orientation"].AsString);
@@ -170,10 +174,14 @@ namespace minermoleGUIcs.Tests
             Indexed(dir);
 
             Assert.Equal("From 1 indexed 1 as 2 files and 1 folders.", Run(new ZIPIndexer(), null, dir));
+            // A second run updates the entries of the first.
+            Run(new ZIPIndexer(), null, dir);
             List<BsonDocument> inner = _bl.things.Find(new QueryDocument("zipped", true)).ToList();
             Assert.Equal(new[] { "inner.txt", "sub", "top.txt" }, inner.Select(d => (string)d["name"]).OrderBy(n => n));
             BsonDocument f = inner.Single(d => (string)d["name"] == "inner.txt");
             Assert.Equal("sub", (string)f["parent"]);
+            Assert.Equal(zip + "\\sub\\inner.txt", (string)f["fullname"]);
+            Assert.Equal(zip + "\\sub", (string)f["fullpath"]);
             Assert.Equal(13L, f["size"].ToInt64());
         }
 
@@ -255,6 +263,10 @@ namespace minermoleGUIcs.Tests
             File.WriteAllText(Path.Combine(dir, "a.txt"), "one");
             File.WriteAllText(Path.Combine(dir, "b.txt"), "two");
             Indexed(dir);
+            // A sibling folder whose name begins with the folder's is not the folder's.
+            Directory.CreateDirectory(dir + "x");
+            File.WriteAllText(Path.Combine(dir + "x", "c.txt"), "three");
+            Indexed(dir + "x");
 
             Assert.Equal("From 2 hashed 2", Run(new Hasher(), "Calculate", dir));
             Assert.True(Entry(Path.Combine(dir, "a.txt")).Contains("Hash"));

@@ -81,16 +81,19 @@ namespace minermoleGUIcs.Tests
         [Fact]
         public void CheckIfExistsRemovesDeletedFilesAndFoldersWithTheirContents()
         {
+            // A sibling of sub whose name begins with "sub".
+            Directory.CreateDirectory(_sub + "2");
+            File.WriteAllText(Path.Combine(_sub + "2", "e.txt"), "e");
             FileIndexer fi = NewIndexer(-1);
             fi.Index(_root, false, -1);
             MongoCollection<BsonDocument> things = Coll(_server, "things");
-            Assert.Equal(7, things.Count());
+            Assert.Equal(9, things.Count());
 
             File.Delete(Path.Combine(_root, "a.txt"));
             Directory.Delete(_sub, true);
             fi.CheckIfExists(_root);
 
-            Assert.Equal(new[] { "b.dat", Path.GetFileName(_root) },
+            Assert.Equal(new[] { "b.dat", "e.txt", Path.GetFileName(_root), "sub2" },
                 things.FindAll().Select(d => d["name"].AsString).OrderBy(n => n, StringComparer.Ordinal));
         }
 

@@ -62,12 +62,14 @@ namespace minermoleGUIcs.Indexers
             // folder as the indexed root again.
             if (_refr) { _firstFolder = false; } else { _firstFolder = true; }
             _done = false;
-            // A failed key save still starts the thread below, so _done is set true here and then
-            // reset by nothing until the thread finishes.
+            // A Stop of an earlier run on this instance must not end the new one.
+            _stop = false;
+            // A failed key save starts no thread and reports done with an error message.
             if (!(IndexKeys()))
             { 
                 _done = true;
                 _message = "Indexing key save error!"; 
+                return;
             }
 
             // Only the literal "query" selects the saved-query refresh; any other value indexes
@@ -328,9 +330,9 @@ namespace minermoleGUIcs.Indexers
                     query = new QueryDocument("_id", id);
                     things.Remove(query);
                     query = new QueryDocument();
-                    // The prefix match also removes entries of sibling folders whose names start
-                    // with this one, such as "C:\a" taking "C:\ab".
-                    query["fullpath"] = new Regex("^" + Regex.Escape(fn));
+                    // The folder itself or a separator must follow the name, so entries of sibling
+                    // folders whose names start with this one, such as "C:\ab" for "C:\a", stay.
+                    query["fullpath"] = new Regex("^" + Regex.Escape(fn.TrimEnd('\\', '/')) + @"($|[\\/])");
                     things.Remove(query);
                 }
                 else
@@ -384,7 +386,7 @@ namespace minermoleGUIcs.Indexers
             DateTime ct;
             // The current local UTC offset is added to local time; BSON stores UTC, so the stored
             // value reads like local wall-clock time. Example: 10:00 at UTC+2 is stored as 10:00
-            // UTC.
+            // UTC. The split parts are taken from the local time itself, so they read the same.
             at = fi.LastAccessTime.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now));
             mt = fi.LastWriteTime.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now));
             ct = fi.CreationTime.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now));
@@ -396,9 +398,9 @@ namespace minermoleGUIcs.Indexers
             doc["parent"] = fi.Directory.Name;
             doc["fullpath"] = fi.Directory.ToString();
             doc["timesfull"] = new BsonDocument().Add("atime", at).Add("ctime", ct).Add("mtime", mt);
-            doc["timessplit"] = new BsonDocument().Add("ayear", at.Year).Add("myear", mt.Year).Add("cyear", ct.Year)
-                .Add("amonth", at.Month).Add("mmonth", mt.Month).Add("cmonth", ct.Month)
-                .Add("aday", at.Day).Add("mday", mt.Day).Add("cday", ct.Day).Add("chour", fi.CreationTime.Hour);
+            doc["timessplit"] = new BsonDocument().Add("ayear", fi.LastAccessTime.Year).Add("myear", fi.LastWriteTime.Year).Add("cyear", fi.CreationTime.Year)
+                .Add("amonth", fi.LastAccessTime.Month).Add("mmonth", fi.LastWriteTime.Month).Add("cmonth", fi.CreationTime.Month)
+                .Add("aday", fi.LastAccessTime.Day).Add("mday", fi.LastWriteTime.Day).Add("cday", fi.CreationTime.Day).Add("chour", fi.CreationTime.Hour);
             doc["size"] = fi.Length;
             doc["attr"] = fi.Attributes.ToString();
             if (_label != null) { doc["label"] = _label; }
@@ -416,9 +418,10 @@ namespace minermoleGUIcs.Indexers
         /// </summary>
         public void IndexList(string fn, string param)
         {
+            TextReader file = null;
             try
             {
-                TextReader file = new StreamReader(fn);
+                file = new StreamReader(fn);
                 bool check = param == "/r";
                 while (true)
                 {
@@ -441,6 +444,10 @@ namespace minermoleGUIcs.Indexers
                 }
             }
             catch { }
+            finally
+            {
+                if (file != null) { file.Close(); }
+            }
         }
 
         
@@ -525,9 +532,9 @@ namespace minermoleGUIcs.Indexers
                 mt = di.LastWriteTime.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now));
                 ct = di.CreationTime.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now));
                 doc["timesfull"] = new BsonDocument().Add("atime", at).Add("ctime", ct).Add("mtime", mt);
-                doc["timessplit"] = new BsonDocument().Add("ayear", at.Year).Add("myear", mt.Year).Add("cyear", ct.Year)
-                    .Add("amonth", at.Month).Add("mmonth", mt.Month).Add("cmonth", ct.Month)
-                    .Add("aday", at.Day).Add("mday", mt.Day).Add("cday", ct.Day).Add("chour", di.CreationTime.Hour);
+                doc["timessplit"] = new BsonDocument().Add("ayear", di.LastAccessTime.Year).Add("myear", di.LastWriteTime.Year).Add("cyear", di.CreationTime.Year)
+                    .Add("amonth", di.LastAccessTime.Month).Add("mmonth", di.LastWriteTime.Month).Add("cmonth", di.CreationTime.Month)
+                    .Add("aday", di.LastAccessTime.Day).Add("mday", di.LastWriteTime.Day).Add("cday", di.CreationTime.Day).Add("chour", di.CreationTime.Hour);
 
                 doc["size"] = 0;
                 doc["attr"] = di.Attributes.ToString();
@@ -593,14 +600,17 @@ namespace minermoleGUIcs.Indexers
                     {
                         if ((string)doc["objtype"] == "file")
                         {
-                            IndexFile((string)doc["fullname"], true);
+                            // A file deleted since it was recorded counts as one error.
+                            try { IndexFile((string)doc["fullname"], true); }
+                            catch { _errors += 1; }
                         }
                     }
                     count += 1;
                 }
                 currcount += 1;
-                // If the count is 0 the loop body never runs, so this division never sees zero.
-                _progr = (int)((currcount * 100) / totalcount);
+                // Documents added after a count of 0 still reach the loop, so the divisor is at
+                // least 1.
+                _progr = (int)((currcount * 100) / Math.Max(totalcount, 1));
                 // Stops at the count taken before the loop, so documents added during the refresh
                 // are not visited.
                 if (currcount >= totalcount) { break; }

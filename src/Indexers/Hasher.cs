@@ -30,6 +30,8 @@ namespace minermoleGUIcs.Indexers{
 
 
             _done = false;
+            // A Stop of an earlier run on this instance must not end the new one.
+            _stop = false;
 
             // Both key definitions must be stored before any work starts; on failure the job
             // reports done at once with an error message and no thread is started.
@@ -125,8 +127,9 @@ namespace minermoleGUIcs.Indexers{
             QueryDocument q = new QueryDocument();
             q["objtype"] = "file";
             // Prefix match on the full name, case-insensitive; escaping keeps characters such as
-            // '.' or '\' in the path literal.
-            q["fullname"] = new Regex("^" + Regex.Escape(_path), RegexOptions.IgnoreCase);
+            // '.' or '\' in the path literal. A separator or the end must follow the path, so a
+            // sibling such as "C:\ab" of "C:\a" is left out.
+            q["fullname"] = new Regex("^" + Regex.Escape(_path.TrimEnd('\\', '/')) + @"($|[\\/])", RegexOptions.IgnoreCase);
 
            
             // Total is counted before iterating, so files added or removed during the run can make
@@ -147,9 +150,9 @@ namespace minermoleGUIcs.Indexers{
                 }
 
                 ctr++;
-                // Percent from 0 to 100, e.g. 37 of 200 gives 18. With a total of zero the loop
-                // body never runs, so no division by zero.
-                _progr =(int) (ctr * 100 / total);
+                // Percent from 0 to 100, e.g. 37 of 200 gives 18. Files added after a total of
+                // zero still reach the loop, so the divisor is at least 1.
+                _progr =(int) (ctr * 100 / Math.Max(total, 1));
 
                 // Stops at the counted total even if the cursor would return more, or as soon as
                 // Stop was requested.
@@ -184,7 +187,7 @@ namespace minermoleGUIcs.Indexers{
                 }
 
                 ctr++;
-                _progr = (int)(ctr * 100 / total);
+                _progr = (int)(ctr * 100 / Math.Max(total, 1));
 
                 if (ctr >= total || _stop)
                     break;
@@ -201,7 +204,7 @@ namespace minermoleGUIcs.Indexers{
             QueryDocument q = new QueryDocument();
            
             q["objtype"] = "file";
-            q["fullname"] = new Regex("^" + Regex.Escape(_path), RegexOptions.IgnoreCase);
+            q["fullname"] = new Regex("^" + Regex.Escape(_path.TrimEnd('\\', '/')) + @"($|[\\/])", RegexOptions.IgnoreCase);
 
             long total = things.Count(q);
             long modified = 0;
@@ -218,7 +221,7 @@ namespace minermoleGUIcs.Indexers{
                 }
 
                 ctr++;
-                _progr =(int) (ctr * 100 / total);
+                _progr =(int) (ctr * 100 / Math.Max(total, 1));
 
                 if (ctr >= total || _stop)
                     break;
@@ -247,7 +250,7 @@ namespace minermoleGUIcs.Indexers{
                 }
 
                 ctr++;
-                _progr = (int)(ctr * 100 / total);
+                _progr = (int)(ctr * 100 / Math.Max(total, 1));
 
                 if (ctr >= total || _stop)
                     break;

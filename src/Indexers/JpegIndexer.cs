@@ -43,6 +43,8 @@ namespace minermoleGUIcs.Indexers
             keys = key;
             things = what;
             _done = false;
+            // A Stop of an earlier run on this instance must not end the new one.
+            _stop = false;
             // Keys must be saved before indexing starts. On failure no thread is started, and the
             // status reads done with an error message.
             if (!IndexKeysJpgs())
@@ -428,18 +430,29 @@ namespace minermoleGUIcs.Indexers
             update = new UpdateDocument();
             update["$set"] = indoc;
             // This second update sets only Image and indexedtime, so the EXIF written above stays
-            // in place.
-            things.Update(qd, update);
-            fs.Close();
-            img.Dispose();
+            // in place. A failed update counts as not indexed; the stream and image are closed
+            // either way.
+            try
+            {
+                things.Update(qd, update);
+            }
+            catch
+            {
+                return false;
+            }
+            finally
+            {
+                fs.Close();
+                img.Dispose();
+            }
             return true;
         }
         public void IndexPath()
         {
             QueryDocument query = new QueryDocument();
             // The path is escaped and anchored, so it matches as a literal, case-insensitive
-            // prefix of the full name.
-            query["fullname"] = new Regex("^" + Regex.Escape(_path), RegexOptions.IgnoreCase);
+            // prefix of the full name that ends there or goes on with a separator.
+            query["fullname"] = new Regex("^" + Regex.Escape(_path.TrimEnd('\\', '/')) + @"($|[\\/])", RegexOptions.IgnoreCase);
             BsonDocument tpl = new BsonDocument();
             // Only catalogued .jpg, .gif and .bmp entries that are not inside archives are picked.
             tpl["$in"] = new BsonArray { ".jpg", ".gif", ".bmp" };
@@ -456,7 +469,7 @@ namespace minermoleGUIcs.Indexers
                 if (_stop)
                     break;
                 i++;
-                _progr = (int)((i * 100) / tot);
+                _progr = (int)((i * 100) / Math.Max(tot, 1));
                 if (i >= tot)
                     break;
             }
@@ -485,7 +498,7 @@ namespace minermoleGUIcs.Indexers
                 if (_stop)
                     break;
                 i++;
-                _progr = (int)((i * 100) / tot);
+                _progr = (int)((i * 100) / Math.Max(tot, 1));
                 if (i >= tot)
                     break;
             }
@@ -498,8 +511,8 @@ namespace minermoleGUIcs.Indexers
             // Runs a clone of the last search, so this thread never changes the stored query. The
             // count and the cursor both come from this copy.
             QueryDocument query = new QueryDocument(Program._bl.LastQuery.Clone().AsBsonDocument);
-            // When the count is zero the loop body never runs, so the progress division below
-            // never divides by zero.
+            // Pictures added after a count of zero still reach the loop, so the progress division
+            // below takes at least 1.
             long tot = things.Count(query);
             long i = 0;
             long koko = 0;
@@ -513,7 +526,7 @@ namespace minermoleGUIcs.Indexers
                 i++;
                 // Progress is an integer percent rounded down. For example, 3 of 8 done gives 300
                 // / 8 = 37.
-                _progr = (int)((i * 100) / tot);
+                _progr = (int)((i * 100) / Math.Max(tot, 1));
                 // Stops at the counted total even if the cursor yields more documents than were
                 // counted, so progress never goes above 100.
                 if (i >= tot)

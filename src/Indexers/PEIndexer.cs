@@ -35,6 +35,8 @@ namespace minermoleGUIcs.Indexers
             keys = key;
             things = what;
             _done = false;
+            // A Stop of an earlier run on this instance must not end the new one.
+            _stop = false;
             // The search fields are registered before any worker starts; if that fails, the run
             // ends at once with _done set and an error message.
             if (!IndexKeysMedia())
@@ -190,7 +192,7 @@ namespace minermoleGUIcs.Indexers
                 // Progress is the share of matched documents visited, 0 to 100; e.g. 37 of 150
                 // gives 3700 / 150 = 24. The count comes before the cursor opens, so documents
                 // added meanwhile can push i past total, and the break stops there.
-                _progr = (int)((i * 100) / total);
+                _progr = (int)((i * 100) / Math.Max(total, 1));
                 if ((i >= total) || _stop) break;
             }
 
@@ -208,8 +210,8 @@ namespace minermoleGUIcs.Indexers
             tp["$in"] = new BsonArray().Add(".exe").Add(".dll");
             query["type"] = tp;
             // The path is escaped and anchored, so only documents whose fullname starts with it
-            // match, ignoring case.
-            query["fullname"] = new Regex("^" + Regex.Escape(_path), RegexOptions.IgnoreCase);
+            // and then ends or goes on with a separator match, ignoring case.
+            query["fullname"] = new Regex("^" + Regex.Escape(_path.TrimEnd('\\', '/')) + @"($|[\\/])", RegexOptions.IgnoreCase);
             query["zipped"] = false;
             long total = things.Count(query);
             long indexed = 0;
@@ -221,7 +223,7 @@ namespace minermoleGUIcs.Indexers
                 pek = (BsonDocument)doc;
                 if (IndexFile(pek)) indexed++;
                 i++;
-                _progr = (int)((i * 100) / total);
+                _progr = (int)((i * 100) / Math.Max(total, 1));
                 if ((i >= total) || _stop) break;
             }
 
@@ -243,7 +245,7 @@ namespace minermoleGUIcs.Indexers
             {
                 if (IndexFile(doc)) indexed++;
                 i++;
-                _progr = (int)((i * 100) / total);
+                _progr = (int)((i * 100) / Math.Max(total, 1));
                 if ((i >= total)||_stop) break;
             }
 

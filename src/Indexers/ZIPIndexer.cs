@@ -46,6 +46,8 @@ namespace minermoleGUIcs.Indexers
             things = what;
 
             _done = false;
+            // A Stop of an earlier run on this instance must not end the new one.
+            _stop = false;
 
             // The "zipped" key must be registered before any entry carries that field. On failure
             // no thread starts and the indexer reports done with an error message.
@@ -137,9 +139,10 @@ namespace minermoleGUIcs.Indexers
 
         public bool IndexZIP(BsonDocument doc)
         {
+            FileStream file = null;
             try
             {
-                var file = File.OpenRead((string)doc["fullname"]);
+                file = File.OpenRead((string)doc["fullname"]);
                 var zipFile = new ZipInputStream(file);
                 ZipEntry entry = null;
                 while (true)
@@ -156,9 +159,8 @@ namespace minermoleGUIcs.Indexers
                         z["objtype"] = "file";
                         z["type"] = Path.GetExtension(f[f.Length - 1]).ToLower();
                         z["name"] = f[f.Length - 1];
-                        // For a file at the archive root, f has one element and the join of zero
-                        // elements is empty, so fullname ends with a bare backslash.
-                        z["fullname"] = (string)doc["fullname"] + "\\" + String.Join("\\", f, 0, f.Length - 1);
+                        // The archive's full name and the entry's path, its own name included.
+                        z["fullname"] = (string)doc["fullname"] + "\\" + String.Join("\\", f);
                         // A root-level file takes the archive itself as parent and path.
                         if (f.Length < 2)
                         {
@@ -168,7 +170,8 @@ namespace minermoleGUIcs.Indexers
                         else
                         {
                             z["parent"] = f[f.Length - 2];
-                            z["fullpath"] = Path.GetFullPath((string)doc["fullname"] + "\\" + String.Join("\\", f, 0, f.Length - 1));
+                            // The full name of its folder's entry, so the folder lists it.
+                            z["fullpath"] = (string)doc["fullname"] + "\\" + String.Join("\\", f, 0, f.Length - 1);
                         }
                         _filecount += 1;
                     }
@@ -204,17 +207,19 @@ namespace minermoleGUIcs.Indexers
                     // The local UTC offset is added to local time before saving, so the stored
                     // value is shifted relative to plain local time.
                     z["indexedtime"] = DateTime.Now.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now));
-                    // Save inserts each new document because z has no _id. Indexing the same
-                    // archive again adds fresh entries rather than updating the old ones.
+                    // Indexing the same archive again updates the entry of the same full name,
+                    // keeping its other fields, rather than adding a second one.
+                    BsonDocument old = things.FindOne(new QueryDocument("fullname", z.GetValue("fullname", "")));
+                    if (old != null) { z = old.Merge(z, true); }
                     things.Save(z);
                 }
-                // Close is reached only on success. If an exception occurs, the method returns
-                // false with the stream left open.
                 zipFile.Close();
                 return true;
             }
             catch (Exception)
             {
+                // The archive file is closed on failure too.
+                if (file != null) { file.Close(); }
                 return false;
             }
         }
@@ -224,8 +229,9 @@ namespace minermoleGUIcs.Indexers
             QueryDocument q = new QueryDocument();
             q["type"] = ".zip";
             // The path is escaped so that backslashes and dots match literally. It is anchored as
-            // a case-insensitive prefix of the archive's full name.
-            q["fullname"] = new Regex("^" + Regex.Escape(_path), RegexOptions.IgnoreCase);
+            // a case-insensitive prefix of the archive's full name, followed by its end or a
+            // separator.
+            q["fullname"] = new Regex("^" + Regex.Escape(_path.TrimEnd('\\', '/')) + @"($|[\\/])", RegexOptions.IgnoreCase);
             long total = things.Count(q);
             long ind = 0;
             long pos = 0;
@@ -243,7 +249,7 @@ namespace minermoleGUIcs.Indexers
                 // Progress is an integer percentage, so 3 of 7 archives gives 42. The count is
                 // taken before iteration, so the loop breaks once pos reaches total even if more
                 // matches appear meanwhile.
-                _progr = (int)((pos * 100) / total);
+                _progr = (int)((pos * 100) / Math.Max(total, 1));
                 // Stop is only checked between archives, so a large archive finishes before the
                 // loop ends.
                 if (pos >= total || _stop)
@@ -274,7 +280,7 @@ namespace minermoleGUIcs.Indexers
                     ind += 1;
                 }
                 pos += 1;
-                _progr = (int)((pos * 100) / total);
+                _progr = (int)((pos * 100) / Math.Max(total, 1));
                 if (pos >= total || _stop)
                 {
                     break;
@@ -303,7 +309,7 @@ namespace minermoleGUIcs.Indexers
                     ind += 1;
                 }
                 pos += 1;
-                _progr = (int)((pos * 100) / total);
+                _progr = (int)((pos * 100) / Math.Max(total, 1));
                 if (pos >= total || _stop)
                 {
                     break;
