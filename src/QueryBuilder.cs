@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using minermoleGUIcs.Data;
 using MongoDB.Bson;
@@ -162,7 +161,7 @@ namespace minermoleGUIcs
                     if (((BsonValue)row.Tag).IsString)
                     {
                         lvQuery.Items.Remove(row);
-                        AddRow("fullpath", new BsonRegularExpression("^" + Regex.Escape(((BsonValue)row.Tag).AsString.TrimEnd('\\', '/')) + @"($|[\\/])"));
+                        AddRow("fullpath", new BsonRegularExpression(minermoleBL.AtOrBelow(((BsonValue)row.Tag).AsString)));
                     }
                 RemoveRows(k.Name);
                 if (k.Description != null)

@@ -645,7 +645,7 @@ namespace minermoleGUIcs
 
         internal static void CopyDir(string from, string to)
         {
-            if (Below(Path.GetFullPath(from)).IsMatch(Path.GetFullPath(to) + "\\"))
+            if (Regex.IsMatch(Path.GetFullPath(to), AtOrBelow(Path.GetFullPath(from))))
                 throw new IOException("Can not copy " + from + " into itself.");
             Directory.CreateDirectory(to);
             foreach (string f in Directory.GetFiles(from))
@@ -660,6 +660,15 @@ namespace minermoleGUIcs
         private static Regex Below(string path)
         {
             return new Regex("^" + Regex.Escape(path.TrimEnd('\\', '/')) + @"[\\/]");
+        }
+
+        /// <summary>
+        /// The pattern of path itself and the paths below it, whichever separator they use, but
+        /// not of a sibling whose name begins with path's.
+        /// </summary>
+        internal static string AtOrBelow(string path)
+        {
+            return "^" + Regex.Escape(path.TrimEnd('\\', '/')) + @"($|[\\/])";
         }
         #endregion
 

@@ -59,7 +59,7 @@ namespace minermoleGUIcs.Forms
                         if(o.IsString)
                         {
                             string s=(string)o;
-                            query["fullpath"] = new Regex("^"+Regex.Escape(s.TrimEnd('\\','/'))+@"($|[\\/])");
+                            query["fullpath"] = new Regex(minermoleBL.AtOrBelow(s));
                         }
                         // A Description sets the field, for example "All Files" sets objtype to
                         // file. A null Description drops the condition, so "All Files and Folders"

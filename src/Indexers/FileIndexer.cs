@@ -332,7 +332,7 @@ namespace minermoleGUIcs.Indexers
                     query = new QueryDocument();
                     // The folder itself or a separator must follow the name, so entries of sibling
                     // folders whose names start with this one, such as "C:\ab" for "C:\a", stay.
-                    query["fullpath"] = new Regex("^" + Regex.Escape(fn.TrimEnd('\\', '/')) + @"($|[\\/])");
+                    query["fullpath"] = new Regex(minermoleBL.AtOrBelow(fn));
                     things.Remove(query);
                 }
                 else

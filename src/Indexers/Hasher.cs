@@ -129,7 +129,7 @@ namespace minermoleGUIcs.Indexers{
             // Prefix match on the full name, case-insensitive; escaping keeps characters such as
             // '.' or '\' in the path literal. A separator or the end must follow the path, so a
             // sibling such as "C:\ab" of "C:\a" is left out.
-            q["fullname"] = new Regex("^" + Regex.Escape(_path.TrimEnd('\\', '/')) + @"($|[\\/])", RegexOptions.IgnoreCase);
+            q["fullname"] = new Regex(minermoleBL.AtOrBelow(_path), RegexOptions.IgnoreCase);
 
            
             // Total is counted before iterating, so files added or removed during the run can make
@@ -204,7 +204,7 @@ namespace minermoleGUIcs.Indexers{
             QueryDocument q = new QueryDocument();
            
             q["objtype"] = "file";
-            q["fullname"] = new Regex("^" + Regex.Escape(_path.TrimEnd('\\', '/')) + @"($|[\\/])", RegexOptions.IgnoreCase);
+            q["fullname"] = new Regex(minermoleBL.AtOrBelow(_path), RegexOptions.IgnoreCase);
 
             long total = things.Count(q);
             long modified = 0;

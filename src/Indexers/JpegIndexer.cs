@@ -452,7 +452,7 @@ namespace minermoleGUIcs.Indexers
             QueryDocument query = new QueryDocument();
             // The path is escaped and anchored, so it matches as a literal, case-insensitive
             // prefix of the full name that ends there or goes on with a separator.
-            query["fullname"] = new Regex("^" + Regex.Escape(_path.TrimEnd('\\', '/')) + @"($|[\\/])", RegexOptions.IgnoreCase);
+            query["fullname"] = new Regex(minermoleBL.AtOrBelow(_path), RegexOptions.IgnoreCase);
             BsonDocument tpl = new BsonDocument();
             // Only catalogued .jpg, .gif and .bmp entries that are not inside archives are picked.
             tpl["$in"] = new BsonArray { ".jpg", ".gif", ".bmp" };

@@ -211,7 +211,7 @@ namespace minermoleGUIcs.Indexers
             query["type"] = tp;
             // The path is escaped and anchored, so only documents whose fullname starts with it
             // and then ends or goes on with a separator match, ignoring case.
-            query["fullname"] = new Regex("^" + Regex.Escape(_path.TrimEnd('\\', '/')) + @"($|[\\/])", RegexOptions.IgnoreCase);
+            query["fullname"] = new Regex(minermoleBL.AtOrBelow(_path), RegexOptions.IgnoreCase);
             query["zipped"] = false;
             long total = things.Count(query);
             long indexed = 0;

@@ -231,7 +231,7 @@ namespace minermoleGUIcs.Indexers
             // The path is escaped so that backslashes and dots match literally. It is anchored as
             // a case-insensitive prefix of the archive's full name, followed by its end or a
             // separator.
-            q["fullname"] = new Regex("^" + Regex.Escape(_path.TrimEnd('\\', '/')) + @"($|[\\/])", RegexOptions.IgnoreCase);
+            q["fullname"] = new Regex(minermoleBL.AtOrBelow(_path), RegexOptions.IgnoreCase);
             long total = things.Count(q);
             long ind = 0;
             long pos = 0;
