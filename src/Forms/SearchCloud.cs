@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using MongoDB.Bson;
@@ -12,367 +13,363 @@ namespace minermoleGUIcs.Forms
 {
     public partial class SearchCloud : Form
     {
-        private System.ComponentModel.IContainer components=null;
+        #region Private members
 
         /// <summary>
-        /// Invoked with the filter, the sort and the clicked item's text as caption. While it is
-        /// null, plain filter, sort and Modify items do nothing on double-click.
+        /// Picks the branch from Key.Type, except the last fallback, which chooses between sort and
+        /// filter by whether Value is an int.
         /// </summary>
-        public delegate void ExecuteQueryDelegate(QueryDocument query, SortByDocument sort, string name);
-
-        public ExecuteQueryDelegate ExecuteQuery;
-
-        /// <summary>
-        /// Receives the map and reduce JavaScript, an optional filter, a caption and the item's
-        /// image.
-        /// </summary>
-        public delegate void MapReduceDelegate(string map, string reduce, QueryDocument query, string text, Image img);
-
-        public MapReduceDelegate MapReduce;
-
-        /// <summary>
-        /// Receives the field to group on, the item's image and a filter over the grouped results.
-        /// </summary>
-        public delegate void GroupByDelegate(string key, Image img, QueryDocument fqry);
-
-        public GroupByDelegate GroupBy;
-
-        /// <summary>
-        /// components owns imageList1, so the images are released here.
-        /// </summary>
-        protected override void Dispose(bool disposing)
+        private void lvCloud_DoubleClick(object sender, EventArgs e)
         {
-            if (disposing && (components != null))
+            if (lvCloud.SelectedItems.Count == 0)
+                return;
+            // Every item must carry a Key tag, or this cast or the k.Type read fails.
+            Key k = (Key)lvCloud.SelectedItems[0].Tag;
+            if (k.Type == KeyType.MapReduce)
             {
-                components.Dispose();
+                if (MapReduce != null)
+                {
+                    this.Cursor = Cursors.WaitCursor;
+                    // Lets the wait cursor paint before the blocking call.
+                    Application.DoEvents();
+                    // The caption is chosen by the item's display text, so renaming "Used DLLs"
+                    // changes it.
+                    if (lvCloud.SelectedItems[0].Text == "Used DLLs")
+                        MapReduce(k.Name, k.Description, (QueryDocument)k.Value,"Custom query, Map by PE.impdlls", imageList1.Images[lvCloud.SelectedItems[0].ImageIndex]);
+                    else
+                        MapReduce(k.Name, k.Description, (QueryDocument)k.Value, "Total", imageList1.Images[lvCloud.SelectedItems[0].ImageIndex]);
+                    this.Cursor = Cursors.Arrow;
+                }
             }
-            base.Dispose(disposing);
+            else
+                if (k.Type==KeyType.Modify)
+                {
+                    // Top-level edits below go to a clone, not to the stored last query.
+                    QueryDocument query = new QueryDocument((BsonDocument)Program._bl.LastQuery.Clone());
+                    // Modify only acts when the last query is scoped by fullpath; otherwise the
+                    // double-click does nothing.
+                    if (query!=null&&query.Names.Contains("fullpath"))
+                    {
+                        if(query.Names.Contains("indexedroot"))
+                            query.Remove("indexedroot");
+                        BsonValue o=query["fullpath"];
+                        // A plain path becomes an anchored regex with its metacharacters escaped. For
+                        // example, C:\Data becomes ^C:\\Data($|[\\/]), which matches C:\Data and
+                        // everything below it, but not C:\Data2.
+                        if(o.IsString)
+                        {
+                            string s=(string)o;
+                            query["fullpath"] = new Regex(minermoleBL.AtOrBelow(s));
+                        }
+                        // A Description sets the field, for example "All Files" sets objtype to
+                        // file. A null Description drops the condition, so "All Files and Folders"
+                        // keeps no objtype filter.
+                        if (k.Description != null)
+                            query[k.Name] = k.Description;
+                        else
+                            query.Remove(k.Name);
+                        // Set before ExecuteQuery so the view can show it with the new results.
+                        Program._view.LastImage=imageList1.Images[lvCloud.SelectedItems[0].ImageIndex];
+                        if (ExecuteQuery != null)
+                            ExecuteQuery(query, Program._bl.LastSort,lvCloud.SelectedItems[0].Text);
+                    }
+                }
+                else
+                    if (k.Type == KeyType.GroupBy)
+                    {
+                         // MapReduce, Modify and GroupBy items need a valid image index, because
+                         // the image is read on double-click.
+                         if(GroupBy != null)
+                         {
+                             this.Cursor = Cursors.WaitCursor;
+                             Application.DoEvents();
+                             QueryDocument query = new QueryDocument();
+                             // "dupl" keeps only groups that occur more than once, for example two
+                             // files with the same hash. Other Descriptions are labels and add no
+                             // filter.
+                             if (k.Description == "dupl")
+                                query["value.count"]=new BsonDocument().Add("$gt",1);
+                             GroupBy(k.Name,imageList1.Images[lvCloud.SelectedItems[0].ImageIndex],query);
+                             this.Cursor = Cursors.Arrow;
+                         }
+                    }
+                    else
+                        if (ExecuteQuery != null)
+                        {
+                             QueryDocument query=new QueryDocument();
+                             // NewQuery starts from an empty filter. Every other type refines the
+                             // last query.
+                             if(k.Type!=KeyType.NewQuery)
+                                query=new QueryDocument((BsonDocument)Program._bl.LastQuery.Clone());
+                             if (query.Names.Contains("indexedroot"))
+                                 query.Remove("indexedroot");
+                             // An int Value is a sort direction, 1 or -1. The filter passes
+                             // through unchanged, and the Datetime type on sort keys plays no part
+                             // here.
+                             if(k.Value is int)
+                                 ExecuteQuery(query,new SortByDocument(k.Name,(int)k.Value),lvCloud.SelectedItems[0].Text);
+                             else
+                             {
+                                    // Removed first so the new condition replaces the old one on
+                                    // that field instead of adding a second one.
+                                    if(query.Names.Contains(k.Name))
+                                       query.Remove(k.Name);
+                                    query.Add(k.Name,BsonValue.Create(k.Value));
+                                    // A filter always resets the sort to name ascending.
+                                    ExecuteQuery(query,new SortByDocument("name",1), lvCloud.SelectedItems[0].Text);
+                             }
+                        }
         }
 
-        private void InitializeComponent()
+        private void btClose_Click(object sender, EventArgs e)
         {
-            components = new System.ComponentModel.Container();
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SearchCloud));
-            btClose = new System.Windows.Forms.Button();
-            toolStrip1 = new System.Windows.Forms.ToolStrip();
-            tsbtWhat = new System.Windows.Forms.ToolStripButton();
-            toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
-            tsbtType = new System.Windows.Forms.ToolStripButton();
-            tsbtDate = new System.Windows.Forms.ToolStripButton();
-            tsbtAttribute = new System.Windows.Forms.ToolStripButton();
-            toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
-            tsbtSort = new System.Windows.Forms.ToolStripButton();
-            tsbtGroupBy = new System.Windows.Forms.ToolStripButton();
-            tsbtCalculus = new System.Windows.Forms.ToolStripButton();
-            toolStripSeparator3 = new System.Windows.Forms.ToolStripSeparator();
-            tsbtMusic = new System.Windows.Forms.ToolStripButton();
-            tsbtPhotos = new System.Windows.Forms.ToolStripButton();
-            lvCloud = new ListView();
-            imageList1 = new System.Windows.Forms.ImageList(this.components);
-            label1 = new Label();
-            tsbtEMails = new System.Windows.Forms.ToolStripButton();
-            toolStrip1.SuspendLayout ();
-            SuspendLayout ();
-            // 
-            // btClose
-            // 
-            btClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            btClose.DialogResult = System.Windows.Forms.DialogResult.OK;
-            btClose.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            btClose.Location = new System.Drawing.Point(498, 295);
-            btClose.Name = "btClose";
-            btClose.Size = new System.Drawing.Size(87, 36);
-            btClose.TabIndex = 2;
-            btClose.Text = "Close";
-            btClose.UseVisualStyleBackColor = true;
-            btClose.Click += new System.EventHandler(this.btClose_Click);
-            // 
-            // toolStrip1
-            // 
-            toolStrip1.Font = new System.Drawing.Font("Times New Roman", 9F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            toolStrip1.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
-            toolStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.tsbtWhat,
-            this.toolStripSeparator1,
-            this.tsbtType,
-            this.tsbtDate,
-            this.tsbtAttribute,
-            this.toolStripSeparator2,
-            this.tsbtSort,
-            this.tsbtGroupBy,
-            this.tsbtCalculus,
-            this.toolStripSeparator3,
-            this.tsbtMusic,
-            this.tsbtPhotos,
-            this.tsbtEMails});
-            toolStrip1.Location = new System.Drawing.Point(0, 0);
-            toolStrip1.Name = "toolStrip1";
-            toolStrip1.Size = new System.Drawing.Size(597, 25);
-            toolStrip1.TabIndex = 3;
-            toolStrip1.Text = "toolStrip1";
-            // 
-            // tsbtWhat
-            // 
-            this.tsbtWhat.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tsbtWhat.Image = ((System.Drawing.Image)
-                       (resources.GetObject("tsbtWhat.Image")));
-            this.tsbtWhat.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.tsbtWhat.Name = "tsbtWhat";
-            this.tsbtWhat.Size = new System.Drawing.Size(39, 22);
-            this.tsbtWhat.Text = "What";
-            this.tsbtWhat.Click += new System.EventHandler(this.tsbtWhat_Click);
-            // 
-            // toolStripSeparator1
-            // 
-            this.toolStripSeparator1.Name = "toolStripSeparator1";
-            this.toolStripSeparator1.Size = new System.Drawing.Size(6, 25);
-            // 
-            // tsbtType
-            // 
-            this.tsbtType.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tsbtType.Image = ((System.Drawing.Image)
-                        (resources.GetObject("tsbtType.Image")));
-            this.tsbtType.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.tsbtType.Name = "tsbtType";
-            this.tsbtType.Size = new System.Drawing.Size(37, 22);
-            this.tsbtType.Text = "Type";
-            this.tsbtType.Click += new System.EventHandler(this.tsbtType_Click);
-            // 
-            // tsbtDate
-            // 
-            this.tsbtDate.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tsbtDate.Image = ((System.Drawing.Image)
-                        (resources.GetObject("tsbtDate.Image")));
-            this.tsbtDate.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.tsbtDate.Name = "tsbtDate";
-            this.tsbtDate.Size = new System.Drawing.Size(36, 22);
-            this.tsbtDate.Text = "Date";
-            this.tsbtDate.Click += new System.EventHandler(this.tsbtDate_Click);
-            // 
-            // tsbtAttribute
-            // 
-            this.tsbtAttribute.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tsbtAttribute.Image = ((System.Drawing.Image)
-                         (resources.GetObject("tsbtAttribute.Image")));
-            this.tsbtAttribute.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.tsbtAttribute.Name = "tsbtAttribute";
-            this.tsbtAttribute.Size = new System.Drawing.Size(83, 22);
-            this.tsbtAttribute.Text = "File Attribute";
-            this.tsbtAttribute.Click += new System.EventHandler(this.tsbtAttribute_Click);
-            // 
-            // toolStripSeparator2
-            // 
-            this.toolStripSeparator2.Name = "toolStripSeparator2";
-            this.toolStripSeparator2.Size = new System.Drawing.Size(6, 25);
-            // 
-            // tsbtSort
-            // 
-            this.tsbtSort.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tsbtSort.Image = ((System.Drawing.Image)
-                      (resources.GetObject("tsbtSort.Image")));
-            this.tsbtSort.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.tsbtSort.Name = "tsbtSort";
-            this.tsbtSort.Size = new System.Drawing.Size(49, 22);
-            this.tsbtSort.Text = "Sort by";
-            this.tsbtSort.Click += new System.EventHandler(this.tsbtSort_Click);
-            // 
-            // tsbtGroupBy
-            // 
-            this.tsbtGroupBy.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tsbtGroupBy.Image = ((System.Drawing.Image)
-                      (resources.GetObject("tsbtGroupBy.Image")));
-            this.tsbtGroupBy.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.tsbtGroupBy.Name = "tsbtGroupBy";
-            this.tsbtGroupBy.Size = new System.Drawing.Size(59, 22);
-            this.tsbtGroupBy.Text = "Group by";
-            this.tsbtGroupBy.Click += new System.EventHandler(this.tsbtGroupBy_Click);
-            // 
-            // tsbtCalculus
-            // 
-            this.tsbtCalculus.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            this.tsbtCalculus.Image = ((System.Drawing.Image)
-                        (resources.GetObject("tsbtCalculus.Image")));
-            this.tsbtCalculus.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.tsbtCalculus.Name = "tsbtCalculus";
-            this.tsbtCalculus.Size = new System.Drawing.Size(44, 22);
-            this.tsbtCalculus.Text = "Totals";
-            this.tsbtCalculus.Click += new System.EventHandler(this.tsbtCalculus_Click);
-            // 
-            // toolStripSeparator3
-            // 
-            this.toolStripSeparator3.Name = "toolStripSeparator3";
-            this.toolStripSeparator3.Size = new System.Drawing.Size(6, 25);
-            // 
-            // tsbtMusic
-            // 
-            this.tsbtMusic.Image = ((System.Drawing.Image)
-                   (resources.GetObject("tsbtMusic.Image")));
-            this.tsbtMusic.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.tsbtMusic.Name = "tsbtMusic";
-            this.tsbtMusic.Size = new System.Drawing.Size(59, 22);
-            this.tsbtMusic.Text = "Music";
-            this.tsbtMusic.Click += new System.EventHandler(this.tsbtMusic_Click);
-            // 
-            // tsbtPhotos
-            // 
-            this.tsbtPhotos.Image = ((System.Drawing.Image)
-                     (resources.GetObject("tsbtPhotos.Image")));
-            this.tsbtPhotos.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.tsbtPhotos.Name = "tsbtPhotos";
-            this.tsbtPhotos.Size = new System.Drawing.Size(62, 22);
-            this.tsbtPhotos.Text = "Photos";
-            this.tsbtPhotos.Click += new System.EventHandler(this.tsbtPhotos_Click);
-
-            // 
-            // lvCloud
-            // 
-            lvCloud.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom)
-                        | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
-            lvCloud.Font = new System.Drawing.Font("Times New Roman", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            lvCloud.LargeImageList = this.imageList1;
-            lvCloud.Location = new System.Drawing.Point(0, 28);
-            lvCloud.MultiSelect = false;
-            lvCloud.Name = "lvCloud";
-            lvCloud.Size = new System.Drawing.Size(597, 261);
-            lvCloud.TabIndex = 4;
-            lvCloud.UseCompatibleStateImageBehavior = false;
-            lvCloud.View = System.Windows.Forms.View.Tile;
-            lvCloud.DoubleClick += new System.EventHandler(this.lvCloud_DoubleClick);
-            lvCloud.ItemDrag += new System.Windows.Forms.ItemDragEventHandler(this.lvCloud_ItemDrag);
-            // 
-            // imageList1
-            // 
-            this.imageList1.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList1.ImageStream")));
-            this.imageList1.TransparentColor = System.Drawing.Color.Transparent;
-            this.imageList1.Images.SetKeyName(0, "1277105824_jpg.png");
-            this.imageList1.Images.SetKeyName(1, "1275299092_folder.png");
-            this.imageList1.Images.SetKeyName(2, "1275297842_unknown.png");
-            this.imageList1.Images.SetKeyName(3, "1276593312_personal.png");
-            this.imageList1.Images.SetKeyName(4, "1275298530_iPhoto.png");
-            this.imageList1.Images.SetKeyName(5, "1277106256_application-x-ms-dos-executable.png");
-            this.imageList1.Images.SetKeyName(6, "1277106317_page_white_word.png");
-            this.imageList1.Images.SetKeyName(7, "1277106336_page_white_excel.png");
-            this.imageList1.Images.SetKeyName(8, "1276866143_Archive.png");
-            this.imageList1.Images.SetKeyName(9, "1275298755_audio-x-generic.png");
-            this.imageList1.Images.SetKeyName(10, "1277106399_page_white_acrobat.png");
-            this.imageList1.Images.SetKeyName(11, "1277106532_mp3.png");
-            this.imageList1.Images.SetKeyName(12, "1275299245_redhat-sound_video.png");
-            this.imageList1.Images.SetKeyName(13, "1276869491_page_white_zip.png");
-            this.imageList1.Images.SetKeyName(14, "1277106792_1day.png");
-            this.imageList1.Images.SetKeyName(15, "1277107839_7days.png");
-            this.imageList1.Images.SetKeyName(16, "1277107901_month.png");
-            this.imageList1.Images.SetKeyName(17, "1277108569_kservices.png");
-            this.imageList1.Images.SetKeyName(18, "1277108617_Filetype.png");
-            this.imageList1.Images.SetKeyName(19, "1277108772_stock_calendar-view-year.png");
-            this.imageList1.Images.SetKeyName(20, "1277108827_size_both_32.png");
-            this.imageList1.Images.SetKeyName(21, "1277108858_size_width_32.png");
-            this.imageList1.Images.SetKeyName(22, "1277108922_company.png");
-            this.imageList1.Images.SetKeyName(23, "1277108934_Department.png");
-            this.imageList1.Images.SetKeyName(24, "1277111845_gnome-mime-applciation-vnd.stardivision.writer.png");
-            this.imageList1.Images.SetKeyName(25, "1277111875_filetypes.png");
-            this.imageList1.Images.SetKeyName(26, "1277112031_Text BsonDocument.png");
-            this.imageList1.Images.SetKeyName(27, "1277112430_page_white_powerpoint.png");
-            this.imageList1.Images.SetKeyName(28, "1277113149_toggle_log.png");
-            this.imageList1.Images.SetKeyName(29, "1277114182_gtk-sort-descending.png");
-            this.imageList1.Images.SetKeyName(30, "1277114190_sort-ascend.png");
-            this.imageList1.Images.SetKeyName(31, "1277114194_sort-descend.png");
-            this.imageList1.Images.SetKeyName(32, "1277114297_view-sort-ascending.png");
-            this.imageList1.Images.SetKeyName(33, "1277114291_view-sort-descending.png");
-            this.imageList1.Images.SetKeyName(34, "1277114725_server_database.png");
-            this.imageList1.Images.SetKeyName(35, "1277117322_christmas_7.png");
-            this.imageList1.Images.SetKeyName(36, "sun_lrg.gif");
-            this.imageList1.Images.SetKeyName(37, "Red-bird-icon.png");
-            this.imageList1.Images.SetKeyName(38, "new11.gif");
-            this.imageList1.Images.SetKeyName(39, "1277193839_folder_download.png");
-            this.imageList1.Images.SetKeyName(40, "1277194046_folder_apollon.png");
-            this.imageList1.Images.SetKeyName(41, "1277194094_application-x-kgetlist.png");
-            this.imageList1.Images.SetKeyName(42, "1277194150_Folder.png");
-            this.imageList1.Images.SetKeyName(43, "1277470443_Rename BsonDocument.png");
-            this.imageList1.Images.SetKeyName(44, "1277470484_path_32.png");
-            this.imageList1.Images.SetKeyName(45, "1277542153_guitar.png");
-            this.imageList1.Images.SetKeyName(46, "1277541977_folder_music.png");
-            this.imageList1.Images.SetKeyName(47, "1277542018_network.png");
-            this.imageList1.Images.SetKeyName(48, "1277562909_barcode.png");
-            this.imageList1.Images.SetKeyName(49, "1277564621_camera.png");
-            this.imageList1.Images.SetKeyName(50, "1277564721_flash_32.png");
-            this.imageList1.Images.SetKeyName(51, "1277564828_view_orientation.png");
-            this.imageList1.Images.SetKeyName(52, "1277821049_stock_insert_index_marker.png");
-            this.imageList1.Images.SetKeyName(53, "1277976860_editcopy.png");
-            this.imageList1.Images.SetKeyName(54, "1278510313_server.png");
-            this.imageList1.Images.SetKeyName(55, "1292417006_mail.png");
-            // 
-            // label1
-            // 
-            label1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
-            label1.Font = new System.Drawing.Font("Times New Roman", 11.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            label1.ForeColor = Color.RoyalBlue;
-            label1.Location = new System.Drawing.Point(12, 295);
-            label1.Name = "label1";
-            label1.Size = new System.Drawing.Size(408, 39);
-            label1.TabIndex = 5;
-            label1.Text = "Double click to search and display or\r\ndrag items to Query Builder \"Search for\" " +
-    "list !";
-
-            // 
-            // tsbtEMails
-            // 
-            this.tsbtEMails.Image = ((System.Drawing.Image)
-                     (resources.GetObject("tsbtEMails.Image")));
-            this.tsbtEMails.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.tsbtEMails.Name = "tsbtEMails";
-            this.tsbtEMails.Size = new System.Drawing.Size(64, 22);
-            this.tsbtEMails.Text = "EMails";
-            this.tsbtEMails.Click += new System.EventHandler(this.tsbtEMails_Click);
-
-            // 
-            // SearchCloud
-            // 
-            AcceptButton = btClose;
-            AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
-            AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            CancelButton = btClose;
-            ClientSize = new System.Drawing.Size(597, 343);
-            ControlBox = false;
-            Controls.Add(label1);
-            Controls.Add(lvCloud);
-            Controls.Add(toolStrip1);
-            Controls.Add(btClose);
-            Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
-            MaximizeBox = false;
-            Name = "SearchCloud";
-            Text = "Search for ...";
-            this.Load += new System.EventHandler(this.SearchCloud_Load);
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.SearchCloud_FormClosing);
-            toolStrip1.ResumeLayout (false);
-            toolStrip1.PerformLayout ();
-            ResumeLayout (false);
-            PerformLayout ();
-
+            // The dialog is only hidden, so the same instance and its current list are reused next
+            // time.
+            Hide();
         }
 
-        private System.Windows.Forms.Button btClose;
-        private System.Windows.Forms.ToolStrip toolStrip1;
-        private System.Windows.Forms.ListView lvCloud;
-        private ToolStripButton tsbtType;
-        private ToolStripButton tsbtDate;
-        private ToolStripButton tsbtAttribute;
-        private Label label1;
-        private ToolStripButton tsbtCalculus;
-        private ToolStripButton tsbtGroupBy;
-        /// <summary>
-        /// Item image indices in the category lists are positions in this list, so reordering it
-        /// changes every item's icon.
-        /// </summary>
-        private System.Windows.Forms.ImageList imageList1;
-        private ToolStripButton tsbtWhat;
-        private ToolStripSeparator toolStripSeparator1;
-        private ToolStripSeparator toolStripSeparator2;
-        private ToolStripButton tsbtSort;
-        private ToolStripSeparator toolStripSeparator3;
-        private ToolStripButton tsbtMusic;
-        private ToolStripButton tsbtPhotos;
-        private ToolStripButton tsbtEMails;
+        private void SearchCloud_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            // Every close request is cancelled; only the Close button hides the form.
+            e.Cancel=true;
+        }
+
+        private void Populate()
+        {
+            // The first view shown is the What category.
+            tsbtWhat_Click(null,null);
+        }
+
+        private void SearchCloud_Load(object sender, EventArgs e)
+        {
+            Populate();
+        }
+
+        private void tsbtWhat_Click(object sender, EventArgs e)
+        {
+            lvCloud.Clear();
+            // "Files" adds an objtype filter to the last query, while "All Files" rewrites its
+            // fullpath scope through Modify.
+            lvCloud.Items.Add("Files", 2).Tag = new Key(KeyType.String, "objtype", "Type", "file");
+            lvCloud.Items.Add("All Files", 41).Tag = new Key(KeyType.Modify, "objtype", "file", null);
+            lvCloud.Items.Add("Folders", 1).Tag = new Key(KeyType.String,"objtype", "Type", "folder");
+            lvCloud.Items.Add("All Folders", 40).Tag = new Key(KeyType.Modify, "objtype", "folder", null);
+            // The Value can be an operator document. This one matches objtype file or folder.
+            lvCloud.Items.Add("Files and Folders", 42).Tag=new Key(KeyType.String,"objtype","Type",new QueryDocument("$in",new BsonArray().Add("file").Add("folder")));
+            lvCloud.Items.Add("All Files and Folders", 39).Tag = new Key(KeyType.Modify, "objtype",null, null);
+            lvCloud.Items.Add("Users", 3).Tag = new Key(KeyType.String, "objtype", "Type", "user");
+            lvCloud.Items.Add("Computers", 54).Tag = new Key(KeyType.String, "objtype", "Type", "computer");
+            lvCloud.Items.Add("In Database", 34).Tag = new Key(KeyType.Bool, "InGrid", "InGrid", true);
+            lvCloud.Items.Add("EMails", 55).Tag = new Key(KeyType.String, "objtype", "Type", "email");
+        }
+
+        private void tsbtType_Click(object sender, EventArgs e)
+        {
+            lvCloud.Clear();
+            lvCloud.Items.Add("Word Documents", 6).Tag = new Key(KeyType.String, "type", "File extension", ".doc");
+            lvCloud.Items.Add("Excel sheets", 7).Tag = new Key(KeyType.String, "type", "File extension", ".xls");
+            lvCloud.Items.Add("Adobe Acrobat", 10).Tag = new Key(KeyType.String, "type", "File extension", ".pdf");
+            lvCloud.Items.Add("Jpegs", 0).Tag = new Key(KeyType.String, "type", "File extension", ".jpg");
+            lvCloud.Items.Add("MP3s", 11).Tag = new Key(KeyType.String, "type", "File extension", ".mp3");
+            lvCloud.Items.Add("Images", 4).Tag = new Key(KeyType.String, "type", "File extension", new QueryDocument("$in",new BsonArray().Add(".jpg").Add(".gif").Add(".bmp").Add(".tiff").Add(".png")));
+            lvCloud.Items.Add("Movies", 12).Tag = new Key(KeyType.String, "type", "File extension", new QueryDocument("$in", new BsonArray().Add(".avi").Add(".wmv").Add(".mpg").Add(".flv").Add(".mpeg").Add(".mp4")));
+            lvCloud.Items.Add("Audio files", 9).Tag = new Key(KeyType.String, "type", "File extension", new QueryDocument("$in", new BsonArray().Add(".mp3").Add(".flac").Add(".ogg").Add(".wav")));
+            lvCloud.Items.Add("Microsoft Visio", 24).Tag = new Key(KeyType.String, "type", "File extension", ".vsd");
+            lvCloud.Items.Add("Powerpoint", 27).Tag = new Key(KeyType.String, "type", "File extension", ".ppt");
+            lvCloud.Items.Add("Text documents", 26).Tag = new Key(KeyType.String, "type", "File extension", ".txt");
+            lvCloud.Items.Add("Applications", 5).Tag = new Key(KeyType.String, "type", "File extension", ".exe");
+            lvCloud.Items.Add("DLLs", 25).Tag = new Key(KeyType.String, "type", "File extension", ".dll");
+            lvCloud.Items.Add("Source code", 26).Tag = new Key(KeyType.String, "type", "File extension", new QueryDocument("$in", new BsonArray().Add(".c").Add(".cpp").Add(".cs").Add(".h").Add(".pas").Add(".java")));
+            lvCloud.Items.Add("Archives", 8).Tag = new Key(KeyType.String, "type", "File extension", new QueryDocument("$in", new BsonArray().Add(".zip").Add(".rar").Add(".7z").Add(".tgz").Add(".tar").Add(".gz").Add(".arj")));
+            // Matches on the boolean zipped field; false selects entries outside archives.
+            lvCloud.Items.Add("In archive", 13).Tag = new Key(KeyType.Bool, "zipped","In archive", true);
+            lvCloud.Items.Add("Not in archive", 2).Tag = new Key(KeyType.Bool, "zipped", "In archive", false);
+        }
+
+        private void tsbtDate_Click(object sender, EventArgs e)
+        {
+            lvCloud.Clear();
+            // The cutoff is fixed when the tab is clicked, not on double-click. Clicked at 10:00,
+            // "last day" means created at or after 10:00 the day before, until the tab is clicked
+            // again.
+            lvCloud.Items.Add("Created last day", 14).Tag = new Key(KeyType.Datetime, "timesfull.ctime", "Creation time", new QueryDocument("$gte", DateTime.Now.Subtract(new TimeSpan(1, 0, 0, 0))));
+            lvCloud.Items.Add("Modified last day", 14).Tag = new Key(KeyType.Datetime, "timesfull.mtime", "Last modify time", new QueryDocument("$gte", DateTime.Now.Subtract(new TimeSpan(1, 0, 0, 0))));
+            lvCloud.Items.Add("Created last week", 15).Tag = new Key(KeyType.Datetime, "timesfull.ctime", "Creation time", new QueryDocument("$gte", DateTime.Now.Subtract(new TimeSpan(7, 0, 0, 0))));
+            lvCloud.Items.Add("Modified last week", 15).Tag = new Key(KeyType.Datetime, "timesfull.mtime", "Last modify time", new QueryDocument("$gte", DateTime.Now.Subtract(new TimeSpan(7, 0, 0, 0))));
+            // A "month" is a fixed 30 days.
+            lvCloud.Items.Add("Created last month", 16).Tag = new Key(KeyType.Datetime, "timesfull.ctime", "Creation time", new QueryDocument("$gte", DateTime.Now.Subtract(new TimeSpan(30, 0, 0, 0))));
+            lvCloud.Items.Add("Modified last month", 16).Tag = new Key(KeyType.Datetime, "timesfull.mtime", "Last modify time", new QueryDocument("$gte", DateTime.Now.Subtract(new TimeSpan(30, 0, 0, 0))));
+            // Typed Int, but the Value is a QueryDocument, so it goes down the filter branch.
+            // Winter spans the year end: 12, 1 and 2.
+            lvCloud.Items.Add("Winter", 35).Tag = new Key(KeyType.Int, "timessplit.cmonth", "Creation month", new QueryDocument("$in",new BsonArray().Add(12).Add(1).Add(2)));
+            lvCloud.Items.Add("Spring", 37).Tag = new Key(KeyType.Int, "timessplit.cmonth", "Creation month", new QueryDocument("$in", new BsonArray().Add(3).Add(4).Add(5)));
+            lvCloud.Items.Add("Summer", 36).Tag = new Key(KeyType.Int, "timessplit.cmonth", "Creation month", new QueryDocument("$in", new BsonArray().Add(6).Add(7).Add(8)));
+            lvCloud.Items.Add("Fall", 38).Tag = new Key(KeyType.Int, "timessplit.cmonth", "Creation month", new QueryDocument("$in", new BsonArray().Add(9).Add(10).Add(11)));
+        }
+
+        private void tsbtAttribute_Click(object sender, EventArgs e)
+        {
+            lvCloud.Clear();
+            // A regex, so any attr value containing Hidden matches, whatever other attributes are
+            // listed with it.
+            lvCloud.Items.Add("Hidden").Tag = new Key(KeyType.String, "attr", "Attribute", new Regex("Hidden"));
+            lvCloud.Items.Add("System",17).Tag = new Key(KeyType.String,"attr","Attribute",new Regex("System"));
+        }
+        #endregion
+        #region Public members
+        public SearchCloud()
+        {
+            InitializeComponent();
+        }
+        #endregion
+
+        private void lvCloud_ItemDrag(object sender, ItemDragEventArgs e)
+        {
+            if (e.Item == null)
+                return;
+            ListViewItem lvi = (ListViewItem)e.Item;
+            Key k = (Key)lvi.Tag;
+            // The Key itself is the drag payload, so a drop target must accept a Key object.
+            lvCloud.DoDragDrop(k, DragDropEffects.Move | DragDropEffects.Copy);
+        }
+
+        private void tsbtCalculus_Click(object sender, EventArgs e)
+        {
+            lvCloud.Clear();
+            // Name holds the map and Description the reduce. The reduce must be re-appliable to
+            // its own output, which a plain sum is.
+            lvCloud.Items.Add("Total size", 20).Tag = new Key(
+                KeyType.MapReduce,
+                @"function(){ 
+                                        emit('Size',this.size);
+                                    }",
+                @"function(k,v){
+                                        var t = 0;
+                                        v.forEach(function (d) {t += d;});
+                                        return t;
+                                    }"
+                , null);
+            // Only documents with Media emit, so files without media data add nothing to the
+            // total.
+            lvCloud.Items.Add("Total duration", 21).Tag = new Key(KeyType.MapReduce,
+                @"function(){ 
+                                        if(this.Media)emit('Duration',this.Media.DurationSeconds);
+                                    }",
+@"function(k,v){
+                                        var t = 0;
+                                        v.forEach(function (d) {t += d;});
+                                        return t;
+                                    }"
+                , null);
+        }
+
+        private void tsbtGroupBy_Click(object sender, EventArgs e)
+        {
+            lvCloud.Clear();
+            // Each emit is {size, count:1}, and the reduce returns the same shape so it can be fed
+            // back into itself. Extensions outside these lists are not counted. The lists do not
+            // overlap, so a document emits at most once.
+            lvCloud.Items.Add("Type", 53).Tag = new Key(KeyType.MapReduce,
+                @"function(){ if(this.type)
+                                                {
+                                                    if(this.type=="".jpg"" || this.type=="".gif"" || this.type=="".bmp""|| this.type=="".png""|| this.type=="".tiff"")
+                                                        emit(""Images"",{size:this.size,count:1});
+                                                    if(this.type=="".mp3"" || this.type=="".ogg"" || this.type=="".flac""|| this.type=="".wav"")
+                                                        emit(""Music"",{size:this.size,count:1});
+                                                    if(this.type=="".avi"" || this.type=="".wmv"" || this.type=="".mpg"" || this.type=="".mpeg"" || this.type=="".mp4"" || this.type=="".flv"")
+                                                        emit(""Movies"",{size:this.size,count:1});
+                                                    if(this.type=="".doc"" || this.type=="".xls"" || this.type=="".ppt"")
+                                                        emit(""Office"",{size:this.size,count:1});
+                                                    if(this.type=="".exe"" )
+                                                        emit(""Applications"",{size:this.size,count:1});
+                                                    if(this.type=="".c"" || this.type=="".cpp"" || this.type=="".cs""|| this.type=="".h""|| this.type=="".pas""|| this.type=="".java"")
+                                                        emit(""Source code"",{size:this.size,count:1});
+                                                }
+                                    }",
+@"function(k,v){
+                                    var cnt = 0;
+                                    var tot = 0;
+                                    v.forEach(function (d) {tot+=d.size; cnt+=d.count;});
+                                    return {count:cnt,size:tot};
+                                }"
+                , null);
+            // For GroupBy keys, Description only matters when it is "dupl"; the other values are
+            // never passed on.
+            lvCloud.Items.Add("Folder", 1).Tag = new Key(KeyType.GroupBy,"parent", "Folder", null);
+            lvCloud.Items.Add("File extension", 18).Tag = new Key(KeyType.GroupBy,"type", "Type", null);
+            lvCloud.Items.Add("Path (count files in folders)", 44).Tag = new Key(KeyType.GroupBy, "fullpath", "Path", null);
+            lvCloud.Items.Add("Performers", 47).Tag = new Key(KeyType.GroupBy, "Media.Performers", "Performers", null);
+            lvCloud.Items.Add("Album", 46).Tag = new Key(KeyType.GroupBy, "Media.Album", "Album", null);
+            lvCloud.Items.Add("Genre", 45).Tag = new Key(KeyType.GroupBy, "Media.Genres", "Genres", null);
+            lvCloud.Items.Add("Company", 22).Tag = new Key(KeyType.GroupBy, "company", "Type", null);
+            lvCloud.Items.Add("Department", 23).Tag = new Key(KeyType.GroupBy, "department", "Type", null);
+            lvCloud.Items.Add("Camera Model", 49).Tag = new Key(KeyType.GroupBy, "EXIF.Model", "Model", null);
+            lvCloud.Items.Add("Flash", 50).Tag = new Key(KeyType.GroupBy, "EXIF.Flash", "Flash", null);
+            lvCloud.Items.Add("Orientation", 51).Tag = new Key(KeyType.GroupBy, "EXIF.Orientation", "Orientation", null);
+            // Grouping by Hash with "dupl" lists only hashes shared by two or more files.
+            lvCloud.Items.Add("Hash, find duplicates", 48).Tag = new Key(KeyType.GroupBy, "Hash", "dupl", null);
+            lvCloud.Items.Add("Hash, find modified", 48).Tag = new Key(KeyType.GroupBy, "modified", "Hash", null);
+            lvCloud.Items.Add("Name, find duplicates", 43).Tag = new Key(KeyType.GroupBy, "name", "dupl", null);
+            lvCloud.Items.Add("Size, find duplicates", 20).Tag = new Key(KeyType.GroupBy, "size", "dupl", null);
+            lvCloud.Items.Add("Executable type", 5).Tag=new Key(KeyType.GroupBy,"PE.Subsystem", "Subsystem", null);
+            // Emits each imported DLL name with 1. It requires impdlls to be an array whenever PE
+            // is present.
+            lvCloud.Items.Add("Used DLLs", 25).Tag = new Key(KeyType.MapReduce, @"function(){
+	                                        if(this.PE)
+	                                        {
+		                                        this.PE.impdlls.forEach(function(d){ emit(d,1);});
+	                                        }
+                                        }",@"function(k,v){
+                                            var t = 0;
+                                            v.forEach(function (d) {t += d;});
+                                            return t;
+                                    }"
+                , null);
+        }
+
+        private void tsbtSort_Click(object sender, EventArgs e)
+        {
+            lvCloud.Clear();
+            // -1 puts the newest first.
+            lvCloud.Items.Add("Last accessed",29).Tag = new Key(KeyType.Datetime, "timesfull.atime", "Access time", -1);
+            lvCloud.Items.Add("Modified", 29).Tag = new Key(KeyType.Datetime, "timesfull.mtime", "Modify time", -1);
+            lvCloud.Items.Add("Created", 29).Tag = new Key(KeyType.Datetime, "timesfull.ctime", "Create time", -1);
+            lvCloud.Items.Add("Indexed", 52).Tag = new Key(KeyType.Datetime, "indexedtime", "Indexed time", -1);
+            lvCloud.Items.Add("Name ascending", 30).Tag = new Key(KeyType.Datetime, "name", "Name", 1);
+            lvCloud.Items.Add("Name descending", 31).Tag = new Key(KeyType.Datetime, "name", "Name", -1);
+            lvCloud.Items.Add("Size ascending", 32).Tag = new Key(KeyType.Datetime, "size", "Size", 1);
+            lvCloud.Items.Add("Size descending", 33).Tag = new Key(KeyType.Datetime, "size", "Size", -1);
+        }
+
+        private void tsbtMusic_Click(object sender, EventArgs e)
+        {
+            lvCloud.Clear();
+            // Typed BsonDocument, so it refines the last query. "All MP3s" below is NewQuery and
+            // starts from an empty filter.
+            lvCloud.Items.Add("All music", 9).Tag = new Key(KeyType.BsonDocument, "type", "File extension", new QueryDocument("$in", new BsonArray().Add(".mp3").Add(".flac").Add(".ogg").Add(".wav")));
+            lvCloud.Items.Add("All MP3s", 11).Tag = new Key(KeyType.NewQuery, "type", "File extension", ".mp3");
+            lvCloud.Items.Add("Group by Performers", 47).Tag = new Key(KeyType.GroupBy, "Media.Performers", "Performers", null);
+            lvCloud.Items.Add("Group by Album", 46).Tag = new Key(KeyType.GroupBy, "Media.Album", "Album", null);
+            lvCloud.Items.Add("Group by Genre", 45).Tag = new Key(KeyType.GroupBy, "Media.Genres", "Genres", null);
+        }
+
+        private void tsbtPhotos_Click(object sender, EventArgs e)
+        {
+            lvCloud.Clear();
+            lvCloud.Items.Add("All photos", 4).Tag = new Key(KeyType.BsonDocument, "type", "File extension", new QueryDocument("$in", new BsonArray().Add(".jpg").Add(".gif").Add(".bmp").Add(".tiff").Add(".png")));
+            lvCloud.Items.Add("Group by Folder", 1).Tag = new Key(KeyType.GroupBy, "parent", "Folder", null);
+            lvCloud.Items.Add("Group by Camera Model", 49).Tag = new Key(KeyType.GroupBy, "EXIF.Model", "Model", null);
+            lvCloud.Items.Add("Group by Flash", 50).Tag = new Key(KeyType.GroupBy, "EXIF.Flash", "Flash", null);
+            lvCloud.Items.Add("Group by Orientation", 51).Tag = new Key(KeyType.GroupBy, "EXIF.Orientation", "Orientation", null);
+        }
+
+        private void tsbtEMails_Click(object sender, EventArgs e)
+        {
+            lvCloud.Clear();
+            // NewQuery, so it ignores the last query and lists every email.
+            lvCloud.Items.Add("All EMails", 55).Tag = new Key(KeyType.NewQuery, "objtype", "Type","email");
+            lvCloud.Items.Add("Group by From", 43).Tag = new Key(KeyType.GroupBy, "from", "From", null);
+            lvCloud.Items.Add("Group by To", 43).Tag = new Key(KeyType.GroupBy, "to", "To", null);
+        }
     }
 }
