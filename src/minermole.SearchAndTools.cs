@@ -115,11 +115,11 @@ namespace minermoleGUIcs
 
 		private void tsbtUndo_DropDownOpening_1(object sender, EventArgs e)
 		{
-			var la = Program._bl.undo.GetItems();
+			var items = Program._bl.undo.GetItems();
 			tsbtUndo.DropDownItems.Clear();
 			int i = 0;
-			foreach (var a in la)
-				tsbtUndo.DropDownItems.Add(a).Tag = i++;
+			foreach (var text in items)
+				tsbtUndo.DropDownItems.Add(text).Tag = i++;
 		}
 
 		private void tsbtUndo_DropDownItemClicked(object sender, ToolStripItemClickedEventArgs e)
@@ -462,10 +462,10 @@ namespace minermoleGUIcs
 				if (listView1.SelectedItems.Count > 0) {
 					this.Cursor = Cursors.WaitCursor;
 					Application.DoEvents();
-					var la = new List<string>();
+					var paths = new List<string>();
 					foreach (ListViewItem l in listView1.SelectedItems) {
 						var doc = (BsonDocument)l.SubItems[0].Tag;
-						la.Add(((string)doc["fullname"]).ToString());
+						paths.Add(((string)doc["fullname"]).ToString());
 					}
 					// Retry runs the whole operation again with the same list; Abort and Ignore
 					// both stop.
@@ -473,7 +473,7 @@ namespace minermoleGUIcs
 						try {
 							// Copy and Move share this handler; the menu item's Text must be
 							// exactly "Move" for files to be moved rather than copied.
-							Program._bl.FileOp(la, fb.SelectedPath, ((ToolStripMenuItem)sender).Text == "Move");
+							Program._bl.FileOp(paths, fb.SelectedPath, ((ToolStripMenuItem)sender).Text == "Move");
 							break;
 						} catch (Exception exc) {
 							DialogResult dr = MessageBox.Show(exc.Message, "Error", MessageBoxButtons.AbortRetryIgnore, MessageBoxIcon.Exclamation);

@@ -83,18 +83,18 @@ namespace minermoleGUIcs.Forms
 
         private void btUp_Click(object sender, EventArgs e)
         {
-            Move(-1);
+            MoveSelected(-1);
         }
 
         private void btDown_Click(object sender, EventArgs e)
         {
-            Move(1);
+            MoveSelected(1);
         }
 
         /// <summary>
         /// Moves the selected field one place up or down; the order is the order of the columns.
         /// </summary>
-        private void Move(int by)
+        private void MoveSelected(int by)
         {
             if (lvFields.SelectedItems.Count != 1)
                 return;

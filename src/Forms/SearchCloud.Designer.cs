@@ -271,7 +271,7 @@ namespace minermoleGUIcs.Forms
             this.imageList1.Images.SetKeyName(23, "1277108934_Department.png");
             this.imageList1.Images.SetKeyName(24, "1277111845_gnome-mime-applciation-vnd.stardivision.writer.png");
             this.imageList1.Images.SetKeyName(25, "1277111875_filetypes.png");
-            this.imageList1.Images.SetKeyName(26, "1277112031_Text BsonDocument.png");
+            this.imageList1.Images.SetKeyName(26, "1277112031_Text Document.png");
             this.imageList1.Images.SetKeyName(27, "1277112430_page_white_powerpoint.png");
             this.imageList1.Images.SetKeyName(28, "1277113149_toggle_log.png");
             this.imageList1.Images.SetKeyName(29, "1277114182_gtk-sort-descending.png");
@@ -288,7 +288,7 @@ namespace minermoleGUIcs.Forms
             this.imageList1.Images.SetKeyName(40, "1277194046_folder_apollon.png");
             this.imageList1.Images.SetKeyName(41, "1277194094_application-x-kgetlist.png");
             this.imageList1.Images.SetKeyName(42, "1277194150_Folder.png");
-            this.imageList1.Images.SetKeyName(43, "1277470443_Rename BsonDocument.png");
+            this.imageList1.Images.SetKeyName(43, "1277470443_Rename Document.png");
             this.imageList1.Images.SetKeyName(44, "1277470484_path_32.png");
             this.imageList1.Images.SetKeyName(45, "1277542153_guitar.png");
             this.imageList1.Images.SetKeyName(46, "1277541977_folder_music.png");

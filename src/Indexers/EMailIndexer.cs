@@ -106,7 +106,7 @@ namespace minermoleGUIcs.Indexers
         /// Matches any character outside a to z, so a lowercased word containing a digit or
         /// accented letter is skipped as a keyword.
         /// </summary>
-        Regex alpha = new Regex("[^a-z]");
+        Regex nonLetter = new Regex("[^a-z]");
         private char[] splitchars = { ' ', ',', '-', '/', '\\', '-', '.', ':', '@', '\"', ';' };
 
         public EMailIndexer():base()
@@ -292,11 +292,11 @@ namespace minermoleGUIcs.Indexers
             // The archive file is attached to the profile just long enough to read its folder
             // tree, then detached again below.
             ns.AddStore(pst);
-            var st1 = ns.Stores[pst].GetRootFolder();
+            var root = ns.Stores[pst].GetRootFolder();
 
-            ListFolder(st1.Folders, ref nodes, "", 0);
+            ListFolder(root.Folders, ref nodes, "", 0);
             
-            ns.RemoveStore(st1);
+            ns.RemoveStore(root);
             ns.Logoff();
             ns = null;
             // Forcing a collection lets the runtime release the COM wrappers for the mail client
@@ -429,10 +429,10 @@ namespace minermoleGUIcs.Indexers
                         //add in keywords
 
                         var k = new BsonArray();
-                        Hashtable keys2 = GetKeywords(bs);
-                        foreach (string s in keys2.Keys)
+                        Hashtable words = GetKeywords(bs);
+                        foreach (string s in words.Keys)
                         {
-                            k.Add(new BsonDocument().Add("word", s).Add("count", BsonValue.Create(keys2[s])));
+                            k.Add(new BsonDocument().Add("word", s).Add("count", BsonValue.Create(words[s])));
                         }
 
                         d["Keywords"] = k;
@@ -556,7 +556,7 @@ namespace minermoleGUIcs.Indexers
                     continue;
                 }
                 key = p.ToLower();
-                if (alpha.IsMatch(key))
+                if (nonLetter.IsMatch(key))
                 {
                     continue;
                 }

@@ -39,7 +39,7 @@ namespace minermoleGUIcs.Indexers
             _stop = false;
             // The search fields are registered before any worker starts; if that fails, the run
             // ends at once with _done set and an error message.
-            if (!IndexKeysMedia())
+            if (!IndexKeysPE())
             {
                 _done = true;
                 _message = "Indexing key save error!";
@@ -83,7 +83,7 @@ namespace minermoleGUIcs.Indexers
                 keys.Insert(d);
         }
 
-        public bool IndexKeysMedia()
+        public bool IndexKeysPE()
         {
             try
             {

@@ -45,7 +45,7 @@ namespace MongoDB.Driver
                 JsValue v = l.Count == 1 ? l[0] : r.Invoke(JsValue.Undefined, new[] { ToJs(engine, key), Array(engine, l) });
                 results.Add(new BsonDocument { { "_id", key }, { "value", ToBson(v) } });
             }
-            return results.OrderBy(d => d["_id"], Comparer<BsonValue>.Create(Bq.Compare)).ToList();
+            return results.OrderBy(d => d["_id"], Comparer<BsonValue>.Create(BsonQuery.Compare)).ToList();
         }
 
         private static JsValue Array(Engine engine, IList<JsValue> items)

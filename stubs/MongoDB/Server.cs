@@ -212,7 +212,7 @@ namespace MongoDB.Driver
         {
             bool sorted = _sort != null && _sort.ElementCount > 0;
             List<BsonDocument> docs = _store().Match(_query, sorted || _limit == 0 ? 0 : _skip + _limit);
-            IEnumerable<BsonDocument> r = Bq.Sort(docs, _sort).Skip(_skip);
+            IEnumerable<BsonDocument> r = BsonQuery.Sort(docs, _sort).Skip(_skip);
             if (_limit > 0)
                 r = r.Take(_limit);
             foreach (BsonDocument d in r)

@@ -101,14 +101,14 @@ namespace MongoDB.Driver
             }
         }
 
-        /// <summary>Changes the first matching document by update (see Bq.Apply).</summary>
+        /// <summary>Changes the first matching document by update (see BsonQuery.Apply).</summary>
         public void Update(BsonDocument query, BsonDocument update)
         {
             lock (this)
             {
                 List<BsonDocument> m = Match(query, 1);
                 if (m.Count > 0)
-                    Save(Bq.Apply(m[0], update), true);
+                    Save(BsonQuery.Apply(m[0], update), true);
             }
         }
 
@@ -155,7 +155,7 @@ namespace MongoDB.Driver
                     return r;
                 }
                 foreach (BsonDocument d in _docs)
-                    if (query == null || Bq.Matches(d, query))
+                    if (query == null || BsonQuery.Matches(d, query))
                     {
                         r.Add(d);
                         if (r.Count == max)
@@ -167,7 +167,7 @@ namespace MongoDB.Driver
     }
 
     /// <summary>Query matching, value ordering and update operators on BSON documents.</summary>
-    internal static class Bq
+    internal static class BsonQuery
     {
         private static readonly Dictionary<string, Regex> _rx = new Dictionary<string, Regex>();
 
