@@ -349,7 +349,7 @@ namespace minermoleGUIcs
 						foreach (ListViewItem l in listView1.SelectedItems) {
 							doc = (BsonDocument)l.SubItems[0].Tag;
 							// Each selected item is indexed directly, folders included.
-							i.Indexer(Program._bl.keys, Program._bl.things, null, ((string)doc["fullname"]).ToString());
+							i.Indexer(Program._bl.keys, Program._bl.things, null, (string)doc["fullname"]);
 						}
 					}
 				}
@@ -465,7 +465,7 @@ namespace minermoleGUIcs
 					var paths = new List<string>();
 					foreach (ListViewItem l in listView1.SelectedItems) {
 						var doc = (BsonDocument)l.SubItems[0].Tag;
-						paths.Add(((string)doc["fullname"]).ToString());
+						paths.Add((string)doc["fullname"]);
 					}
 					// Retry runs the whole operation again with the same list; Abort and Ignore
 					// both stop.
@@ -524,7 +524,7 @@ namespace minermoleGUIcs
 					} else {
 						foreach (ListViewItem l in listView1.SelectedItems) {
 							doc = (BsonDocument)l.SubItems[0].Tag;
-							isa.Indexer(Program._bl.keys, Program._bl.things, null, ((string)doc["fullname"]).ToString());
+							isa.Indexer(Program._bl.keys, Program._bl.things, null, (string)doc["fullname"]);
 						}
 					}
 				}
@@ -545,7 +545,7 @@ namespace minermoleGUIcs
 				var doc = (BsonDocument)listView1.SelectedItems[0].SubItems[0].Tag;
 				// Only a single selected folder is watched; other selections are ignored.
 				if (listView1.SelectedItems.Count == 1 && (string)doc["objtype"] == "folder")
-					Program._bl.WatchFolder(((string)doc["fullname"]).ToString());
+					Program._bl.WatchFolder((string)doc["fullname"]);
 				this.Cursor = Cursors.Arrow;
 			}
 		}

@@ -197,7 +197,7 @@ namespace minermoleGUIcs
                     // For a total view the Tag is the two-element map/reduce pair stored by
                     // ExecuteMapReduce, index 0 being the map and index 1 the reduce.
                     string[] s = (string[])u.Tag;
-                    ExecuteMapReduceNoUndo((string)s[0], (string)s[1], u.Query, u.Text, u.Image);
+                    ExecuteMapReduceNoUndo(s[0], s[1], u.Query, u.Text, u.Image);
                 }
                 else
                 {
@@ -270,8 +270,7 @@ namespace minermoleGUIcs
                 query = Program._bl.LastQuery;
             else
             {
-                Program._bl.LastQuery = new QueryDocument();
-                Program._bl.LastQuery = new QueryDocument((BsonDocument)((BsonValue)query).Clone());
+                Program._bl.LastQuery = new QueryDocument((BsonDocument)query.Clone());
             }
             // The indexedroot condition is dropped so totals span every indexed root; with a null
             // argument this also changes the LastQuery document itself.
@@ -310,9 +309,8 @@ namespace minermoleGUIcs
             _page = 0;
             Program._view.LastCol = -1;
 
-            QueryDocument q = new QueryDocument();
             // Group by works on a deep copy so removing indexedroot leaves LastQuery untouched.
-            q = new QueryDocument((BsonDocument)((BsonValue)Program._bl.LastQuery).Clone());
+            QueryDocument q = new QueryDocument((BsonDocument)Program._bl.LastQuery.Clone());
             if (q.Names.Contains("indexedroot"))
                 q.Remove("indexedroot");
 
@@ -391,8 +389,7 @@ namespace minermoleGUIcs
             // the window, 1 to hide it along with the query builder and search cloud.
             if (m.Msg == 0x0312)
             {
-                IntPtr id = m.WParam;
-                if (id.ToInt32() == 0)
+                if (m.WParam.ToInt32() == 0)
                 {
                     this.Show();
                     this.WindowState = FormWindowState.Normal;
@@ -674,7 +671,7 @@ namespace minermoleGUIcs
             Program._view.LastCol = -1;
             // Fast search starts from a deep copy of the last query, so it narrows the current
             // view without changing the saved one.
-            QueryDocument query = new QueryDocument((BsonDocument)((BsonValue)Program._bl.LastQuery).Clone());
+            QueryDocument query = new QueryDocument((BsonDocument)Program._bl.LastQuery.Clone());
             if (query.Names.Contains("indexedroot"))
                 query.Remove("indexedroot");
             // Name and keyword search replace each other, so at most one of the two conditions is

@@ -160,7 +160,7 @@ namespace minermoleGUIcs
         {
             // The indexers store local wall-clock time as if it were UTC.
             var t = d.GetValue("timesfull", new BsonDocument()).AsBsonDocument.GetValue(name, BsonNull.Value);
-            return t.IsValidDateTime ? DateTime.SpecifyKind(t.ToUniversalTime(), DateTimeKind.Local) : (DateTime?)null;
+            return t.IsValidDateTime ? DateTime.SpecifyKind(t.ToUniversalTime(), DateTimeKind.Local) : null;
         }
 
         private static FileInformation Info(string name, Entry e)

@@ -285,13 +285,11 @@ namespace minermoleGUIcs
                     break;
                 default:
                     Program._bl.GetKeys();
-                    int counter = 0;
 
                     foreach (string k in obj.Data.Names)
                     {
                         ColumnHeader ch = listView1.Columns.Add(k.Substring(0, 1).ToUpper() + k.Substring(1), 150);
                         ch.Tag = k;
-                        counter++;
                     }
 
                     break;

@@ -227,7 +227,7 @@ namespace Microsoft.Office.Interop.Outlook
     }
 
     /// <summary>
-    /// Native COM objects for messages: IUnknown, then one getter a MailItem property and
+    /// Native COM objects for messages: IUnknown, then one getter per MailItem property and
     /// Display, each answering from the Message the object stands for.
     /// </summary>
     internal static class ComItem

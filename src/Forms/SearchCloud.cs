@@ -58,8 +58,7 @@ namespace minermoleGUIcs.Forms
                         // everything below it, but not C:\Data2.
                         if(o.IsString)
                         {
-                            string s=(string)o;
-                            query["fullpath"] = new Regex(minermoleBL.AtOrBelow(s));
+                            query["fullpath"] = new Regex(minermoleBL.AtOrBelow((string)o));
                         }
                         // A Description sets the field, for example "All Files" sets objtype to
                         // file. A null Description drops the condition, so "All Files and Folders"

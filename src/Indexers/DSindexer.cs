@@ -137,8 +137,6 @@ namespace minermoleGUIcs.Indexers
             try
             {
                 BsonDocument d = new BsonDocument();
-
-                d = new BsonDocument();
                 d["order"] = 1;
                 d["name"] = "objtype";
                 d["type"] = "string";

@@ -538,7 +538,7 @@ namespace minermoleGUIcs.Indexers
 
                 doc["size"] = 0;
                 doc["attr"] = di.Attributes.ToString();
-                doc["indexedtime"] = DateTime.Now.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now)); ;
+                doc["indexedtime"] = DateTime.Now.Add(TimeZone.CurrentTimeZone.GetUtcOffset(DateTime.Now));
                 doc["zipped"] = false;
                 if (_label != null) { doc["label"] = _label; }
 
@@ -582,7 +582,7 @@ namespace minermoleGUIcs.Indexers
         public void IndexQuery()
         {
             // The last query is cloned so later changes to it do not affect this refresh.
-            var query = new QueryDocument(Program._bl.LastQuery.ToBsonDocument().Clone().AsBsonDocument);
+            var query = new QueryDocument(Program._bl.LastQuery.Clone().AsBsonDocument);
             var totalcount = things.Count(query);
             long count = 0;
             long currcount = 0;

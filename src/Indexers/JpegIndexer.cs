@@ -363,7 +363,6 @@ namespace minermoleGUIcs.Indexers
                         p = img.GetPropertyItem(37381);
                         int teluku = BitConverter.ToInt32(p.Value, 0);
                         int nimittaja = BitConverter.ToInt32(p.Value, 4);
-                        double luku = ((double)teluku) / ((double)nimittaja);
                         exif["MaxAperture"] = teluku + "/" + nimittaja;
                     }
                     catch { }

@@ -256,7 +256,6 @@ namespace minermoleGUIcs.Indexers
             long total = things.Count(query);
             long processed = 0, progress = 0;
             MongoCursor<BsonDocument> d = things.Find(query);
-            var doc = new BsonDocument();
             foreach (var x in d)
             {
                 if (IndexMedia(x))
@@ -294,7 +293,6 @@ namespace minermoleGUIcs.Indexers
             long total = things.Count(query);
             long processed = 0, progress = 0;
             MongoCursor<BsonDocument> d = things.Find(query);
-            var doc = new BsonDocument();
             foreach (var x in d)
             {
                 if (IndexMedia(x))

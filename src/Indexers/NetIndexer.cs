@@ -368,7 +368,6 @@ namespace minermoleGUIcs.Indexers
             string r = NetView(dst);
             String[] res = r.Split('\n');
 
-            int shares = 0;
             ArrayList shareList = new ArrayList();
             foreach (String s in res)
             {
@@ -380,7 +379,6 @@ namespace minermoleGUIcs.Indexers
                     String s1 = s.Substring(0, s.IndexOf("Disk"));
                     s1 = s1.Trim();
                     shareList.Add(s1);
-                    shares++;
                 }
             }
             return shareList;

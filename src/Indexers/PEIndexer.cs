@@ -183,11 +183,9 @@ namespace minermoleGUIcs.Indexers
             long indexed =0;
             long i = 0;
             var allDocumentsInQuery = things.Find(query);
-            BsonDocument pek;
             foreach (var doc in allDocumentsInQuery)
             {
-                pek = (BsonDocument)doc;
-                if (IndexFile(pek)) indexed++;
+                if (IndexFile(doc)) indexed++;
                 i++;
                 // Progress is the share of matched documents visited, 0 to 100; e.g. 37 of 150
                 // gives 3700 / 150 = 24. The count comes before the cursor opens, so documents
@@ -217,11 +215,9 @@ namespace minermoleGUIcs.Indexers
             long indexed = 0;
             long i = 0;
             var allDocumentsInQuery = things.Find(query);
-            BsonDocument pek;
             foreach (var doc in allDocumentsInQuery)
             {
-                pek = (BsonDocument)doc;
-                if (IndexFile(pek)) indexed++;
+                if (IndexFile(doc)) indexed++;
                 i++;
                 _progr = (int)((i * 100) / Math.Max(total, 1));
                 if ((i >= total) || _stop) break;
@@ -233,10 +229,9 @@ namespace minermoleGUIcs.Indexers
         }
         public void IndexQuery()
         {
-            var query = new QueryDocument();
             // This reuses the last search as given, without the type or zipped filters; IndexFile
             // still skips entries that are not plain files or that are zipped.
-            query = Program._bl.LastQuery;
+            var query = Program._bl.LastQuery;
             long total = things.Count(query);
             long indexed = 0;
             long i = 0;
